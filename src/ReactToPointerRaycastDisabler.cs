@@ -1,0 +1,51 @@
+using TwoPm.TooltipDemo;
+using UnityEngine;
+
+public class ReactToPointerRaycastDisabler : MonoBehaviour
+{
+	private void OnEnable()
+	{
+		// This panel opened inside these minigames leaves tooltips untouched. The same checks are
+		// repeated on disable.
+		if (base.transform.name == "IngredientSelectionPanel(Clone)" && GameObject.Find("PoisonCleaningMinigame(Clone)") != null)
+		{
+			return;
+		}
+		if (base.transform.name == "IngredientSelectionPanelVerticallyScrollableVariant(Clone)" && GameObject.Find("Enchantment Minigame(Clone)") != null)
+		{
+			return;
+		}
+		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer obj in array)
+		{
+			// IsChildOf also matches this object itself. Tooltips here keep working while all
+			// others are off.
+			if (!obj.transform.IsChildOf(base.transform))
+			{
+				obj.enabled = false;
+			}
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (base.transform.name == "IngredientSelectionPanel(Clone)" && GameObject.Find("PoisonCleaningMinigame(Clone)") != null)
+		{
+			return;
+		}
+		if (base.transform.name == "IngredientSelectionPanelVerticallyScrollableVariant(Clone)" && GameObject.Find("Enchantment Minigame(Clone)") != null)
+		{
+			return;
+		}
+		// FindObjectsOfType skips inactive objects. Every found tooltip outside this panel is
+		// switched back on.
+		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer obj in array)
+		{
+			if (!obj.transform.IsChildOf(base.transform))
+			{
+				obj.enabled = true;
+			}
+		}
+	}
+}
