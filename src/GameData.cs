@@ -914,7 +914,7 @@ public class GameData
     }
 
 
-    public int GetShopSignFrameId(int defaultValue) {
+    public int GetShopSignFrameId(int defaultValue = 0) {
         if(shopSignFrameId != 0)
             return shopSignFrameId;
 
@@ -934,7 +934,7 @@ public class GameData
     }
 
     public void SetShopSignTextureId(int signId) => shopSignTextureId = signId;
-    public int GetShopSignIconId(int defaultValue) {
+    public int GetShopSignIconId(int defaultValue = 0) {
         if(shopSignIconId != 0)
             return shopSignIconId;
 
@@ -1674,7 +1674,7 @@ public class GameData
 
     public void SetNumOfSheepsWokenUp() => numOfSheepsWokenUp = GameManager.Instance.numOfSheepsWokenUp;
 
-    public int GetFamiliarSpriteId(int defaultValue) {
+    public int GetFamiliarSpriteId(int defaultValue = 0) {
         if(familiarSpriteId != 0)
             return familiarSpriteId;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LanleLor.TooltipDemo;
+using TwoPm.TooltipDemo;
 
 /// <summary>
 /// Needs ReactToPointer assigned in the Inspector before Start runs; the handler is subscribed once

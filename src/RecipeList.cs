@@ -17,7 +17,7 @@ public class RecipeList : ScriptableObject
     {
         // Replaces the whole list with the rows returned by the callback, so any edits made by
         // hand in the inspector are lost on sync.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Recipe>(sheetId, gId, (list) =>
         {
             recipes = list;
         });

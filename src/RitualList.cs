@@ -17,7 +17,7 @@ public class RitualList : ScriptableObject
     public void Sync()
     {
         // Swaps in a fresh list on each sync rather than merging into the old one.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Ritual>(sheetId, gId, (list) =>
         {
             rituals = list;
         });

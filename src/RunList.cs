@@ -13,7 +13,7 @@ public class RunList : ScriptableObject
     [ContextMenu("Sync")]
     public void Sync()
     {
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Run>(sheetId, gId, (list) =>
         {
             runs = list;
         });

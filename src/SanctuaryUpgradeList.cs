@@ -14,7 +14,7 @@ public class SanctuaryUpgradeList : ScriptableObject
     public void Sync()
     {
         // The whole list is replaced by the synced rows.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<SanctuaryUpgrade>(sheetId, gId, (list) =>
         {
             sanctuaryUpgrades = list;
         });

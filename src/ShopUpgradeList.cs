@@ -14,7 +14,7 @@ public class ShopUpgradeList : ScriptableObject
     public void Sync()
     {
         // Each sync replaces the whole list with the sheet rows.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<ShopUpgrade>(sheetId, gId, (list) =>
         {
             shopUpgrades = list;
         });

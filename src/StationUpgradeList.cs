@@ -14,7 +14,7 @@ public class StationUpgradeList : ScriptableObject
     public void Sync() 
     {
         // The synced rows replace the list outright.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) => 
+        ReadGoogleSheets.FillData<StationUpgrade>(sheetId, gId, (list) => 
         {
             stationUpgrades = list;
         });

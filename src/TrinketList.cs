@@ -17,7 +17,7 @@ public class TrinketList : ScriptableObject
     public void Sync()
     {
         // The whole list is replaced on each sync.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Trinket>(sheetId, gId, (list) =>
         {
             trinkets = list;
         });

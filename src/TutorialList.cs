@@ -14,7 +14,7 @@ public class TutorialList : ScriptableObject
     public void Sync()
     {
         // The synced rows replace the list outright.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Tutorial>(sheetId, gId, (list) =>
         {
             tutorials = list;
         });

@@ -17,7 +17,7 @@ public class UITextsWithVariablesList : ScriptableObject
     public void Sync()
     {
         // Each sync replaces all texts with the sheet rows.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<UITextWithVariable>(sheetId, gId, (list) =>
         {
             texts = list;
         });

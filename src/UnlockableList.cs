@@ -14,7 +14,7 @@ public class UnlockableList : ScriptableObject
     public void Sync()
     {
         // The whole list is replaced by the synced rows.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Unlockable>(sheetId, gId, (list) =>
         {
             unlockables = list;
         });

@@ -14,7 +14,7 @@ public class UpgradeCardList : ScriptableObject
     public void Sync()
     {
         // Each sync replaces the card list.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<UpgradeCard>(sheetId, gId, (list) =>
         {
             upgradeCards = list;
         });

@@ -14,7 +14,7 @@ public class WitchLineList : ScriptableObject
     public void Sync()
     {
         // The synced rows replace the list outright.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<WitchLine>(sheetId, gId, (list) =>
         {
             witchLines = list;
         });

@@ -14,7 +14,7 @@ public class WitchList : ScriptableObject
     public void Sync()
     {
         // Each sync replaces the witch list.
-        ReadGoogleSheets.FillData(sheetId, gId, (list) =>
+        ReadGoogleSheets.FillData<Witch>(sheetId, gId, (list) =>
         {
             witches = list;
         });

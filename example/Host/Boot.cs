@@ -1,0 +1,30 @@
+using System.IO;
+using StandIn;
+
+namespace Host
+{
+    /// <summary>
+    /// Unity's part at start-up: the stand-in's settings for this machine, the scenes in build order
+    /// (MainMenu 0, Game 1) and the first scene.
+    /// </summary>
+    public static class Boot
+    {
+        /// <summary>The full game's version string; a build whose version contains "demo" is the demo.</summary>
+        public const string FullVersion = "1.0.0-full";
+
+        /// <summary>Forgets any previous run and sets up a new one with its saves in dataFolder.</summary>
+        public static void Setup(string dataFolder, string version = FullVersion)
+        {
+            Engine.Reset();
+            HostSettings.PersistentDataPath = dataFolder;
+            HostSettings.Version = version;
+            Directory.CreateDirectory(dataFolder);
+            Tables.UseLocalSheets();
+            Engine.RegisterScene("MainMenu", Scenes.BuildMainMenu);
+            Engine.RegisterScene("Game", Scenes.BuildGame);
+        }
+
+        /// <summary>Loads the first scene, as the player does at launch.</summary>
+        public static void Start() => Engine.LoadSceneNow("MainMenu");
+    }
+}

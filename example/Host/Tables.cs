@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using StandIn;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The data-table assets a Unity project keeps (one ScriptableObject per sheet tab), made once per process
+    /// and filled through each table's own Sync from the local sheet server, which serves the game's shipped
+    /// sheets (src/Data/Sheets/&lt;gid&gt;.csv).
+    /// </summary>
+    public static class Tables
+    {
+        static SheetServer server;
+
+        /// <summary>The sheet id the assets carry; the local server serves every tab of it.</summary>
+        public const string SheetId = "local";
+
+        public static string SheetsFolder => Path.Combine(AppContext.BaseDirectory, "Data", "Sheets");
+
+        /// <summary>Points ReadGoogleSheets at the local sheet server (started on first use).</summary>
+        public static void UseLocalSheets()
+        {
+            server ??= new SheetServer(SheetsFolder);
+            ReadGoogleSheets.SheetUrl = server.UrlFormat;
+        }
+
+        static T Synced<T>(string gId, Action<T> sync) where T : ScriptableObject
+        {
+            UseLocalSheets();
+            T table = ScriptableObject.CreateInstance<T>();
+            table.name = typeof(T).Name;
+            typeof(T).GetField("sheetId").SetValue(table, SheetId);
+            typeof(T).GetField("gId").SetValue(table, gId);
+            sync(table);
+            return table;
+        }
+
+        static readonly Lazy<AchievementList> achievements = new(() => Synced<AchievementList>("achievements", t => t.Sync()));
+        static readonly Lazy<CustomerList> customers = new(() => Synced<CustomerList>("customers", t => t.Sync()));
+        static readonly Lazy<CustomerItemList> customerItems = new(() => Synced<CustomerItemList>("customerItems", t => t.Sync()));
+        static readonly Lazy<IngredientList> ingredients = new(() => Synced<IngredientList>("ingredients", t => t.Sync()));
+        static readonly Lazy<RecipeList> recipes = new(() => Synced<RecipeList>("recipes", t => t.Sync()));
+        static readonly Lazy<RitualList> rituals = new(() => Synced<RitualList>("rituals", t => t.Sync()));
+        static readonly Lazy<QuestList> quests = new(() => Synced<QuestList>("quests", t => t.Sync()));
+        static readonly Lazy<SanctuaryUpgradeList> sanctuaryUpgrades = new(() => Synced<SanctuaryUpgradeList>("sanctuaryUpgrades", t => t.Sync()));
+        static readonly Lazy<ShopUpgradeList> shopUpgrades = new(() => Synced<ShopUpgradeList>("shopUpgrades", t => t.Sync()));
+        static readonly Lazy<StationUpgradeList> stationUpgrades = new(() => Synced<StationUpgradeList>("stationUpgrades", t => t.Sync()));
+        static readonly Lazy<TutorialList> tutorials = new(() => Synced<TutorialList>("tutorials", t => t.Sync()));
+        static readonly Lazy<UnlockableList> unlockables = new(() => Synced<UnlockableList>("unlockables", t => t.Sync()));
+        static readonly Lazy<WitchList> witches = new(() => Synced<WitchList>("witches", t => t.Sync()));
+        static readonly Lazy<WitchLineList> witchLines = new(() => Synced<WitchLineList>("witchLines", t => t.Sync()));
+        static readonly Lazy<UITextsWithVariablesList> uiTexts = new(() => Synced<UITextsWithVariablesList>("uiTexts", t => t.Sync()));
+        static readonly Lazy<FamiliarList> familiars = new(() => Synced<FamiliarList>("familiars", t => t.Sync()));
+
+        public static AchievementList Achievements => achievements.Value;
+        public static CustomerList Customers => customers.Value;
+        public static CustomerItemList CustomerItems => customerItems.Value;
+        public static IngredientList Ingredients => ingredients.Value;
+        public static RecipeList Recipes => recipes.Value;
+        public static RitualList Rituals => rituals.Value;
+        public static QuestList Quests => quests.Value;
+        public static SanctuaryUpgradeList SanctuaryUpgrades => sanctuaryUpgrades.Value;
+        public static ShopUpgradeList ShopUpgrades => shopUpgrades.Value;
+        public static StationUpgradeList StationUpgrades => stationUpgrades.Value;
+        public static TutorialList Tutorials => tutorials.Value;
+        public static UnlockableList Unlockables => unlockables.Value;
+        public static WitchList Witches => witches.Value;
+        public static WitchLineList WitchLines => witchLines.Value;
+        public static UITextsWithVariablesList UITexts => uiTexts.Value;
+        public static FamiliarList Familiars => familiars.Value;
+    }
+}
