@@ -10,12 +10,32 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>An inspector-wired call: a method of a target object, called by name.</summary>
+    /// <summary>What an inspector-wired call passes: the event's own arguments, nothing, or a fixed value.</summary>
+    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+
+    /// <summary>An inspector-wired call: a method of a target object, called by name, with its fixed argument.</summary>
     [Serializable]
     public class PersistentCall
     {
         public Object target;
         public string methodName = "";
+        public PersistentListenerMode mode;
+        public Object objectArgument;
+        public int intArgument;
+        public float floatArgument;
+        public string stringArgument = "";
+        public bool boolArgument;
+
+        internal object[] Arguments(object[] eventArgs) => mode switch
+        {
+            PersistentListenerMode.Void => Array.Empty<object>(),
+            PersistentListenerMode.Object => new object[] { objectArgument },
+            PersistentListenerMode.Int => new object[] { intArgument },
+            PersistentListenerMode.Float => new object[] { floatArgument },
+            PersistentListenerMode.String => new object[] { stringArgument },
+            PersistentListenerMode.Bool => new object[] { boolArgument },
+            _ => eventArgs
+        };
     }
 
     [Serializable]
@@ -27,13 +47,28 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName)
             => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
 
+        public void AddPersistentListener(Object target, string methodName, int argument)
+            => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, mode = PersistentListenerMode.Int, intArgument = argument });
+
+        public void AddPersistentListener(Object target, string methodName, float argument)
+            => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, mode = PersistentListenerMode.Float, floatArgument = argument });
+
+        public void AddPersistentListener(Object target, string methodName, string argument)
+            => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, mode = PersistentListenerMode.String, stringArgument = argument });
+
+        public void AddPersistentListener(Object target, string methodName, bool argument)
+            => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, mode = PersistentListenerMode.Bool, boolArgument = argument });
+
+        public void AddPersistentListener(Object target, string methodName, Object argument)
+            => m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, mode = PersistentListenerMode.Object, objectArgument = argument });
+
         public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
         protected void InvokePersistent(object[] args)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
                 if (call.target)
-                    StandIn.Messages.Call(call.target, call.methodName, args);
+                    StandIn.Messages.Call(call.target, call.methodName, call.Arguments(args));
         }
 
         public void RemoveAllListeners() => ClearRuntime();

@@ -1,0 +1,290 @@
+using System.Collections.Generic;
+using Coffee.UIEffects;
+using Spine.Unity;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>The game scene (build index 1): the shop and the areas the map travels to, under GameCanvas.</summary>
+    public static partial class Scenes
+    {
+        /// <summary>The game scene's objects the builders of each area share.</summary>
+        public sealed class GameRefs
+        {
+            public GameManager Manager;
+            public GameObject Canvas;
+            public GameObject Shop;
+            public GameObject Sanctuary;
+            public GameObject Bazaar;
+            public GameObject Station;
+            public GameObject Coven;
+            public GameObject MenuCanvas;
+            public CustomerSpawner Spawner;
+        }
+
+        public static void BuildGame()
+        {
+            Core(false);
+            var g = new GameRefs();
+
+            GameObject managerObject = Go("GameManager");
+            managerObject.Add<LocalizationSuffixManager>();
+            g.Manager = managerObject.Add<GameManager>();
+            GameData(g.Manager);
+            UnlockablesManager unlockables = managerObject.Add<UnlockablesManager>(u => u.unlockables = Tables.Unlockables);
+
+            g.Canvas = Go("GameCanvas");
+            g.Canvas.Add<Canvas>();
+            g.Canvas.Add<GraphicRaycaster>();
+            g.Canvas.Add<TutorialManager>(t => t.Set("tutorialList", Tables.Tutorials)).enabled = false;
+
+            g.MenuCanvas = Go("MenuCanvas", (Transform)null, false);
+            MenuCanvas(g.MenuCanvas, g.Canvas, true);
+            GameObject controller = Go("Controller", g.Canvas, false);
+            g.Canvas.Add<GameCanvas>(c => c.Set("MenuCanvas", g.MenuCanvas).Set("Controller", controller));
+            managerObject.Add<PauseManager>(p => p.menu = g.MenuCanvas);
+            g.Manager.normalCursor = Panel("NormalCursor", g.Canvas);
+            g.Manager.holdingCursor = Panel("HoldingCursor", g.Canvas, false);
+            Go("RTSCameraTarget").Add<RTSCameraTargetController>(r => r.uiCanvas = g.Canvas.Add<CanvasGroup>());
+
+            Hud(g);
+            Shop(g);
+            Areas(g);
+            Prefabs(g);
+            // Each job's objects, in the file of its area.
+            DayCycle(g);
+            Tutorial(g);
+            Orders(g);
+            Visitors(g);
+            Station(g);
+            StationCrafts(g);
+            ShopTools(g);
+            Sanctuary(g);
+            Upgrades(g);
+            Bazaar(g);
+            Coven(g);
+            Grimoire(g);
+            PauseMenu(g);
+            unlockables.alertPhotobook = g.Manager.alertPhotobook;
+        }
+
+        static partial void DayCycle(GameRefs g);
+        static partial void Tutorial(GameRefs g);
+        static partial void Orders(GameRefs g);
+        static partial void Visitors(GameRefs g);
+        static partial void Station(GameRefs g);
+        static partial void StationCrafts(GameRefs g);
+        static partial void ShopTools(GameRefs g);
+        static partial void Sanctuary(GameRefs g);
+        static partial void Upgrades(GameRefs g);
+        static partial void Bazaar(GameRefs g);
+        static partial void Coven(GameRefs g);
+        static partial void Grimoire(GameRefs g);
+        static partial void PauseMenu(GameRefs g);
+
+        /// <summary>The data tables and per-witch dictionaries GameManager holds in the inspector.</summary>
+        static void GameData(GameManager m)
+        {
+            m.ingredients = Tables.Ingredients;
+            m.recipes = Tables.Recipes;
+            m.customers = Tables.Customers;
+            m.customerItems = Tables.CustomerItems;
+            m.quests = Tables.Quests;
+            m.ritualList = Tables.Rituals;
+            m.achievements = Tables.Achievements;
+            m.shopUpgrades = Tables.ShopUpgrades;
+            m.sanctuaryUpgrades = Tables.SanctuaryUpgrades;
+            m.stationUpgrades = Tables.StationUpgrades;
+            m.uiTexts = Tables.UITexts;
+            m.witches = Tables.Witches;
+            // A new run knows the first tier's potions and wands.
+            m.unlockedPotions = Tables.Recipes.recipes.FindAll(r => r.Type == "Potion" && r.Tier == 1).ConvertAll(r => r.Name);
+            m.unlockedWands = Tables.Recipes.recipes.FindAll(r => r.Type == "Wand" && r.Tier == 1).ConvertAll(r => r.Name);
+            m.witchLines = Tables.WitchLines;
+            // A new run's opening balance, as the scene holds it.
+            m.goldAmount = 100;
+            m.reputationAmount = 50;
+            m.numOfTargetsNeededToHexThieves = 3;
+            m.goldReducedColor = new Color32(255, 158, 158, 255);
+            m.goldGainedColor = new Color32(158, 255, 176, 255);
+            // The witches the coven can know, 1002-1012, each at familiarity 0, chat 0, not completed.
+            for (int id = 1002; id <= 1012; id++)
+            {
+                m.witchFamiliarityLevels[id] = 0;
+                m.witchChatProgresses[id] = 0;
+                m.witchCompletionInfoList[id] = false;
+            }
+        }
+
+        /// <summary>The always-visible counters, drawers and buttons of GameCanvas.</summary>
+        static void Hud(GameRefs g)
+        {
+            GameManager m = g.Manager;
+            Transform c = g.Canvas.transform;
+            m.goldAmountText = Text("GoldAmount", c, "0");
+            m.reputationAmountText = Text("ReputationAmount", c, "0");
+            m.giftAmountText = Text("GiftAmount", c, "0");
+            m.dayInfoText = Text("DayInfoText", c);
+            Panel("GoldImage", c);
+            Panel("InventoryButton", c);
+
+            GameObject inventory = Panel("Inventory", c);
+            inventory.Add<PanelDrawer>(d => d.closedX = -600f);
+            m.inventoryContent = Go("InventoryContent", inventory).transform;
+            GameObject orders = Panel("Orders", c);
+            orders.Add<PanelDrawer>(d => d.closedX = 600f);
+            m.ordersContent = Go("OrdersContent", orders).transform;
+
+            GameObject curtain = Panel("SceneTransitionCurtain", c);
+            curtain.GetComponent<CanvasGroup>().alpha = 0f;
+            m.sceneTransitionCurtain = curtain;
+            m.alertPhotobook = Panel("AlertPhotobook", c, false);
+        }
+
+        /// <summary>The shop: counter slots with their spawner, stains, familiar, wand, sign and the new-game panels.</summary>
+        static void Shop(GameRefs g)
+        {
+            GameManager m = g.Manager;
+            g.Shop = Panel("Shop", g.Canvas);
+            m.shopParent = g.Shop;
+            Transform shop = g.Shop.transform;
+
+            GameObject slots = Go("CustomerSlots", shop);
+            var slotList = new List<Transform>();
+            for (int i = 1; i <= 3; i++)
+            {
+                slotList.Add(Go("CustomerSlot" + i, slots).At(-400 + 400 * (i - 1), 0).transform);
+                m.customerTargetSlots.Add(Go("CustomerTargetSlot" + i, shop).At(-400 + 400 * (i - 1), -200).transform);
+            }
+            g.Spawner = slots.Add<CustomerSpawner>(s =>
+            {
+                s.customerSlots = slotList;
+                s.initialDelay = 2f;
+                s.customerSpawnRate = 10.5f;
+                s.Set("customerApproachDuration", 1f).Set("bubbleRevealDuration", 0.5f);
+                s.thiefInitialDelay = 5f;
+                s.thiefStealingFrequency = 3f;
+                s.commonerCustomerSprites = new List<Sprite> { Art("uncle"), Art("boy1"), Art("auntie"), Art("girl2"), Art("boy2") };
+                s.middlerCustomerSprites = new List<Sprite> { Art("bard"), Art("catgirl"), Art("orc"), Art("girl3") };
+                s.witchCustomerSprites = new List<Sprite> { Art("good_witch"), Art("wild_witch"), Art("solar_witch"), Art("lunar_witch") };
+                s.lordCustomerSprites = new List<Sprite> { Art("lord") };
+                s.royalCustomerSprites = new List<Sprite> { Art("royal") };
+            });
+            m.customerSpawner = g.Spawner;
+            m.randomEncounterManager = slots.Add<RandomEncounterManager>();
+
+            GameObject stains = Go("StainSlots", shop);
+            var stainSlots = new List<Transform>();
+            for (int i = 1; i <= 3; i++)
+                stainSlots.Add(Go("StainSlot" + i, stains).transform);
+            m.stainSpawner = stains.Add<StainSpawner>(s => s.Set("stainSlots", stainSlots));
+
+            GameObject familiar = Panel("Familiar", shop).Tagged("Familiar");
+            Go("SkeletonGraphic (Familiar)", familiar).Add<SkeletonGraphic>();
+            m.familiar = familiar.Add<FamiliarHunger>(f =>
+            {
+                f.hungerIndicator = Panel("HungerIndicator", familiar, false);
+                f.hungerRangeMin = 20f;
+                f.hungerRangeMax = 40f;
+            });
+            Sounds(m.familiar);
+            Go("FamiliarRepChangeSpawnPoint", shop);
+
+            GameObject wandHolder = Go("WAND", shop);
+            GameObject wand = Panel("Wand", wandHolder);
+            Panel("WandGlow", wand, false);
+            wand.Add<UIEffect>().enabled = false;
+            wand.Add<UIEffectTweener>().enabled = false;
+            wand.Add<Wand>();
+
+            Go("ACTIVE4", shop);
+            Go("OrderNoteTarget", shop);
+
+            GameObject sign = Go("ShopSign", shop);
+            Panel("ShopSignFrame", sign);
+            Panel("ShopSignIcon", sign);
+
+            GameObject difficultyPanel = DifficultyPanel(shop);
+            GameObject customizationPanel = Panel("CustomizationPanel", shop, false);
+
+            g.Shop.Add<ShopTimer>(t =>
+            {
+                t.Set("timerText", (TMP_Text)Text("Timer", g.Canvas));
+                t.Set("dayDurationInSeconds", 180f);
+                t.sceneTransitionButton = Button("SceneTransitionButton", shop).gameObject;
+                t.mapButton = Button("MapButton", shop).gameObject;
+                t.buildButton = Button("BuildButton", g.Canvas).gameObject;
+                t.displayLastTutorialButton = Button("DisplayLastTutorialButton", shop, null, null, false).gameObject;
+                t.difficultyModeSelectionPanel = difficultyPanel;
+                t.customizationPanel = customizationPanel;
+                t.shopSign = sign;
+                t.shopSignButton = sign.Add<Button>();
+            });
+        }
+
+        /// <summary>The areas the map travels to, each hidden until the player goes there; the farm's patches.</summary>
+        static void Areas(GameRefs g)
+        {
+            GameManager m = g.Manager;
+            m.sanctuaryParent = g.Sanctuary = Panel("Sanctuary", g.Canvas, false);
+            m.bazaarParent = g.Bazaar = Panel("Bazaar", g.Canvas, false);
+            m.craftingStationParent = g.Station = Panel("CraftingStation", g.Canvas, false);
+            m.covenParent = g.Coven = Panel("Coven", g.Canvas, false);
+
+            GameObject patches = Go("FarmingPatches", g.Sanctuary);
+            var patchList = new List<Transform>();
+            for (int i = 0; i < 8; i++)
+            {
+                GameObject patch = Panel("FarmingPatch" + (i + 1), patches).Tagged("FarmingPatch");
+                patch.Add<TwoPm.TooltipDemo.ReactToPointer>();
+                patch.Add<FarmingPatch>(f =>
+                {
+                    f.isAvailableInDemo = true;
+                    f.isLocked = i >= 2;
+                    f.farmingPatchNotPlanted = Art("farming_patch");
+                    f.farmingPatchPlanted = Art("farming_patch_planted");
+                    f.farmingPatchWatered = Art("farming_patch_watered");
+                });
+                patchList.Add(patch.transform);
+            }
+            m.farmingManager = patches.Add<FarmingManager>(f => f.farmingPatches = patchList);
+        }
+
+        /// <summary>The new game's difficulty choice: one button per mode, named after it.</summary>
+        static GameObject DifficultyPanel(Transform shop)
+        {
+            GameObject panel = Panel("DifficultyModeSelectionPanel", shop, false);
+            panel.Add<UIEffectTweener>().enabled = false;
+            TMP_Text name = Text("DifficultyName", panel);
+            name.gameObject.Add<CanvasGroup>();
+            TMP_Text description = Text("DifficultyDescription", panel);
+            description.gameObject.Add<CanvasGroup>();
+            var buttons = new List<GameObject>();
+            foreach (string mode in new[] { "Normal", "Chill", "Tough" })
+            {
+                Button b = Button(mode, panel);
+                b.gameObject.Add<CanvasGroup>();
+                DifficultyModeSelectionButton s = b.gameObject.Add<DifficultyModeSelectionButton>(d =>
+                {
+                    d.difficultyNameText = name;
+                    d.difficultyDescriptionText = description;
+                    d.difficultyModeSelectionPanel = panel;
+                });
+                b.onClick.AddPersistentListener(s, nameof(DifficultyModeSelectionButton.DifficultyModeSelectionButtonOnClick));
+                buttons.Add(b.gameObject);
+            }
+            panel.Add<DifficultyModeSelectionPanel>(p =>
+            {
+                p.difficultyModeSelectionButtons = buttons.ToArray();
+                p.difficultyDescriptionChill = Panel("DescriptionChill", panel);
+                p.difficultyDescriptionNormal = Panel("DescriptionNormal", panel);
+                p.difficultyDescriptionTough = Panel("DescriptionTough", panel);
+                p.difficultyDescriptionDefault = Panel("DescriptionDefault", panel);
+            });
+            return panel;
+        }
+    }
+}
