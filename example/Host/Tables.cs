@@ -53,6 +53,16 @@ namespace Host
         static readonly Lazy<WitchLineList> witchLines = new(() => Synced<WitchLineList>("witchLines", t => t.Sync()));
         static readonly Lazy<UITextsWithVariablesList> uiTexts = new(() => Synced<UITextsWithVariablesList>("uiTexts", t => t.Sync()));
         static readonly Lazy<FamiliarList> familiars = new(() => Synced<FamiliarList>("familiars", t => t.Sync()));
+        // The card-game tables: unused by the game, synced like the others.
+        static readonly Lazy<HeroList> heroes = new(() => Synced<HeroList>("heroes", t => t.Sync()));
+        static readonly Lazy<MonsterCardList> monsterCards = new(() => Synced<MonsterCardList>("monsterCards", t => t.Sync()));
+        static readonly Lazy<BossCardList> bossCards = new(() => Synced<BossCardList>("bossCards", t => t.Sync()));
+        static readonly Lazy<CompanionList> companions = new(() => Synced<CompanionList>("companions", t => t.Sync()));
+        static readonly Lazy<UpgradeCardList> upgradeCards = new(() => Synced<UpgradeCardList>("upgradeCards", t => t.Sync()));
+        static readonly Lazy<TrinketList> trinkets = new(() => Synced<TrinketList>("trinkets", t => t.Sync()));
+        static readonly Lazy<RunList> runs = new(() => Synced<RunList>("runs", t => t.Sync()));
+        static readonly Lazy<LoreList> lore = new(() => Synced<LoreList>("lore", t => t.Sync()));
+        static readonly Lazy<ItemList> items = new(() => Synced<ItemList>("items", t => t.Sync()));
 
         public static AchievementList Achievements => achievements.Value;
         public static CustomerList Customers => customers.Value;
@@ -70,5 +80,14 @@ namespace Host
         public static WitchLineList WitchLines => witchLines.Value;
         public static UITextsWithVariablesList UITexts => uiTexts.Value;
         public static FamiliarList Familiars => familiars.Value;
+        public static HeroList Heroes => heroes.Value;
+        public static MonsterCardList MonsterCards => monsterCards.Value;
+        public static BossCardList BossCards => bossCards.Value;
+        public static CompanionList Companions => companions.Value;
+        public static UpgradeCardList UpgradeCards => upgradeCards.Value;
+        public static TrinketList Trinkets => trinkets.Value;
+        public static RunList Runs => runs.Value;
+        public static LoreList Lore => lore.Value;
+        public static ItemList Items => items.Value;
     }
 }
