@@ -38,6 +38,28 @@ namespace Host
             Engine.Step();
         }
 
+        /// <summary>
+        /// Straight into the game scene, as Continue would load it (a new game when the save folder holds no run),
+        /// with the tutorial setting given; a new game's difficulty is chosen when one is given.
+        /// </summary>
+        public static void OpenShop(bool tutorial = false, string difficulty = "Normal")
+        {
+            Engine.LoadSceneNow("Game");
+            Save.instance.PlayerPrefs.SetInt("TutorialToggle", tutorial ? 1 : 0);
+            Engine.Step();
+            if (difficulty != null && GameObject.Find("DifficultyModeSelectionPanel") != null)
+                ChooseDifficulty(difficulty);
+        }
+
+        /// <summary>Travels from the area on screen to another (shop, sanctuary, bazaar, crafting station, coven) through GameManager.SceneTransition, curtain and all.</summary>
+        public static void GoTo(GameObject area)
+        {
+            GameManager m = GameManager.Instance;
+            GameObject from = Array.Find(new[] { m.shopParent, m.sanctuaryParent, m.bazaarParent, m.craftingStationParent, m.covenParent }, a => a != null && a.activeSelf);
+            m.SceneTransition(from, area);
+            Engine.RunUntil(() => area.activeInHierarchy && m.sceneTransitionCurtain.GetComponent<CanvasGroup>().alpha == 0f, 3f);
+        }
+
         /// <summary>A new game's difficulty panel: clicks the mode's button and waits for the panel to close.</summary>
         public static void ChooseDifficulty(string mode)
         {

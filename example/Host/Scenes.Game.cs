@@ -104,6 +104,11 @@ namespace Host
             m.unlockedPotions = Tables.Recipes.recipes.FindAll(r => r.Type == "Potion" && r.Tier == 1).ConvertAll(r => r.Name);
             m.unlockedWands = Tables.Recipes.recipes.FindAll(r => r.Type == "Wand" && r.Tier == 1).ConvertAll(r => r.Name);
             m.witchLines = Tables.WitchLines;
+            // The animated upgrades' skeletons, found by a name that contains the upgrade's.
+            foreach (ShopUpgrade u in Tables.ShopUpgrades.shopUpgrades.FindAll(u => u.IsAnimated))
+                m.shopUpgradeAnimationSkeletons.Add(Skeleton(u.Name));
+            foreach (SanctuaryUpgrade u in Tables.SanctuaryUpgrades.sanctuaryUpgrades)
+                m.sanctuaryUpgradeAnimations.Add(Skeleton(u.Id + " " + u.Name));
             // A new run's opening balance, as the scene holds it.
             m.goldAmount = 100;
             m.reputationAmount = 50;
@@ -117,6 +122,15 @@ namespace Host
                 m.witchChatProgresses[id] = 0;
                 m.witchCompletionInfoList[id] = false;
             }
+        }
+
+        /// <summary>A skeleton asset (blank art) with the given name and animations.</summary>
+        public static SkeletonDataAsset Skeleton(string name, params string[] animations)
+        {
+            var asset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            asset.name = name;
+            asset.animationNames.AddRange(animations);
+            return asset;
         }
 
         /// <summary>The always-visible counters, drawers and buttons of GameCanvas.</summary>

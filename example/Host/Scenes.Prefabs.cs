@@ -50,6 +50,7 @@ namespace Host
             m.shopUpgradePrefab = Prefab("ShopUpgrade", p =>
             {
                 p.Tagged("ShopUpgrade");
+                Go("SkeletonGraphic", p, false).Add<SkeletonGraphic>();
                 p.Add<Image>();
                 p.Add<CanvasGroup>();
                 p.Add<ReactToPointer>();

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using StandIn;
 using UnityEngine;
 
@@ -34,7 +36,31 @@ namespace Host
             typeof(T).GetField("sheetId").SetValue(table, SheetId);
             typeof(T).GetField("gId").SetValue(table, gId);
             sync(table);
+            GiveRowsArt(table);
             return table;
+        }
+
+        /// <summary>
+        /// The asset's rows hold their art, which the sheet cannot: each Sprite field the sync left empty gets a blank
+        /// placeholder named after its row (its Name in lower case without spaces, else its Id).
+        /// </summary>
+        static void GiveRowsArt(ScriptableObject table)
+        {
+            foreach (FieldInfo list in table.GetType().GetFields())
+            {
+                if (list.GetValue(table) is not IList rows || !list.FieldType.IsGenericType)
+                    continue;
+                foreach (object row in rows)
+                {
+                    if (row == null)
+                        continue;
+                    object name = row.GetType().GetField("Name")?.GetValue(row) ?? row.GetType().GetField("Id")?.GetValue(row);
+                    string art = (name?.ToString() ?? "").ToLowerInvariant().Replace(" ", "");
+                    foreach (FieldInfo f in row.GetType().GetFields())
+                        if (f.FieldType == typeof(Sprite) && f.GetValue(row) == null)
+                            f.SetValue(row, new Sprite(art));
+                }
+            }
         }
 
         static readonly Lazy<AchievementList> achievements = new(() => Synced<AchievementList>("achievements", t => t.Sync()));
