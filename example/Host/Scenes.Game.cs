@@ -23,6 +23,8 @@ namespace Host
             public GameObject Coven;
             public GameObject MenuCanvas;
             public CustomerSpawner Spawner;
+            /// <summary>The order picker the station's tools open (Cauldron, MagicCircle, WandBox, WaterBowl): root, then child 0 "RecipeSelectionPanel".</summary>
+            public GameObject RecipeSelectionPanel;
         }
 
         public static void BuildGame()

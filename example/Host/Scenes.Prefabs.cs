@@ -19,6 +19,18 @@ namespace Host
             m.ingredientPrefab = IngredientCard("Ingredient");
             m.recipePrefab = RecipeCard("Recipe");
             m.orderPrefab = RecipeCard("Order", o => o.Add<OrderNote>());
+            g.RecipeSelectionPanel = Prefab("RecipeSelectionPanel", p =>
+            {
+                p.Add<CanvasGroup>();
+                GameObject panel = Panel("RecipeSelectionPanel", p);
+                GameObject scroll = Go("Scroll", panel);
+                ScrollRect rect = scroll.Add<ScrollRect>();
+                rect.viewport = (RectTransform)Go("Viewport", scroll).transform;
+                rect.content = (RectTransform)Go("RecipeSelectionPanelContent", rect.viewport).transform;
+                panel.Add<RecipeSelectionPanel>(r => r.content = rect.content).Set("scrollRect", rect);
+                CloseButton close = panel.Add<CloseButton>();
+                Button("CloseButton", panel, close, nameof(CloseButton.ClosePanel));
+            });
             m.goldAmountChangeIndicatorPrefab = Prefab("GoldAmountChangeIndicator", p =>
             {
                 p.Add<TextMeshProUGUI>();
@@ -131,6 +143,7 @@ namespace Host
                 r.itemImage = Go("ItemImage", p).Add<Image>();
             });
             Panel("ExpiredIndicator", p, false);
+            p.Add<ScrollItemDragForwarder>().enabled = false;
             more?.Invoke(p);
         });
 
