@@ -192,14 +192,15 @@ namespace Host
             m.customerSpawner = g.Spawner;
             m.randomEncounterManager = slots.Add<RandomEncounterManager>();
 
-            GameObject stains = Go("StainSlots", shop);
+            GameObject stains = Go("StainSlots", shop).At(0, -320);
             var stainSlots = new List<Transform>();
             for (int i = 1; i <= 3; i++)
-                stainSlots.Add(Go("StainSlot" + i, stains).transform);
+                stainSlots.Add(Go("StainSlot" + i, stains).At(-300 + 300 * (i - 1), 0).transform);
             m.stainSpawner = stains.Add<StainSpawner>(s => s.Set("stainSlots", stainSlots));
 
-            GameObject familiar = Panel("Familiar", shop).Tagged("Familiar");
-            Go("SkeletonGraphic (Familiar)", familiar).Add<SkeletonGraphic>();
+            GameObject familiar = Panel("Familiar", shop).Tagged("Familiar").At(-750, -300).Sized(150, 150);
+            familiar.Add<BoxCollider2D>().size = new Vector2(150f, 150f);
+            Go("SkeletonGraphic (Familiar)", familiar).Add<SkeletonGraphic>().skeletonDataAsset = FamiliarSkeleton();
             m.familiar = familiar.Add<FamiliarHunger>(f =>
             {
                 f.hungerIndicator = Panel("HungerIndicator", familiar, false);
@@ -207,13 +208,16 @@ namespace Host
                 f.hungerRangeMax = 40f;
             });
             Sounds(m.familiar);
-            Go("FamiliarRepChangeSpawnPoint", shop);
+            Go("FamiliarRepChangeSpawnPoint", shop).At(-750, -200);
 
-            GameObject wandHolder = Go("WAND", shop);
+            GameObject wandHolder = Go("WAND", shop).At(750, -300);
             GameObject wand = Panel("Wand", wandHolder);
             Panel("WandGlow", wand, false);
             wand.Add<UIEffect>().enabled = false;
             wand.Add<UIEffectTweener>().enabled = false;
+            wand.Add<BoxCollider2D>(c => { c.isTrigger = true; c.size = new Vector2(20f, 20f); });
+            wand.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            wand.Add<ShopUpgradeInfo>(u => { u.upgradeImage = wand.GetComponent<Image>(); u.upgradeSprites = new List<Sprite> { Art("Enchanted Wand"), Art("Superior Wand") }; });
             wand.Add<Wand>();
 
             Go("ACTIVE4", shop);

@@ -81,14 +81,14 @@ namespace Host
                 p.Add<CanvasGroup>().alpha = 0f;
                 p.Add<Stain>(st => st.stainVariations = new List<Sprite> { Art("stain1"), Art("stain2"), Art("stain3") });
                 p.Add<FadeAndDestroyObject>();
-                p.Add<CircleCollider2D>().isTrigger = true;
+                p.Add<CircleCollider2D>(c => { c.isTrigger = true; c.radius = 40f; });
             }));
             m.stainSparkleFXPrefab = Prefab("StainSparkleFX", p => p.Add<CanvasGroup>());
 
             CustomerSpawner s = g.Spawner;
             s.customerPrefab = Customer("Customer", c => c.Add<Customer>());
             s.Set("returningCustomerPrefab", Customer("ReturningCustomer", c => c.Tagged("ReturningCustomer").Add<Customer>()));
-            s.thiefPrefab = Customer("Thief", c => c.Tagged("Thief").Add<Thief>());
+            s.thiefPrefab = Customer("Thief", c => ThiefHexing(c.Tagged("Thief").Add<Thief>()));
             s.fortuneTellingCustomerPrefab = Customer("FortuneTellingCustomer", c => c.Tagged("FortuneTellingCustomer").Add<FortuneCustomer>());
             s.sleepingGuyPrefab = Customer("SleepingGuy", c => c.Tagged("SleepingSheep").Add<SleepingGuy>());
             s.Set("sleepingGuyDreamingVariantPrefab", Customer("SleepingGuyDreaming", c => c.Tagged("DreamingSheep").Add<SleepingGuy>()));

@@ -83,9 +83,9 @@ namespace StandIn
 
         /// <summary>
         /// Presses target, drags it to the world point "to" in steps (one frame each, so triggers fire on the way),
-        /// then releases: down, begin drag, drag..., up, drop on dropTarget, end drag.
+        /// holds it there for hold seconds, then releases: down, begin drag, drag..., up, drop on dropTarget, end drag.
         /// </summary>
-        public static void Drag(GameObject target, Vector2 to, int steps = 5, GameObject dropTarget = null, float dt = 1f / 30f)
+        public static void Drag(GameObject target, Vector2 to, int steps = 5, GameObject dropTarget = null, float dt = 1f / 30f, float hold = 0f)
         {
             Vector2 from = PositionOf(target);
             GameObject press = Down(target);
@@ -97,6 +97,9 @@ namespace StandIn
             data.dragging = true;
             data.eligibleForClick = false;
             ExecuteEvents.Execute<IBeginDragHandler>(dragger, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+            // A begin-drag handler may hand the drag and the press on to another object, as the EventSystem honours.
+            dragger = data.pointerDrag;
+            press = data.pointerPress;
             Vector2 previous = from;
             Vector2 screenTo = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(to) : to;
             for (int i = 1; i <= steps; i++)
@@ -109,6 +112,8 @@ namespace StandIn
                 ExecuteEvents.Execute<IDragHandler>(dragger, data, (h, d) => h.OnDrag((PointerEventData)d));
                 Engine.Step(dt);
             }
+            if (hold > 0f)
+                Engine.Run(hold, dt);
             data.delta = Vector2.zero;
             if (Input.held.Remove(KeyCode.Mouse0))
                 Input.up.Add(KeyCode.Mouse0);
