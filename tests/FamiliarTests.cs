@@ -27,8 +27,9 @@ public class FamiliarTests : GameTest
     /// <summary>A piece of food taken from the jar and dropped at a point; returns the piece.</summary>
     static GameObject FoodTo(Vector3 point)
     {
+        PetFood[] before = Object.FindObjectsOfType<PetFood>();
         Pointer.Drag(Jar, point);
-        return Object.FindObjectsOfType<PetFood>().Last().gameObject;
+        return Object.FindObjectsOfType<PetFood>().First(f => !before.Contains(f)).gameObject;
     }
 
     [Fact]
