@@ -9,6 +9,11 @@ public class DiscordWebhook : MonoBehaviour
 
 	public static DiscordWebhook instance { get; private set; }
 
+	/// <summary>
+	/// The webhook address; a setting, so runs on this machine can point it at a local replacement.
+	/// </summary>
+	public static string WebhookUrl = "https://discord.com/api/webhooks/YOUR_WEBHOOK_ID/YOUR_WEBHOOK_TOKEN";
+
 	private void Awake()
 	{
 		instance = this;
@@ -20,7 +25,7 @@ public class DiscordWebhook : MonoBehaviour
 	/// </summary>
 	public async void SendDiscordMessage(string message)
 	{
-		string requestUri = "https://discord.com/api/webhooks/YOUR_WEBHOOK_ID/YOUR_WEBHOOK_TOKEN";
+		string requestUri = WebhookUrl;
 		// The message goes into the JSON string as-is.
 		StringContent content = new StringContent("{\"content\": \"" + message + "\"}", Encoding.UTF8, "application/json");
 		try

@@ -120,6 +120,7 @@ namespace Host
             p.Add<Image>();
             p.Add<CanvasGroup>();
             p.Add<ReactToPointer>();
+            p.Add<ScrollItemDragForwarder>().enabled = false;
             p.Add<IngredientInfo>(i =>
             {
                 i.ingredientImage = Go("IngredientImage", p).Add<Image>();
