@@ -12,6 +12,11 @@ namespace Host
         /// <summary>The full game's version string; a build whose version contains "demo" is the demo.</summary>
         public const string FullVersion = "1.0.0-full";
 
+        static WebhookServer webhook;
+
+        /// <summary>The local replacement for the feedback webhook, which every run on this machine posts to.</summary>
+        public static WebhookServer Webhook => webhook ??= new WebhookServer();
+
         /// <summary>Forgets any previous run and sets up a new one with its saves in dataFolder.</summary>
         public static void Setup(string dataFolder, string version = FullVersion)
         {
@@ -20,6 +25,7 @@ namespace Host
             HostSettings.Version = version;
             Directory.CreateDirectory(dataFolder);
             Tables.UseLocalSheets();
+            DiscordWebhook.WebhookUrl = Webhook.Url;
             Engine.RegisterScene("MainMenu", Scenes.BuildMainMenu);
             Engine.RegisterScene("Game", Scenes.BuildGame);
         }

@@ -19,10 +19,13 @@ namespace Host
             Go("LevelManager").Add<LevelManager>();
             Menu menu = MenuCanvas(Go("MenuCanvas"), null, false);
             MainMenuJobs(menu);
+            MainMenuLinks(menu);
         }
 
         /// <summary>The main menu's objects of the jobs that start there (difficulty, level, links, ...).</summary>
         static partial void MainMenuJobs(Menu menu);
+
+        static partial void MainMenuLinks(Menu menu);
 
         /// <summary>The menu: its screens, the main panel's buttons, the settings panel with its controls.</summary>
         static Menu MenuCanvas(GameObject canvas, GameObject gameCanvas, bool pauseMenu)

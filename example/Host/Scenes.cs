@@ -49,7 +49,9 @@ namespace Host
             GameObject audio = Go("Audio");
             foreach (string name in AudioNames)
                 Sound(name, audio.transform);
-            Sounds(audio.Add<GameAudioManager>(), audio.transform);
+            GameAudioManager effects = audio.Add<GameAudioManager>();
+            Sounds(effects, audio.transform);
+            AudioObjects(effects);
             Sounds(Go("UIAudio").Add<UIAudioManager>(), null);
 
             GameObject music = Go("Music");

@@ -9,7 +9,8 @@ namespace UnityEngine
         static void Write(string level, object message)
         {
             string line = level + (message ?? "Null");
-            Engine.Log.Add(line);
+            lock (Engine.Log)
+                Engine.Log.Add(line);
             if (StandIn.HostSettings.Verbose)
                 Console.WriteLine(line);
         }
