@@ -170,7 +170,7 @@ namespace Host
             order.GetComponent<CanvasGroup>().alpha = 0f;
             Panel("Bubble", order);
             more?.Invoke(p);
-            MonoBehaviour visitor = p.GetComponent<MonoBehaviour>();
+            MonoBehaviour visitor = p.GetComponents<MonoBehaviour>()[^1];
             Button("Reject", order, visitor, "RejectOffer");
             Button("Accept", order, visitor, "AcceptOrder");
             GameObject patienceParent = Go("PatienceParent", order);
