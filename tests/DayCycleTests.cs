@@ -52,11 +52,13 @@ public class DayCycleTests : GameTest
         GameObject open = Order(4011, 2);
         GameObject unidentified = Order(4006, 0);
         GameObject experiment = Order(4001, 0).Tagged("Dangerous Experiment");
+        M.ordersTakenToday.Add(open);
         M.goldAmount += 30;
 
         GameObject panel = EndDay();
         Assert.Equal("+30", panel.transform.Find("EndDayPanel/GoldAmountChange").GetComponent<TMP_Text>().text);
         Assert.Equal("0", panel.transform.Find("EndDayPanel/ReputationAmountChange").GetComponent<TMP_Text>().text);
+        Assert.Equal(1, panel.transform.Find("EndDayPanel/OrdersTakenScrollView/Viewport/OrdersTakenContent").childCount);
         Assert.True(Timer.mapButton.activeSelf && Timer.buildButton.activeSelf);
         Assert.False(GameObject.Find("Timer"));
 
@@ -129,6 +131,7 @@ public class DayCycleTests : GameTest
         // The map to the sanctuary; its header shows the figures changed meanwhile.
         M.goldAmount = 345;
         Click("SanctuaryButton");
+        Assert.True(M.isSceneTransitionInProgress);
         Travel(M.sanctuaryParent);
         Assert.False(M.shopParent.activeSelf);
         Assert.Equal("345", M.goldAmountText.text);
