@@ -50,6 +50,7 @@ public class DayCycleTests : GameTest
         OpenShop();
         GameObject expiring = Order(4019, 0);
         GameObject open = Order(4011, 2);
+        GameObject due = Order(4013, 1);
         GameObject unidentified = Order(4006, 0);
         GameObject experiment = Order(4001, 0).Tagged("Dangerous Experiment");
         M.ordersTakenToday.Add(open);
@@ -69,7 +70,7 @@ public class DayCycleTests : GameTest
         Engine.Step();
         Transform report = GameObject.Find("CraftsReport").transform;
         Assert.Equal(1, report.Find("OrdersExpiredScrollView/Viewport/OrdersExpiredContent").childCount);
-        Assert.Equal(1, report.Find("OrdersLeftScrollView/Viewport/OrdersLeftContent").childCount);
+        Assert.Equal(2, report.Find("OrdersLeftScrollView/Viewport/OrdersLeftContent").childCount);
         Assert.False(report.Find("OrdersCraftedScrollView").gameObject.activeSelf);
 
         int reputation = M.reputationAmount;
@@ -78,8 +79,9 @@ public class DayCycleTests : GameTest
         Assert.Equal(2, M.day);
         Assert.Equal(reputation - 6, M.reputationAmount);
         Assert.True(expiring == null);
-        Assert.Equal(new[] { open, unidentified, experiment }, M.activeOrders);
-        Assert.Equal(1, open.GetComponent<RecipeInfo>().daysLeft);
+        Assert.Equal(new[] { open, due, unidentified, experiment }, M.activeOrders);
+        Assert.Equal((1, 0), (open.GetComponent<RecipeInfo>().daysLeft, due.GetComponent<RecipeInfo>().daysLeft));
+        Assert.True(due.transform.Find("ExpiredIndicator").gameObject.activeSelf);
         Assert.False(unidentified.transform.Find("ExpiredIndicator").gameObject.activeSelf);
         Assert.False(experiment.transform.Find("ExpiredIndicator").gameObject.activeSelf);
         Assert.False(Timer.mapButton.activeSelf);

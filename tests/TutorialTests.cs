@@ -29,7 +29,11 @@ public class TutorialTests : GameTest
     [Fact]
     public void NewTutorialGameStopsTheShopAndTheCatsStepsFollowEachOther()
     {
-        Host.Play.OpenShop(tutorial: true);
+        Host.Boot.Start();
+        Engine.Step();
+        Host.Play.SetTutorial(true);
+        Host.Play.NewGame();
+        Host.Play.ChooseDifficulty("Normal");
         Assert.True(Manager.enabled);
         Assert.True(GameManager.Instance.didStartWithTutorial);
         Assert.Null(GameObject.Find("Timer"));

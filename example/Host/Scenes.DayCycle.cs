@@ -48,11 +48,12 @@ namespace Host
             }
 
             // The sign's frames and icons, chosen by index at a new game and restored from the save.
-            for (int i = 0; i < 3; i++)
-            {
-                m.shopSignFrameSprites.Add(Art("sign_frame_" + i));
-                m.shopSignIconSprites.Add(Art("sign_icon_" + i));
-            }
+            if (m.shopSignFrameSprites.Count == 0)
+                for (int i = 0; i < 3; i++)
+                {
+                    m.shopSignFrameSprites.Add(Art("sign_frame_" + i));
+                    m.shopSignIconSprites.Add(Art("sign_icon_" + i));
+                }
 
             GameObject speed = Go("GameSpeed", g.Canvas);
             GameSpeedManager speedManager = speed.Add<GameSpeedManager>();
