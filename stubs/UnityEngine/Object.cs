@@ -122,7 +122,14 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) => Engine.FindObjects(type, false).FirstOrDefault();
 
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjects(type, false).ToArray();
+        /// <summary>The array's element type is the type asked for, as in the engine, so `(T[])FindObjectsOfType(typeof(T))` works.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Object[] found = Engine.FindObjects(type, false).ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
 
         public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
 
