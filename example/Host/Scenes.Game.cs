@@ -224,7 +224,7 @@ namespace Host
             Panel("ShopSignIcon", sign);
 
             GameObject difficultyPanel = DifficultyPanel(shop);
-            GameObject customizationPanel = Panel("CustomizationPanel", shop, false);
+            GameObject customizationPanel = CustomizationPanel(g);
 
             g.Shop.Add<ShopTimer>(t =>
             {

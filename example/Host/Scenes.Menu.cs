@@ -45,6 +45,8 @@ namespace Host
             Button confirm = Button("ConfirmNewGame", warning, menu, nameof(global::Menu.ResetSave));
             confirm.onClick.AddPersistentListener(menu, nameof(global::Menu.Continue));
             Button resume = Button("ResumeButton", screens[4], menu, nameof(global::Menu.OnCancelKey));
+            resume.gameObject.At(0, 300);
+            Button("PauseSettingsButton", screens[4]).onClick.AddPersistentListener(menu, nameof(global::Menu.OpenPanel), 3);
             Button("MainMenuButton", screens[4], menu, nameof(global::Menu.MainMenu));
 
             Settings settings = SettingsPanel(screens[3]);
@@ -107,7 +109,7 @@ namespace Host
                     .Set("ShadowQuality", Dropdown("ShadowQuality", box, 3))
                     .Set("VFXQuality", Dropdown("VFXQuality", box, 3))
                     .Set("PostProcessing", Dropdown("PostProcessing", box, 3))
-                    .Set("ControlButtons", new ControlButton[0]);
+                    .Set("ControlButtons", ControlsContent(contents[1].transform, box));
             });
             for (int i = 0; i < 2; i++)
                 tabs[i].GetComponent<Button>().onClick.AddPersistentListener(settings, "OpenPanel", i);
