@@ -151,7 +151,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void NewGameCustomizationDressesTheShopAndIsKept()
+    public void NewGameCustomizationDressesTheShop()
     {
         Host.Play.OpenShop();
         Click("ShopSignFrameButtons/Frame2");
@@ -164,7 +164,8 @@ public class MenuTests : GameTest
 
         Click("CustomizationContinueButton");
         Assert.True(Engine.RunUntil(() => GameObject.Find("CustomizationPanel") == null, 1f));
-        AssertShopDressed();
+        Assert.Equal(("sign_frame2", "sign_icon3"), (Sprite("ShopSign/ShopSignFrame"), Sprite("ShopSign/ShopSignIcon")));
+        Assert.Equal("tekir", GameObject.Find("Familiar/SkeletonGraphic (Familiar)").GetComponent<SkeletonGraphic>().Skeleton.Skin.Name);
 
         // The choice reaches disk with the run's save on quit.
         Assert.False(File.Exists(GameFile));
@@ -173,12 +174,6 @@ public class MenuTests : GameTest
     }
 
     static string Sprite(string name) => GameObject.Find(name).GetComponent<Image>().sprite.name;
-
-    static void AssertShopDressed()
-    {
-        Assert.Equal(("sign_frame2", "sign_icon3"), (Sprite("ShopSign/ShopSignFrame"), Sprite("ShopSign/ShopSignIcon")));
-        Assert.Equal("tekir", GameObject.Find("Familiar/SkeletonGraphic (Familiar)").GetComponent<SkeletonGraphic>().Skeleton.Skin.Name);
-    }
 
     [Fact]
     public void ASignButtonOutsideTheTwoGroupsChangesNothing()
