@@ -137,17 +137,4 @@ public class FamiliarTests : GameTest
         Engine.Run(1.5f);
         Assert.Equal("cat-sleep-idle", Animation);
     }
-
-    [Fact]
-    public void SkinButtonChoosesTheFamiliarsSkinNameAndSavedId()
-    {
-        Host.Play.OpenShop();
-        GameObject panel = GameObject.Find("FamiliarCustomizationPanel");
-        Pointer.Click(panel.transform.Find("FamiliarButtons").GetChild(2).gameObject);
-
-        Assert.Equal(2, Save.instance.Game.GetFamiliarSpriteId(0));
-        Assert.Equal("Lucipurr", panel.GetComponent<FamiliarCustomizationPanel>().nameText.text);
-        Assert.Equal("orange", panel.GetComponent<FamiliarCustomizationPanel>().familiarImage.sprite.name);
-        Assert.Equal("orange", Familiar.transform.GetChild(0).GetComponent<SkeletonGraphic>().Skeleton.Skin.Name);
-    }
 }

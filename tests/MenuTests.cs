@@ -157,7 +157,7 @@ public class MenuTests : GameTest
         Click("ShopSignFrameButtons/Frame2");
         Click("ShopSignIconButtons/Icon3");
         Click("FamiliarButtons/Familiar3");
-        Assert.Equal(("sign_frame2", "sign_icon3", "familiar3"), (Sprite("SignFramePreview"), Sprite("SignIconPreview"), Sprite("FamiliarPreview")));
+        Assert.Equal(("sign_frame2", "sign_icon3", "tekir"), (Sprite("SignFramePreview"), Sprite("SignIconPreview"), Sprite("FamiliarPreview")));
         Assert.Equal("Pix", GameObject.Find("FamiliarName").GetComponent<TMP_Text>().text);
         GameData game = Save.instance.Game;
         Assert.Equal((2, 3, 3), (game.GetShopSignFrameId(), game.GetShopSignIconId(), game.GetFamiliarSpriteId()));

@@ -91,7 +91,7 @@ namespace Host
             {
                 m.shopSignFrameSprites.Add(Art("sign_frame" + i));
                 m.shopSignIconSprites.Add(Art("sign_icon" + i));
-                m.familiarSprites.Add(Art("familiar" + i));
+                m.familiarSprites.Add(Art(FamiliarSkins[i]));
             }
             GameObject panel = Panel("CustomizationPanel", g.Shop, false);
             ShopSignCustomizationPanel sign = panel.Add<ShopSignCustomizationPanel>(s =>

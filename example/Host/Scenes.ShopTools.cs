@@ -45,22 +45,6 @@ namespace Host
                 i.cooldownIndicator = Countdown("CooldownIndicator", hexanator);
             });
 
-            // The familiar's skin choice in the new game's customization panel: one button per skin, the sibling index is the id.
-            foreach (string skin in FamiliarSkins)
-                m.familiarSprites.Add(Art(skin));
-            GameObject panel = Go("FamiliarCustomizationPanel", shop.Find("CustomizationPanel"));
-            panel.Add<FamiliarCustomizationPanel>(p =>
-            {
-                p.familiarImage = Go("FamiliarImage", panel).Add<Image>();
-                p.nameText = Text("FamiliarName", panel);
-                p.familiar = m.familiar.gameObject;
-            });
-            GameObject buttons = Go("FamiliarButtons", panel);
-            foreach (string skin in FamiliarSkins)
-            {
-                Button b = Button(skin, buttons);
-                b.onClick.AddPersistentListener(b.gameObject.Add<FamiliarCustomizationButton>(), nameof(FamiliarCustomizationButton.ChangeSprite));
-            }
         }
 
         /// <summary>The familiar's skeleton: its cat animations and the five skins.</summary>
