@@ -147,9 +147,9 @@ namespace Host
             Panel("GoldImage", c);
             Panel("InventoryButton", c);
 
-            GameObject inventory = Panel("Inventory", c);
+            GameObject inventory = Panel("Inventory", c).At(-600f, 0f);
             inventory.Add<PanelDrawer>(d => d.closedX = -600f);
-            m.inventoryContent = Go("InventoryContent", inventory).transform;
+            m.inventoryContent = InventoryList(inventory);
             GameObject orders = Panel("Orders", c);
             orders.Add<PanelDrawer>(d => d.closedX = 600f);
             m.ordersContent = Go("OrdersContent", orders).transform;

@@ -129,6 +129,9 @@ namespace Host
                 i.discountLabel = Panel("DiscountLabel", p, false);
                 Text("DiscountText", i.discountLabel);
             });
+            // The inventory's tabs hide cards out of the layout and let a drag on a card scroll the list.
+            p.Add<LayoutElement>();
+            p.Add<ScrollItemDragForwarder>().enabled = false;
         });
 
         /// <summary>A recipe or order card: recipe and item images, the expired marker, tooltip.</summary>

@@ -175,10 +175,18 @@ public static class LeanTween
 {
     static readonly List<LTDescr> tweens = new List<LTDescr>();
 
+    // As LeanTween does, a frame first updates every tween, then removes the finished ones and calls their onComplete,
+    // and a tween started there takes the finished one's slot: a chained step loop keeps its place before a tween
+    // started later on the same property, and starts from the value that tween set this frame.
+    static int reusedSlot = -1;
+
     static LTDescr Add(GameObject target, float time, Func<Vector4> getFrom, Vector4 to, Action<Vector4> apply)
     {
         var d = new LTDescr { target = target, hasTarget = target is not null, time = time, getFrom = getFrom, to = to, apply = apply };
-        tweens.Add(d);
+        if (reusedSlot >= 0 && reusedSlot <= tweens.Count)
+            tweens.Insert(reusedSlot++, d);
+        else
+            tweens.Add(d);
         return d;
     }
 
@@ -392,6 +400,7 @@ public static class LeanTween
 
     internal static void Tick()
     {
+        var finished = new List<LTDescr>();
         foreach (LTDescr d in tweens.ToArray())
         {
             if (d.cancelled)
@@ -412,7 +421,8 @@ public static class LeanTween
             }
             try
             {
-                Advance(d, dt);
+                if (Advance(d, dt))
+                    finished.Add(d);
             }
             catch (Exception e)
             {
@@ -420,9 +430,30 @@ public static class LeanTween
                 StandIn.Engine.LogException(e);
             }
         }
+        foreach (LTDescr d in finished)
+        {
+            if (d.cancelled)
+                continue;
+            reusedSlot = tweens.IndexOf(d);
+            tweens.Remove(d);
+            try
+            {
+                d.onComplete?.Invoke();
+                d.onCompleteParam?.Invoke(d.onCompleteParamValue);
+            }
+            catch (Exception e)
+            {
+                StandIn.Engine.LogException(e);
+            }
+            finally
+            {
+                reusedSlot = -1;
+            }
+        }
     }
 
-    static void Advance(LTDescr d, float dt)
+    /// <summary>Moves a tween on by dt; true when it has ended and its onComplete is due.</summary>
+    static bool Advance(LTDescr d, float dt)
     {
         if (!d.started)
         {
@@ -434,7 +465,7 @@ public static class LeanTween
         float ratio = d.time <= 0f ? 1f : Mathf.Clamp01(d.passed / d.time);
         ApplyAt(d, d.reversed ? 1f - ratio : ratio);
         if (ratio < 1f)
-            return;
+            return false;
 
         bool finite = d.loopsLeft > 0;
         if (d.loopType != LeanTweenType.once && (d.loopsLeft < 0 || --d.loopsLeft > 0))
@@ -442,13 +473,14 @@ public static class LeanTween
             d.passed = 0f;
             if (d.loopType == LeanTweenType.pingPong)
                 d.reversed = !d.reversed;
-            return;
+            return false;
         }
-        tweens.Remove(d);
         if (d.loopType != LeanTweenType.once && !finite)
-            return;
-        d.onComplete?.Invoke();
-        d.onCompleteParam?.Invoke(d.onCompleteParamValue);
+        {
+            tweens.Remove(d);
+            return false;
+        }
+        return true;
     }
 
     static void ApplyAt(LTDescr d, float t)

@@ -1,0 +1,136 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// What the player does at the crafting station's cauldron side, shared by the brewing and mortar tests. The run is a
+/// new game whose difficulty panel is left open, so no visitor comes to the shop meanwhile.
+/// </summary>
+public abstract class StationTest : GameTest
+{
+    protected GameManager M => GameManager.Instance;
+
+    protected static GameObject Find(string name) => GameObject.Find(name);
+
+    protected void OpenShop(bool tutorial = false) => Host.Play.OpenShop(tutorial, difficulty: null);
+
+    /// <summary>The order note a visitor's Accept leaves on the counter (Customer.AcceptOrder), picked up by the player.</summary>
+    protected GameObject TakeOrder(int recipeId, int daysLeft)
+    {
+        GameObject note = Object.Instantiate(M.orderPrefab, M.customerTargetSlots[0]);
+        var info = note.GetComponent<RecipeInfo>();
+        info.recipe = M.recipes.GetRecipeById(recipeId);
+        info.daysLeft = daysLeft;
+        info.goldOffered = 20;
+        Engine.Step();
+        Pointer.Click(note);
+        Engine.Run(0.6f);
+        return M.activeOrders.Last();
+    }
+
+    protected void GoToStation() => Host.Play.GoTo(M.craftingStationParent);
+
+    /// <summary>Clicks the cauldron and, in its picker, the entry of the order (or the custom potion with 0).</summary>
+    protected void Pick(int recipeId)
+    {
+        Pointer.Click(Find("Cauldron"));
+        Engine.Run(0.3f);
+        Transform content = Find("RecipeSelectionPanelContent").transform;
+        GameObject entry = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).gameObject)
+            .First(e => recipeId == 0 ? e.name.StartsWith("CustomPotion") : e.GetComponent<RecipeInfo>().id == recipeId);
+        Pointer.Click(entry);
+        Engine.Run(0.5f);
+    }
+
+    /// <summary>Opens a box and drags the named ingredient from its panel to the object "to" (or to a point off any tool).</summary>
+    protected void Drop(string box, string ingredient, GameObject to)
+    {
+        Pointer.Click(Find(box));
+        Engine.Step();
+        Transform list = Find("IngredientSelectionPanel(Clone)").transform.Find("IngredientSelectionPanel");
+        GameObject card = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).gameObject)
+            .First(c => c.GetComponent<IngredientInfo>().ingredientName == ingredient);
+        Pointer.Drag(card, to != null ? (Vector2)to.transform.position : new Vector2(-700, 350));
+        Engine.Run(0.5f);
+    }
+
+    /// <summary>Crushes pestle targets with downward strokes of the pestle until the mortar has none left to show.</summary>
+    protected void Crush(int strokes)
+    {
+        GameObject pestle = Find("Pestle");
+        for (int i = 0; i < strokes; i++)
+        {
+            Assert.True(Engine.RunUntil(() => Find("PestleTargetPrefab(Clone)") is GameObject t && t.GetComponent<CircleCollider2D>().enabled
+                && (Vector2)pestle.transform.position == (Vector2)pestle.GetComponent<Pestle>().originalPos, 2f));
+            Pointer.Drag(pestle, Find("PestleTargetPrefab(Clone)").transform.position, steps: 2);
+        }
+    }
+
+    /// <summary>A mineral ground in the mortar (three strokes) and its dust dragged into the cauldron.</summary>
+    protected void Grind(string mineral)
+    {
+        Drop("Minerals Box", mineral, Find("Mortar"));
+        Crush(3);
+        Assert.True(Engine.RunUntil(() => Find("PileOfDust(Clone)") is GameObject d && d.GetComponent<PileOfDust>().isDraggable, 3f));
+        Pointer.Drag(Find("PileOfDust(Clone)"), Find("Cauldron").transform.position);
+        Engine.Run(0.6f);
+    }
+
+    /// <summary>Turns the spoon around the cauldron in strokes of 30 degrees.</summary>
+    protected void Stir(int strokes)
+    {
+        GameObject spoon = Find("Spoon");
+        Vector2 center = Find("Cauldron").transform.position;
+        for (int i = 0; i < strokes; i++)
+        {
+            Vector2 at = (Vector2)spoon.transform.position - center;
+            float angle = Mathf.Atan2(at.y, at.x) + 30f * Mathf.Deg2Rad;
+            Pointer.Drag(spoon, center + new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) * 100f, steps: 1);
+        }
+    }
+
+    protected static int Amount(string name) => GameManager.Instance.ingredientsInInventory
+        .Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.ingredientName == name).Sum(i => i.ingredientAmount);
+
+    protected static float Rating => Find("StarRating").GetComponent<StarRating>().rating;
+}
+
+public class BrewingTests : StationTest
+{
+    [Fact]
+    public void BrewingAnOrderMakesItReadyWithItsStars()
+    {
+        OpenShop();
+        GameObject order = TakeOrder(4001, 3);
+        GoToStation();
+
+        Pick(4001);
+        Assert.True(M.isBrewingPotion);
+        Assert.Equal(3, GameObject.FindGameObjectsWithTag("IngredientSlot").Length);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Grind("SILVER");
+        Assert.Equal(new[] { "ROSE", "ROSE", "SILVER" }, GameObject.FindGameObjectsWithTag("IngredientSlot").Select(s => s.transform.GetChild(0).GetComponent<IngredientInfo>().ingredientName));
+        Assert.NotNull(Find("CauldronStirringMinigame(Clone)"));
+
+        Stir(12);
+        Assert.True(Engine.RunUntil(() => Find("ResultSlot(Clone)")?.transform.childCount > 0, 10f));
+        Engine.Run(0.5f);
+        Assert.Equal(5f, Rating);
+        Pointer.Click(Find("ResultSlot(Clone)").transform.GetChild(0).gameObject);
+        Engine.Run(0.5f);
+
+        var info = order.GetComponent<RecipeInfo>();
+        Assert.True(info.isReady);
+        Assert.Equal(5f, info.starRating);
+        Assert.Equal(1, M.numOfPotionsBrewed);
+        Assert.Contains(order, M.ordersCraftedToday);
+        Assert.False(M.isBrewingPotion);
+        Assert.Null(Find("RecipeProgressPanel(Clone)"));
+        Assert.Equal(0, Amount("ROSE"));
+        Assert.Equal(1, Amount("SILVER"));
+        Assert.Empty(M.ingredientsBuffer);
+    }
+}
