@@ -173,23 +173,23 @@ public class RecipeInfo : MonoBehaviour, IPointerClickHandler, IBeginDragHandler
         {
             // Cards on an order show name, type, description and ingredients, without days or
             // coins.
-            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
+            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
         }
         else if (recipe.Type == "Charm" || recipe.Type == "Curse")
         {
             // Inside the enchantment minigame the card omits days left and coins offered.
             if (transform.parent.name == "Enchantment Minigame(Clone)")
             {
-                GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
+                GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
             }
             else
             {
-                GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString();
+                GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString();
             }
         }
         else
         {
-            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString();
+            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString();
         }
 
         // Later tooltip assignments in this method overwrite earlier ones, so the order of these
@@ -198,21 +198,21 @@ public class RecipeInfo : MonoBehaviour, IPointerClickHandler, IBeginDragHandler
         if (isReady || transform.parent.name == "OrderSelectionPanel")
         {
             string starRatingText = GetStarRatingText(starRating);
-            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString() + "<br>" + starRatingText;
+            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br><sprite name=days_left> " + daysLeft.ToString() + " <sprite name=gold_offered> " + goldOffered.ToString() + "<br>" + starRatingText;
         }
 
         // Runs after the ready block, so an unidentified potion or a result slot card always ends
         // up with only name, type and description, even when ready.
         if(!isIdentified || transform.parent.name.StartsWith("ResultSlot"))
         {
-            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";");
+            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";");
         }
 
         // Runs last, so a card in the discovered potions list always shows name, description and
         // ingredients, whatever the earlier blocks set.
         if (transform.parent.name == "DiscoveredPotionsContent")
         {
-            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
+            GetComponent<ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + "><br>" + localizedRecipeDescription.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "<br>" + ingredientsInfoText;
         }
     }
 
