@@ -132,5 +132,191 @@ public class BrewingTests : StationTest
         Assert.Equal(0, Amount("ROSE"));
         Assert.Equal(1, Amount("SILVER"));
         Assert.Empty(M.ingredientsBuffer);
+
+        // A ready order is no longer offered.
+        Pointer.Click(Find("Cauldron"));
+        Engine.Run(0.3f);
+        Assert.Equal(new[] { "CustomPotion(Clone)" }, Entries());
+    }
+
+    static string[] Entries()
+    {
+        Transform content = Find("RecipeSelectionPanelContent").transform;
+        return Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).name).ToArray();
+    }
+
+    [Fact]
+    public void ThePickerListsOpenPotionOrdersSoonestDueFirstThenTheCustomPotion()
+    {
+        OpenShop();
+        TakeOrder(4002, 3);
+        TakeOrder(4001, 1);
+        TakeOrder(4003, 0);
+        TakeOrder(4025, 2);
+        GoToStation();
+
+        Pointer.Click(Find("Cauldron"));
+        Engine.Run(0.3f);
+
+        Transform content = Find("RecipeSelectionPanelContent").transform;
+        Assert.Equal(new[] { "Recipe(Clone)", "Recipe(Clone)", "CustomPotion(Clone)" }, Entries());
+        Assert.Equal(new[] { 4001, 4002 }, new[] { 0, 1 }.Select(i => content.GetChild(i).GetComponent<RecipeInfo>().id));
+    }
+
+    [Fact]
+    public void WhileBrewingTheCauldronOpensNoPickerAndTheChestStaysShut()
+    {
+        OpenShop();
+        GoToStation();
+        GameObject chest = Find("CraftingStationChest");
+        var chestArt = chest.transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState;
+        Pointer.Enter(chest);
+        Assert.Equal("Close-to-open", chestArt.GetCurrent(0).Animation.Name);
+        Pointer.Exit();
+        Assert.Equal("open-to-close", chestArt.GetCurrent(0).Animation.Name);
+
+        Pick(0);
+        Assert.True(M.isBrewingPotion);
+        Pointer.Click(Find("Cauldron"));
+        Engine.Run(0.3f);
+        Assert.Null(Find("RecipeSelectionPanel(Clone)"));
+        string shut = chestArt.GetCurrent(0).Animation.Name;
+        Pointer.Enter(chest);
+        Assert.Equal(shut, chestArt.GetCurrent(0).Animation.Name);
+    }
+
+    [Fact]
+    public void TheStirBarFollowsTheRecipeAndLastsSixSecondsWith101003()
+    {
+        OpenShop();
+        UnlockablesManager.Instance.UnlockUnlockable(101003);
+        TakeOrder(4001, 3);
+        GoToStation();
+        Pick(4001);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Grind("SILVER");
+
+        GameObject minigame = Find("CauldronStirringMinigame(Clone)");
+        Assert.Equal("GGGYYYRRRR", Bar(minigame));
+        Engine.Run(5.3f);
+        Assert.NotNull(Find("CauldronStirringMinigame(Clone)"));
+        Engine.Run(1f);
+        Assert.Null(Find("CauldronStirringMinigame(Clone)"));
+    }
+
+    static string Bar(GameObject minigame) => string.Concat(minigame.GetComponent<BarColorInfoParser>().barParts
+        .Select(p => char.ToUpper(p.GetComponent<Image>().sprite.name["bar_".Length])));
+
+    [Fact]
+    public void TwoRightAndOneWrongAddNothingAndAnUnstirredBrewLosesHalfAStar()
+    {
+        OpenShop();
+        GameObject order = TakeOrder(4001, 3);
+        GoToStation();
+        Pick(4001);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Grind("SULFUR");
+
+        // The indicator rests left of the bar and is never stirred into a zone.
+        Assert.True(Engine.RunUntil(() => Rating != 2f, 9f));
+        Assert.Equal(1.5f, Rating);
+        Assert.True(Engine.RunUntil(() => Find("ResultSlot(Clone)").transform.childCount > 0, 1f));
+        Engine.Run(0.3f);
+        Assert.Equal(1.5f, Rating);
+        Assert.Equal(new[] { Color.green, Color.green, Color.red }, GameObject.FindGameObjectsWithTag("IngredientSlot").Select(s => s.GetComponent<Image>().color));
+        Assert.Equal(Color.red, Find("ResultSlot(Clone)").GetComponent<Image>().color);
+
+        Pointer.Click(Find("ResultSlot(Clone)").transform.GetChild(0).gameObject);
+        Engine.Run(0.5f);
+        Assert.Equal(1.5f, order.GetComponent<RecipeInfo>().starRating);
+    }
+
+    [Fact]
+    public void ASwappedFreeFormBrewBecomesADangerousExperimentOrder()
+    {
+        OpenShop();
+        GoToStation();
+        Pick(0);
+        Grind("SULFUR");
+        Drop("Plants Box", "MINT", Find("Cauldron"));
+        Assert.True(Find("StartBrewingButton").GetComponent<Button>().interactable);
+        Drop("Oddities Box", "FAIRY DUST", Find("Cauldron"));
+        Assert.Equal("RRRRRRRRRR", Bar(Find("CauldronStirringMinigame(Clone)")));
+
+        Assert.True(Engine.RunUntil(() => Find("ResultSlot(Clone)").transform.childCount > 0, 9f));
+        GameObject result = Find("ResultSlot(Clone)").transform.GetChild(0).gameObject;
+        Assert.True(result.CompareTag("Dangerous Experiment"));
+        Pointer.Click(result);
+        Engine.Run(0.5f);
+
+        GameObject order = Assert.Single(M.activeOrders);
+        Assert.True(order.CompareTag("Dangerous Experiment"));
+        Assert.True(order.GetComponent<RecipeInfo>().isReady);
+        Assert.Equal(M.ordersContent, order.transform.parent);
+        Assert.Equal(1, M.numOfDangerousExperimentsBrewed);
+        Assert.Null(Find("RecipeProgressPanel(Clone)"));
+        Assert.Equal(new[] { 1, 0, 0 }, new[] { "SULFUR", "MINT", "FAIRY DUST" }.Select(Amount));
+    }
+
+    [Fact]
+    public void EachFullTurnOfTheSpoonPushesTheIndicatorOnce()
+    {
+        OpenShop();
+        TakeOrder(4001, 3);
+        GoToStation();
+        Pick(4001);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Grind("SILVER");
+        Transform indicator = Find("CauldronIndicator").transform;
+        Engine.Run(1f);
+
+        Stir(11);
+        Engine.Run(0.5f);
+        Assert.Equal(-6f, indicator.position.x);
+        Stir(1);
+        Engine.Run(0.5f);
+        Assert.InRange(indicator.position.x, -5.1f, -4.9f);
+        Assert.Equal("Green", indicator.GetComponent<CauldronMinigameIndicator>().zone);
+    }
+
+    [Fact]
+    public void AnIngredientDroppedOffTheCauldronFallsAndIsGoneAfterTenSeconds()
+    {
+        OpenShop();
+        GoToStation();
+        Pick(0);
+        Drop("Plants Box", "ROSE", null);
+
+        GameObject dropped = Find("DraggableIngredient(Clone)");
+        Assert.Equal(1f, dropped.GetComponent<Rigidbody2D>().gravityScale);
+        Engine.Run(9f);
+        Assert.True(dropped);
+        Engine.Run(1f);
+        Assert.False(dropped);
+        Assert.Equal(2, Amount("ROSE"));
+        Assert.Empty(M.ingredientsBuffer);
+    }
+
+    [Fact]
+    public void TheTutorialBoxesOfferOnlyRoseAndSilver()
+    {
+        OpenShop(tutorial: true);
+        GoToStation();
+        Assert.Equal(new[] { "ROSE" }, Offered("Plants Box"));
+        Assert.Equal(new[] { "SILVER" }, Offered("Minerals Box"));
+    }
+
+    string[] Offered(string box)
+    {
+        Pointer.Click(Find(box));
+        Engine.Step();
+        Transform list = Find("IngredientSelectionPanel(Clone)").transform.Find("IngredientSelectionPanel");
+        string[] names = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).GetComponent<IngredientInfo>().ingredientName).ToArray();
+        Pointer.Click(Find("ClickDetectorPanel"));
+        Engine.Run(0.5f);
+        return names;
     }
 }
