@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using Spine.Unity;
-using TMPro;
 using TwoPm.TooltipDemo;
 using UnityEngine;
 using UnityEngine.UI;
@@ -34,6 +32,7 @@ namespace Host
             m.originalCauldronColor = Color.white;
             Go("Center", station).At(0, -150);
             GameObject spoon = Panel("Spoon", station).At(0, -50);
+            // The spoon keeps up with the pointer at 30 frames a second.
             spoon.Add<SpoonAlt>(s => { s.circleCenter = cauldron.transform; s.radius = 100f; s.moveSpeed = 30f; });
             Panel("Grimoire", station).At(-300, 200);
             Go("WarningMessageSpawnPoint", station).At(0, 300);
@@ -96,9 +95,7 @@ namespace Host
         /// <summary>A box on the station that opens its ingredient panel on click.</summary>
         static void Box<T>(string name, Transform station, float x, float y, GameObject clickDetector, GameObject panel, GameObject vertical) where T : MonoBehaviour
         {
-            GameObject box = Panel(name, station).At(x, y);
-            box.Add<HoverAnimation>();
-            box.Add<T>().Set("clickDetectorPanel", clickDetector).Set("ingredientSelectionPanelPrefab", panel).Set("ingredientSelectionPanelVerticalPrefab", vertical);
+            Panel(name, station).At(x, y).Add<T>().Set("clickDetectorPanel", clickDetector).Set("ingredientSelectionPanelPrefab", panel).Set("ingredientSelectionPanelVerticalPrefab", vertical);
         }
 
         /// <summary>The boxes' panel: its first child "IngredientSelectionPanel" holds the cards and closes the panel.</summary>
@@ -154,7 +151,7 @@ namespace Host
                     p.Add<CanvasGroup>();
                     p.Add<FadeAndDestroyObject>();
                     p.Add<CircleCollider2D>(c => { c.radius = 30f; c.isTrigger = true; }).enabled = false;
-                    p.Add<PestleTarget>(t => { t.sparkPrefab = spark; t.sparkPrefabVariant = spark; t.successSprite = Art("pestle_target_success"); });
+                    p.Add<PestleTarget>(t => { t.sparkPrefab = spark; t.successSprite = Art("pestle_target_success"); });
                 });
                 mo.pileOfDustPrefab = Prefab("PileOfDust", p =>
                 {
@@ -206,7 +203,6 @@ namespace Host
                     rp.arrowPrefab = arrow;
                     rp.cauldronMinigamePrefab = minigame;
                     rp.starRating = stars;
-                    rp.activeRecipeDisplayPoint = Go("ActiveRecipeDisplayPoint", p).transform;
                 });
                 Button start = Button("StartBrewingButton", panel, r, nameof(global::RecipeProgressPanel.InstantiateCauldronMinigame), false);
                 start.interactable = false;
@@ -247,7 +243,6 @@ namespace Host
                 b.timer = timer.transform;
                 b.timerImage = Go("TimerFill", p).Add<Image>();
                 b.colorSprites = new List<Sprite> { Art("bar_green"), Art("bar_yellow"), Art("bar_red") };
-                b.colors = new List<Color> { Color.green, Color.yellow, Color.red };
             });
         });
 
