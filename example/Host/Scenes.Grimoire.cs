@@ -14,7 +14,7 @@ namespace Host
         {
             GameManager m = g.Manager;
             GameObject stationClickDetector = ClickDetector(g.Station);
-            GameObject book = Panel("Grimoire", g.Station);
+            GameObject book = g.Station.transform.Find("Grimoire")?.gameObject ?? Panel("Grimoire", g.Station);
             book.Add<HoverAnimation>();
             book.Add<global::Grimoire>(b => b.clickDetector = stationClickDetector).Set("grimoirePanelPrefab", GrimoirePanel());
 
