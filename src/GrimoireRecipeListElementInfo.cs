@@ -80,7 +80,7 @@ public class GrimoireRecipeListElementInfo : MonoBehaviour, IPointerClickHandler
 
 
         // tooltip
-        gameObject.GetComponent<TwoPm.TooltipDemo.ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace(" / z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + ">";
+        gameObject.GetComponent<TwoPm.TooltipDemo.ReactToPointer>().TooltipMessage = "<color=white>" + localizedRecipeName.Replace("/z", ",").Replace("：", ":").Replace("！", "!").Replace("？", "?").Replace("（", "(").Replace("）", ")").Replace("；", ";") + "</color> <sprite name=" + recipe.Type + ">";
     }
 
 

@@ -41,6 +41,8 @@ public class GrimoireTests : GameTest
         string[] names = Listed<GrimoireRecipeListElementInfo>(r => r.localizedRecipeName);
         Assert.Contains("?????", names);
         Assert.All(GameManager.Instance.unlockedPotions, unlocked => Assert.Contains(unlocked, names));
+        // "/z" in a name stands for a comma.
+        Assert.Contains(Listed<TwoPm.TooltipDemo.ReactToPointer>(r => r.TooltipMessage), t => t.Contains("Potion of Fortune, Plenty"));
 
         Pointer.Click(GameObject.Find("CustomersBookmark"));
         Engine.Run(0.2f);
