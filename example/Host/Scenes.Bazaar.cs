@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System.Linq;
+using Spine.Unity;
+using TMPro;
+using TwoPm.TooltipDemo;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Build;
+
+namespace Host
+{
+    /// <summary>The bazaar: twelve stalls (BazaarSlot1-12), the merchant, restock button and the sanctuary's basket and lantern spots it reads.</summary>
+    public static partial class Scenes
+    {
+        static partial void Bazaar(GameRefs g)
+        {
+            GameManager m = g.Manager;
+            Transform bazaar = g.Bazaar.transform;
+            // The bazaar's two tracks, beside the game's others.
+            Music music = GameObject.Find("Music").GetComponent<Music>();
+            music.game = music.game.Concat(new[] { new AudioClip { name = "Bazaar" }, new AudioClip { name = "Bazaar 2" } }).ToArray();
+
+            var slots = new List<Transform>();
+            for (int i = 1; i <= 12; i++)
+                slots.Add(Go("BazaarSlot" + i, bazaar).transform);
+            // The merchant behind the stalls, found by name; child 0 is its animation.
+            GameObject merchant = Panel("Merchant", bazaar);
+            Go("SkeletonGraphic (Merchant)", merchant).Add<SkeletonGraphic>();
+            Go("RestockButtonGoldChangeIndicator", bazaar);
+            Go("BazaarMapButtonArrowSpawnPoint", bazaar);
+
+            // A stall's card shows its discount label first: Starstone picks a stall whose card's first child is hidden.
+            m.ingredientPrefab.transform.Find("DiscountLabel").SetAsFirstSibling();
+
+            BazaarManager manager = g.Bazaar.Add<BazaarManager>(b =>
+            {
+                b.ingredientList = Tables.Ingredients;
+                b.bazaarSlots = slots;
+                b.ingredientPrefab = m.ingredientPrefab;
+                b.repLockPrefab = Prefab("RepLock", p =>
+                {
+                    p.Add<Image>();
+                    p.Add<ReactToPointer>();
+                    p.Add<RepLock>();
+                    Text("RepCost", Panel("Lock", p));
+                });
+                b.displayLastTutorialButton = Button("DisplayLastTutorialButton", bazaar, null, null, false).gameObject;
+                b.sceneTransitionButton = Button("SceneTransitionButton", bazaar).gameObject;
+                b.restockPriceLabel = Panel("RestockPriceLabel", bazaar, false);
+                b.restockCostText = Text("RestockCost", b.restockPriceLabel);
+                GameObject map = Button("MapButton", bazaar, null, null, false).gameObject;
+                map.Add<MapButton>();
+                b.mapButton = map;
+            });
+            manager.bazaarRestockButton = Button("BazaarRestockButton", bazaar, manager, nameof(BazaarManager.RestockBazaarSlots), false).gameObject;
+            Sounds(manager);
+            foreach (AudioSource ambience in manager.bazaarAmbienceSounds)
+                ambience.gameObject.Tagged("BazaarSound");
+
+            // The sanctuary's basket spot (its upgrade is the spot's first child) and lantern spot (a placer),
+            // unless the sanctuary already holds them.
+            if (m.basketSpot == null)
+            {
+                m.basketSpot = Go("BASKET1", g.Sanctuary);
+                m.basketAndPitchforkUpgradeSpots.Add(m.basketSpot);
+            }
+            if (m.lanternSpot == null)
+            {
+                m.lanternSpot = Go("LANTERN1", g.Sanctuary);
+                GameObject lantern = Panel("Lantern", m.lanternSpot, false);
+                Go("SkeletonGraphic (Lantern)", lantern).Add<SkeletonGraphic>();
+                lantern.Add<ReactToPointer>();
+                lantern.Add<Lantern>();
+                m.lanternSpot.Add<SanctuaryUpgradePlacer>(p => p.upgradeObject = lantern);
+                m.sanctuaryUpgradePlacers.Add(m.lanternSpot);
+            }
+        }
+    }
+}
