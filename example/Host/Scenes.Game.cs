@@ -117,11 +117,12 @@ namespace Host
             m.numOfTargetsNeededToHexThieves = 3;
             m.goldReducedColor = new Color32(255, 158, 158, 255);
             m.goldGainedColor = new Color32(158, 255, 176, 255);
-            // The witches the coven can know, 1002-1012, each at familiarity 0, chat 0, not completed.
-            for (int id = 1002; id <= 1012; id++)
+            // Every witch of the table, 1001-1012 in its order (CovenManager pairs witches[i] with the i-th key; CheckForUnlocks
+            // reads each witch's key, 1001's too), each at familiarity 0, not completed, chat at the first scripted line (Chat2).
+            for (int id = 1001; id <= 1012; id++)
             {
                 m.witchFamiliarityLevels[id] = 0;
-                m.witchChatProgresses[id] = 0;
+                m.witchChatProgresses[id] = 2;
                 m.witchCompletionInfoList[id] = false;
             }
         }
