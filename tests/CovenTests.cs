@@ -81,7 +81,7 @@ public class CovenTests : GameTest
         Assert.Equal(0, M.witchFamiliarityLevels[other.id]);
 
         // The next day's witches talk again; a gift at 11 stops at 12.
-        Host.Play.GoTo(M.shopParent);
+        Host.Play.GoTo(M.bazaarParent);
         M.day++;
         M.giftAmount = 1;
         Host.Play.GoTo(M.covenParent);
@@ -176,7 +176,7 @@ public class CovenTests : GameTest
         Assert.True(Steamworks.SteamUserStats.Achievements["Achievement49"]);
 
         // The next day's visit places new witches but shows no second ending.
-        Host.Play.GoTo(M.shopParent);
+        Host.Play.GoTo(M.bazaarParent);
         M.day++;
         Host.Play.GoTo(M.covenParent);
         Assert.Single(M.covenParent.transform.Cast<Transform>(), t => t.name == "SupremeWitchEndingPanel(Clone)");

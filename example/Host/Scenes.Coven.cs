@@ -180,6 +180,9 @@ namespace Host
                     Panel("Crystal" + i, crystals);
                 p.Add<RitualInfo>(r => r.ritualImage = Go("RitualImage", p).Add<Image>());
             });
+            // Entering the sanctuary shows its locked patches' overlay, unless the sanctuary's builder gave one.
+            if (m.lockedFarmingPatchPrefab == null)
+                m.lockedFarmingPatchPrefab = Prefab("LockedFarmingPatch", p => p.Add<Image>());
             if (m.lockedInDemoIndicatorPrefab == null)
                 m.lockedInDemoIndicatorPrefab = Prefab("LockedInDemoIndicator", p =>
                 {
