@@ -36,11 +36,13 @@ public class CovenTests : GameTest
         Assert.Equal(new[] { 1002, 1004, 1008 }, M.unlockedWitchesAtCoven);
         WitchInfo witch = Witch(0);
         int id = witch.id;
+        Assert.Equal(witch.name.ToLower(), witch.witchSkeletonGraphic.skeletonDataAsset.name);
 
         Pointer.Click(Button(witch, "TalkButton"));
         Engine.Run(0.5f);
         WitchChatMessageInfo popup = Popup;
         Assert.Equal(witch.localizedName, popup.witchNameText.text);
+        Assert.Same(witch.witchSkeletonGraphic.skeletonDataAsset, popup.witchSkeletonGraphic.skeletonDataAsset);
         Assert.Equal(M.witchLines.witchLines.Single(l => l.WitchId == id && l.MessageType == "Chat2").Message, popup.witchMessageText.text);
         Assert.Equal(3, M.witchChatProgresses[id]);
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;
-using TMPro;
 using TwoPm.TooltipDemo;
 using UnityEngine;
 using UnityEngine.UI;
