@@ -22,9 +22,6 @@ namespace Host
             var slots = new List<Transform>();
             for (int i = 1; i <= 12; i++)
                 slots.Add(Go("BazaarSlot" + i, bazaar).transform);
-            // The merchant behind the stalls, found by name; child 0 is its animation.
-            GameObject merchant = Panel("Merchant", bazaar);
-            Go("SkeletonGraphic (Merchant)", merchant).Add<SkeletonGraphic>();
             Go("RestockButtonGoldChangeIndicator", bazaar);
             Go("BazaarMapButtonArrowSpawnPoint", bazaar);
 
@@ -44,12 +41,10 @@ namespace Host
                     Text("RepCost", Panel("Lock", p));
                 });
                 b.displayLastTutorialButton = Button("DisplayLastTutorialButton", bazaar, null, null, false).gameObject;
-                b.sceneTransitionButton = Button("SceneTransitionButton", bazaar).gameObject;
+                b.sceneTransitionButton = bazaar.Find("SceneTransitionButton").gameObject;
                 b.restockPriceLabel = Panel("RestockPriceLabel", bazaar, false);
                 b.restockCostText = Text("RestockCost", b.restockPriceLabel);
-                GameObject map = Button("MapButton", bazaar, null, null, false).gameObject;
-                map.Add<MapButton>();
-                b.mapButton = map;
+                b.mapButton = bazaar.Find("MapButton").gameObject;
             });
             manager.bazaarRestockButton = Button("BazaarRestockButton", bazaar, manager, nameof(BazaarManager.RestockBazaarSlots), false).gameObject;
             Sounds(manager);

@@ -82,7 +82,6 @@ namespace Host
             Sounds(audio);
             foreach (AudioSource ambience in audio.covenAmbienceSounds)
                 ambience.gameObject.Tagged("CovenSound");
-            Button("MapButton", coven).gameObject.Add<MapButton>();
 
             GameObject clickDetector = Panel("ClickDetectorPanel", coven, false);
             clickDetector.Add<ClickDetectorPanel>();

@@ -71,6 +71,9 @@ namespace Host
             Grimoire(g);
             PauseMenu(g);
             unlockables.alertPhotobook = g.Manager.alertPhotobook;
+            // Each area's header refreshes the counters after the area's own OnEnable (the altar's reset among them).
+            foreach (GameObject area in new[] { g.Sanctuary, g.Bazaar, g.Station, g.Coven })
+                area.transform.Find("DayInfo").SetAsLastSibling();
         }
 
         static partial void DayCycle(GameRefs g);
