@@ -64,4 +64,20 @@ public class AudioTests : GameTest
         Assert.NotNull(Clone("NewGame"));
         Assert.NotNull(Clone("ButtonClicked"));
     }
+
+    [Fact]
+    public void HoveringAnObjectGrowsItAndPlaysItsSound()
+    {
+        Host.Play.OpenShop(difficulty: null);
+        Host.Play.GoTo(GameManager.Instance.covenParent);
+        GameObject board = GameObject.Find("QuestBoard");
+        Pointer.Enter(board);
+        Engine.Run(0.2f);
+
+        Assert.NotNull(Clone("Bulletin Board Hover"));
+        Assert.Equal(1.05f, board.transform.localScale.x, 3);
+        Pointer.Exit();
+        Engine.Run(0.2f);
+        Assert.Equal(1f, board.transform.localScale.x, 3);
+    }
 }
