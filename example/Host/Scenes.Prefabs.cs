@@ -42,6 +42,7 @@ namespace Host
                 p.Add<TextMeshProUGUI>();
                 p.Add<CanvasGroup>();
                 p.Add<FadeAndDestroyObject>();
+                p.Add<ReputationAmountChangeIndicator>();
             });
             m.repChangeIndicatorInPlacePrefab = InPlaceIndicator("RepChangeIndicatorInPlace");
             m.goldChangeIndicatorInPlacePrefab = InPlaceIndicator("GoldChangeIndicatorInPlace");
@@ -84,24 +85,6 @@ namespace Host
                 p.Add<CircleCollider2D>().isTrigger = true;
             }));
             m.stainSparkleFXPrefab = Prefab("StainSparkleFX", p => p.Add<CanvasGroup>());
-
-            CustomerSpawner s = g.Spawner;
-            s.customerPrefab = Customer("Customer", c => c.Add<Customer>());
-            s.Set("returningCustomerPrefab", Customer("ReturningCustomer", c => c.Tagged("ReturningCustomer").Add<Customer>()));
-            s.thiefPrefab = Customer("Thief", c => c.Tagged("Thief").Add<Thief>());
-            s.fortuneTellingCustomerPrefab = Customer("FortuneTellingCustomer", c => c.Tagged("FortuneTellingCustomer").Add<FortuneCustomer>());
-            s.sleepingGuyPrefab = Customer("SleepingGuy", c => c.Tagged("SleepingSheep").Add<SleepingGuy>());
-            s.Set("sleepingGuyDreamingVariantPrefab", Customer("SleepingGuyDreaming", c => c.Tagged("DreamingSheep").Add<SleepingGuy>()));
-            s.merchantPrefab = Customer("Merchant", c => c.Tagged("Merchant").Add<Merchant>());
-            s.catInSlimePrefab = Customer("CatInSlime", c => c.Tagged("CatInSlime").Add<CatInSlime>());
-            s.Set("catInSlimeHostileVariantPrefab", Customer("CatInSlimeHostile", c => c.Tagged("CatInSlime").Add<CatInSlime>(k => k.isHostileVariant = true)));
-            s.meanSpiritPrefab = Customer("MeanSpirit", c => c.Tagged("Spirit").Add<Spirit>());
-            s.darkSpiritPrefab = Customer("DarkSpirit", c => c.Tagged("Spirit").Add<Spirit>());
-            s.timeSpiritPrefab = Customer("TimeSpirit", c => c.Tagged("Spirit").Add<Spirit>());
-            s.chainSpiritPrefab = Customer("ChainSpirit", c => c.Tagged("Spirit").Add<Spirit>());
-            s.Set("potionJunkiePrefab", Customer("PotionJunkie", c => c.Tagged("PotionJunkie").Add<PotionJunkie>()));
-            s.Set("shadyCustomerPrefab", Customer("ShadyCustomer", c => c.Tagged("ShadyCustomer").Add<Customer>()));
-            s.Set("inspectorPrefab", Customer("Inspector", c => c.Tagged("Inspector").Add<Customer>()));
         }
 
         /// <summary>A hidden radial countdown: the indicator with its CooldownTimer image as child 0.</summary>
@@ -131,7 +114,7 @@ namespace Host
             });
         });
 
-        /// <summary>A recipe or order card: recipe and item images, the expired marker, tooltip.</summary>
+        /// <summary>A recipe or order card: recipe and item images, the expired and open-order markers, layout, tooltip.</summary>
         static GameObject RecipeCard(string name, Action<GameObject> more = null) => Prefab(name, p =>
         {
             p.Add<Image>();
@@ -143,6 +126,8 @@ namespace Host
                 r.itemImage = Go("ItemImage", p).Add<Image>();
             });
             Panel("ExpiredIndicator", p, false);
+            Panel("OrderIndicator", p, false);
+            p.Add<LayoutElement>();
             p.Add<ScrollItemDragForwarder>().enabled = false;
             more?.Invoke(p);
         });
@@ -153,30 +138,6 @@ namespace Host
             p.Add<CanvasGroup>();
             p.Add<FadeAndDestroyObject>();
             Text("Text", p);
-        });
-
-        /// <summary>
-        /// A visitor at the counter: its portrait (Image), spine art, and the speech bubble "Order" (hidden until the
-        /// visitor has arrived) with the reject and accept buttons and the patience bar.
-        /// </summary>
-        static GameObject Customer(string name, Action<GameObject> more) => Prefab(name, p =>
-        {
-            p.transform.localScale = Vector3.zero;
-            p.Add<Image>();
-            p.Add<CanvasGroup>();
-            p.Add<FadeAndDestroyObject>();
-            Go("SkeletonGraphic (Customer)", p).Add<SkeletonGraphic>();
-            GameObject order = Panel("Order", p, false);
-            order.GetComponent<CanvasGroup>().alpha = 0f;
-            Panel("Bubble", order);
-            more?.Invoke(p);
-            MonoBehaviour visitor = p.GetComponent<MonoBehaviour>();
-            Button("Reject", order, visitor, "RejectOffer");
-            Button("Accept", order, visitor, "AcceptOrder");
-            GameObject patienceParent = Go("PatienceParent", order);
-            GameObject patience = Go("Patience", patienceParent);
-            patience.Add<Image>();
-            patience.Add<CustomerPatience>().enabled = false;
         });
     }
 }
