@@ -108,12 +108,11 @@ public class Merchant : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads PriceText directly under Offer, unlike the path SellIngredient uses, so both paths
-    /// must exist in the prefab.
+    /// Reads the price from Offer/PriceLabel/PriceText, where the spawner writes it.
     /// </summary>
     public void CheckIfPlayerCanAffordOfferedIngredient()
     {
-        int price = int.Parse(transform.Find("Order").Find("Offer").Find("PriceText").GetComponent<TMP_Text>().text);
+        int price = int.Parse(transform.Find("Order").Find("Offer").Find("PriceLabel").Find("PriceText").GetComponent<TMP_Text>().text);
 
         if (GameManager.Instance.goldAmount < price)
         {
