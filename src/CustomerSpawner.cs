@@ -379,14 +379,16 @@ public class CustomerSpawner : MonoBehaviour
                 else if (currentCustomerType == meanSpiritPrefab)
                 {
                     // One roll sets the spirit bands: the dark spirit below darkSpiritProbability,
-                    // then the time spirit for the next timeSpiritProbability points. With dark 10
-                    // and time 0, rolls 0..9 give a dark spirit from day 15. The chain spirit is
-                    // never picked here.
+                    // then the time spirit for the next timeSpiritProbability points, then the chain
+                    // spirit for the next chainSpiritProbability points. With dark 10 and time 0,
+                    // rolls 0..9 give a dark spirit from day 15.
                     int rand = Random.Range(0, 100);
                     if (rand < darkSpiritProbability && GameManager.Instance.day >= 15)
                         currentCustomerType = darkSpiritPrefab;
                     else if (rand >= darkSpiritProbability && rand < darkSpiritProbability + timeSpiritProbability && GameManager.Instance.day >= 8)
                         currentCustomerType = timeSpiritPrefab;
+                    else if (rand >= darkSpiritProbability + timeSpiritProbability && rand < darkSpiritProbability + timeSpiritProbability + chainSpiritProbability)
+                        currentCustomerType = chainSpiritPrefab;
                 }
                 
                 SpawnCustomerWithType(currentCustomerType);
@@ -865,7 +867,8 @@ public class CustomerSpawner : MonoBehaviour
         else if (customerType == meanSpiritPrefab || customerType == darkSpiritPrefab || customerType == timeSpiritPrefab || customerType == chainSpiritPrefab)
         {
             // Spirits only scale in. The dark spirit then dims the screen with a hex target, the
-            // time spirit speeds up time, and the mean and chain spirits do nothing more here.
+            // time spirit speeds up time, the chain spirit locks the chest, and the mean spirit
+            // does nothing more here.
             LeanTween.scale(spawnedCustomer, Vector3.one * 1f, customerApproachDuration).setOnComplete(() =>
             {
                 if (customerType == darkSpiritPrefab)
@@ -878,6 +881,11 @@ public class CustomerSpawner : MonoBehaviour
                 else if (customerType == timeSpiritPrefab)
                 {
                     spawnedCustomer.GetComponent<Spirit>().SpeedUpTime();
+                }
+
+                else if (customerType == chainSpiritPrefab)
+                {
+                    spawnedCustomer.GetComponent<Spirit>().LockChest();
                 }
             });
         }
