@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using StandIn;
 using TMPro;
@@ -90,15 +92,17 @@ public class CustomerTests : GameTest
         order.starRating = 5;
         GameObject customer = Arrived("ReturningCustomer", 120f);
         Assert.Equal(order.orderedBy, customer.GetComponent<Image>().sprite.name);
-        int rep = M.reputationAmount, gold = M.goldAmount;
+        M.reputationAmount = 95;
+        int gold = M.goldAmount;
 
         RecipeInfo card = Assert.Single(OpenChest());
         Assert.Equal(order.uniqueOrderId, card.uniqueOrderId);
         DragTo(card, customer);
         Engine.Run(0.6f);
 
-        // 5 stars +3, delivered before the deadline + the recipe's tier, patience bar over half full +1.
-        Assert.Equal(rep + 3 + order.recipe.MaxIngredientTier + 1, M.reputationAmount);
+        // 5 stars +3, delivered before the deadline + the recipe's tier, patience bar over half full +1; 100 unlocks three witches.
+        Assert.Equal(95 + 3 + order.recipe.MaxIngredientTier + 1, M.reputationAmount);
+        Assert.Equal(new[] { 1002, 1004, 1008 }, M.unlockedWitchesAtCoven);
         Assert.Empty(M.activeOrders);
         Assert.True(order == null && customer == null);
         Assert.Null(GameObject.Find("OrderSelectionPanel(Clone)"));
@@ -107,5 +111,243 @@ public class CustomerTests : GameTest
         Pointer.Click(coins.gameObject);
         Pointer.Click(coins.gameObject);
         Assert.Equal(gold + coins.amount, M.goldAmount);
+    }
+
+    /// <summary>A failed brew collected as an order (what DangerousExperiment.OnPointerClick leaves): ready, recipe id 0.</summary>
+    static GameObject DangerousExperiment()
+    {
+        GameObject order = Object.Instantiate(M.dangerousExperimentPrefab, M.ordersContent);
+        order.GetComponent<RecipeInfo>().isReady = true;
+        M.activeOrders.Add(order);
+        return order;
+    }
+
+    /// <summary>Brings the visitor of the spawner's prefab field to a free slot, as the spawner does, and waits for its bubble.</summary>
+    internal static GameObject Spawn(string prefabField)
+    {
+        GameObject[] before = Visitors();
+        M.customerSpawner.SpawnCustomerWithType(Host.Build.Get<GameObject>(M.customerSpawner, prefabField));
+        GameObject visitor = Visitors().Except(before).Single();
+        Transform bubble = visitor.transform.Find("Order");
+        Assert.True(Engine.RunUntil(() => bubble == null || bubble.GetComponent<CanvasGroup>().alpha == 1f, 3f));
+        return visitor;
+    }
+
+    [Fact]
+    public void WrongOrderCostsFiveReputationAndIsUsedUp()
+    {
+        Host.Play.OpenShop();
+        RecipeInfo first = TakeOrder(), second = TakeOrder();
+        first.isReady = second.isReady = true;
+        M.DisableSpawners();
+        Engine.RunUntil(() => Visitors().Length == 0, 10f);
+        GameObject one = Spawn("returningCustomerPrefab"), other = Spawn("returningCustomerPrefab");
+        RecipeInfo wanted = one.GetComponent<Customer>().orderToDeliver.GetComponent<RecipeInfo>();
+        int rep = M.reputationAmount;
+
+        DragTo(OpenChest().First(c => c.uniqueOrderId == wanted.uniqueOrderId), other);
+        Engine.Run(0.6f);
+        Assert.Equal(rep - 5, M.reputationAmount);
+        Assert.True(wanted == null && other == null && one != null);
+        Assert.Single(M.activeOrders);
+        Assert.Empty(Object.FindObjectsOfType<CoinPile>());
+    }
+
+    [Fact]
+    public void DangerousExperimentPaysTheShadyCustomerOrPleasesTheInspector()
+    {
+        Host.Play.OpenShop();
+        DangerousExperiment();
+        M.shopParent.GetComponent<ShopTimer>().remainingTime = 29f;
+        GameObject visitor = null;
+        Assert.True(Engine.RunUntil(() => (visitor = Visitors().FirstOrDefault(v => v.name is "ShadyCustomer(Clone)" or "Inspector(Clone)")) != null, 25f));
+        M.shopParent.GetComponent<ShopTimer>().remainingTime = 150f;
+        M.DisableSpawners();
+        bool shadyFirst = visitor.CompareTag("ShadyCustomer");
+        visitor = Arrived(shadyFirst ? "ShadyCustomer" : "Inspector");
+        Assert.Contains(M.activeOrders[0], M.currentlyAskedOrders);
+
+        foreach (bool shady in new[] { shadyFirst, !shadyFirst })
+        {
+            if (visitor == null)
+            {
+                DangerousExperiment();
+                visitor = Spawn(shady ? "shadyCustomerPrefab" : "inspectorPrefab");
+                M.currentlyAskedOrders.Add(M.activeOrders[0]);
+            }
+            M.reputationAmount = 40;
+            M.goldAmount = 100;
+            DragTo(Assert.Single(OpenChest()), visitor);
+            Engine.Run(0.6f);
+            Assert.Empty(M.activeOrders);
+            Assert.True(visitor == null);
+            if (shady)
+            {
+                // Penalty 4 + 40 / 7 = 9 reputation; 30 + 9 × 5 gold left on the counter.
+                Assert.Equal((31, 75), (M.reputationAmount, Object.FindObjectOfType<CoinPile>().amount));
+            }
+            else
+                Assert.Equal((43, 95), (M.reputationAmount, M.goldAmount));
+            foreach (CoinPile coins in Object.FindObjectsOfType<CoinPile>())
+                Object.Destroy(coins.gameObject);
+            Engine.Step();
+            visitor = null;
+        }
+    }
+
+    [Fact]
+    public void LeftGoldGrowsWithRitualsAndCatnip()
+    {
+        Host.Play.OpenShop();
+        Customer customer = Arrived("Customer").GetComponent<Customer>();
+        foreach (var (ritual, catnip) in new[] { (6101, false), (6303, false), (6303, true), (0, true) })
+        {
+            M.activeRitualId = ritual;
+            M.isCatnipUpgradeUsed = catnip;
+            customer.LeaveGold(50);
+        }
+        Assert.Equal(new[] { 60, 70, 140, 100 }, Object.FindObjectsOfType<CoinPile>().Select(c => c.amount));
+    }
+
+    [Fact]
+    public void PatienceDependsOnRitualsDifficultyAndMusicBox()
+    {
+        Host.Play.OpenShop();
+        M.DisableSpawners();
+        var found = new List<float>();
+        foreach (var (ritual, mode, musicBox) in new[] { (0, "Normal", false), (6101, "Normal", false), (6101, "Chill", false), (6101, "Chill", true), (6103, "Chill", true) })
+        {
+            M.activeRitualId = ritual;
+            M.currentDifficultyMode = mode;
+            M.isMusicBoxUpgradeUsed = musicBox;
+            GameObject customer = Spawn("customerPrefab");
+            Engine.Step();
+            found.Add(customer.transform.Find("Order/PatienceParent/Patience").GetComponent<CustomerPatience>().patience);
+            Pointer.Click(customer.transform.Find("Order/Reject").gameObject);
+            Engine.Run(0.5f);
+        }
+        Assert.Equal(new[] { 5f, 4f, 6f, 7f, 3f }, found);
+    }
+
+    [Fact]
+    public void ImpatientCustomerCostsReputationAndLowReputationIsWarnedOnce()
+    {
+        Host.Play.OpenShop();
+        M.didStartWithTutorial = true;
+        M.reputationAmount = 21;
+        GameObject customer = Arrived("Customer");
+        Assert.True(Engine.RunUntil(() => customer == null, 6f));
+        Assert.Contains(M.reputationAmount, new[] { 18, 19 });
+        Assert.Empty(M.currentCustomerSprites);
+
+        RepLowMessage message = Object.FindObjectOfType<RepLowMessage>();
+        Assert.True(M.isDisplayingDialogueBox);
+        Engine.Run(1f);
+        Pointer.Click(message.transform.Find("Continue").gameObject);
+        Engine.Run(0.5f);
+        Assert.True(message != null);
+        Engine.Run(1f);
+        Pointer.Click(message.transform.Find("Continue").gameObject);
+        Engine.Run(0.5f);
+        Assert.True(message == null);
+        Assert.False(M.isDisplayingDialogueBox);
+        M.reputationAmount = 10;
+        M.UpdateReputationAmountText();
+        Assert.Null(Object.FindObjectOfType<RepLowMessage>());
+    }
+
+    [Fact]
+    public void OrdersDrawerTabsShowOpenOrReadyOrdersByDaysLeft()
+    {
+        Host.Play.OpenShop();
+        RecipeInfo open = TakeOrder(), ready = TakeOrder();
+        ready.isReady = true;
+        Pointer.Click(GameObject.Find("DeliverablesTab"));
+        Assert.Equal((Vector3.zero, true, Vector3.one, false), (open.transform.localScale, open.GetComponent<LayoutElement>().ignoreLayout, ready.transform.localScale, ready.GetComponent<LayoutElement>().ignoreLayout));
+        Pointer.Click(GameObject.Find("OrdersTab"));
+        Assert.Equal((Vector3.one, Vector3.zero), (open.transform.localScale, ready.transform.localScale));
+        Assert.True(open.transform.Find("OrderIndicator").gameObject.activeSelf);
+        Assert.Equal(M.activeOrders.OrderBy(o => o.GetComponent<RecipeInfo>().daysLeft), M.ordersContent.Cast<Transform>().Select(t => t.gameObject));
+    }
+
+    [Fact]
+    public void NewKindOfCustomerIsAnnouncedOnce()
+    {
+        Host.Play.OpenShop();
+        M.reputationAmount = 120;
+        M.UpdateReputationAmountText();
+        var middlers = M.customerSpawner.middlerCustomerSprites;
+        bool MiddlerArrived() => Visitors().Any(v => v.name == "Customer(Clone)" && middlers.Contains(v.GetComponent<Image>().sprite) && v.transform.Find("Order").gameObject.activeSelf);
+        Assert.True(Engine.RunUntil(MiddlerArrived, 200f));
+        Assert.True(M.didShowMiddlerNotification);
+        NewCustomerNotification notice = Object.FindObjectsOfType<NewCustomerNotification>().Single(n => n.transform.GetChild(1).GetComponent<Image>().color == Color.blue);
+        Engine.Run(3f);
+        Assert.True(notice == null);
+        Assert.True(Engine.RunUntil(() => !MiddlerArrived(), 30f) && Engine.RunUntil(MiddlerArrived, 300f));
+        Assert.DoesNotContain(Object.FindObjectsOfType<NewCustomerNotification>(), n => n.transform.GetChild(1).GetComponent<Image>().color == Color.blue);
+    }
+
+    [Fact]
+    public void RatingWidgetAndOrderCardShowStars()
+    {
+        Host.Play.OpenShop();
+        StarRating rating = Object.Instantiate(M.starRatingPrefab, M.shopParent.transform).GetComponent<StarRating>();
+        Engine.Step();
+        rating.UpdateStarRating(3.3f);
+        Image[] stars = rating.GetComponentsInChildren<Image>();
+        Assert.Equal(new[] { 1f, 1f, 1f, 0.3f, 0f }, stars.Select(s => (float)System.Math.Round(s.fillAmount, 2)));
+        Assert.Equal("3.30", rating.ratingText.text);
+        rating.HalfRoundRating();
+        Assert.Equal(3.5f, rating.rating);
+        rating.rating = 3.2f;
+        rating.HalfRoundRating();
+        Assert.Equal(3f, rating.rating);
+        rating.UpdateStarRating(9f);
+        Assert.Equal(("5.00", 5), (rating.ratingText.text, stars.Count(s => s.fillAmount == 1f)));
+
+        string text = rating.gameObject.AddComponent<RecipeInfo>().GetStarRatingText(3.5f);
+        Assert.Equal("<sprite name=star_full><sprite name=star_full><sprite name=star_full><sprite name=star_half><sprite name=star_empty>", text);
+    }
+
+    [Fact]
+    public void NormalSpawnRateShrinksWithTheDayDownToSeven()
+    {
+        Host.Play.OpenShop();
+        foreach (var (day, rate) in new[] { (10, 9.15), (30, 7.0) })
+        {
+            // Back at the shop on the next day, as the map's confirm button brings the player.
+            Host.Play.GoTo(M.craftingStationParent);
+            M.day = day - 1;
+            M.isProceedingToNextDay = true;
+            Host.Play.GoTo(M.shopParent);
+            Assert.Equal(day, Save.instance.Game.GetCurrentDay(0));
+            Assert.Equal(rate, M.customerSpawner.customerSpawnRate, 3);
+        }
+    }
+
+    [Fact]
+    public void OneVisitorOfEachKindAtATimeAndSpiritsOnlyFromDayFour()
+    {
+        Host.Play.OpenShop();
+        M.reputationAmount = 500;
+        M.UpdateReputationAmountText();
+        M.day = 3;
+        string[] kinds = { "Thief", "FortuneTellingCustomer", "SleepingSheep", "Merchant", "CatInSlime", "Spirit" };
+        var seen = new HashSet<string>();
+        for (int frame = 0; frame < 150 * 30; frame++)
+        {
+            Engine.Step();
+            foreach (string kind in kinds)
+            {
+                int count = GameObject.FindGameObjectsWithTag(kind).Length;
+                Assert.True(count <= 1, kind);
+                if (count > 0)
+                    seen.Add(kind);
+            }
+        }
+        Assert.DoesNotContain("Spirit", seen);
+        Assert.True(seen.Count >= 3);
+        M.day = 4;
+        Assert.True(Engine.RunUntil(() => GameObject.FindGameObjectWithTag("Spirit") != null, 600f));
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Coffee.UIEffects;
 using Spine.Unity;
 using TMPro;
@@ -185,9 +186,9 @@ namespace Host
                 s.thiefStealingFrequency = 3f;
                 s.commonerCustomerSprites = new List<Sprite> { Art("uncle"), Art("boy1"), Art("auntie"), Art("girl2"), Art("boy2") };
                 s.middlerCustomerSprites = new List<Sprite> { Art("bard"), Art("catgirl"), Art("orc"), Art("girl3") };
-                s.witchCustomerSprites = new List<Sprite> { Art("good_witch"), Art("wild_witch"), Art("solar_witch"), Art("lunar_witch") };
-                s.lordCustomerSprites = new List<Sprite> { Art("lord") };
-                s.royalCustomerSprites = new List<Sprite> { Art("royal") };
+                s.witchCustomerSprites = new[] { "good_witch", "bad_witch", "wild_witch", "shaman", "mystic", "lunar_witch", "solar_witch", "brewmistress", "ritualist", "timekeeper", "bookworm_witch" }.Select(Art).ToList();
+                s.lordCustomerSprites = new List<Sprite> { Art("fashionista"), Art("doctor"), Art("chef") };
+                s.royalCustomerSprites = new List<Sprite> { Art("queen"), Art("bodyguard"), Art("king") };
             });
             m.customerSpawner = g.Spawner;
             m.randomEncounterManager = slots.Add<RandomEncounterManager>();
