@@ -14,7 +14,7 @@ public class CustomerTests : GameTest
     static GameManager M => GameManager.Instance;
 
     /// <summary>The visitors in the counter slots.</summary>
-    static GameObject[] Visitors() => M.customerSpawner.customerSlots.Where(s => s.childCount > 0).Select(s => s.GetChild(0).gameObject).ToArray();
+    internal static GameObject[] Visitors() => M.customerSpawner.customerSlots.Where(s => s.childCount > 0).Select(s => s.GetChild(0).gameObject).ToArray();
 
     /// <summary>Runs until a visitor of that prefab has arrived and shows its bubble.</summary>
     internal static GameObject Arrived(string prefab, float seconds = 30f)
@@ -37,14 +37,14 @@ public class CustomerTests : GameTest
     }
 
     /// <summary>Opens the chest and returns the cards of the asked orders.</summary>
-    static RecipeInfo[] OpenChest()
+    internal static RecipeInfo[] OpenChest()
     {
         Pointer.Click(GameObject.Find("Chest"));
         Engine.Run(0.3f);
         return GameObject.Find("OrderSelectionPanel(Clone)/OrderSelectionPanel").GetComponentsInChildren<RecipeInfo>();
     }
 
-    static void DragTo(Component card, GameObject visitor) => Pointer.Drag(card.gameObject, visitor.transform.position, 8);
+    internal static void DragTo(Component card, GameObject visitor) => Pointer.Drag(card.gameObject, visitor.transform.position, 8);
 
     [Fact]
     public void AcceptedOfferBecomesAnActiveOrderWhenItsNoteIsPickedUp()
@@ -122,14 +122,14 @@ public class CustomerTests : GameTest
         return order;
     }
 
-    /// <summary>Brings the visitor of the spawner's prefab field to a free slot, as the spawner does, and waits for its bubble.</summary>
-    internal static GameObject Spawn(string prefabField)
+    /// <summary>Brings the visitor of the spawner's prefab field to a free slot, as the spawner does, and waits until it has come in.</summary>
+    internal static GameObject Spawn(string prefabField, bool wait = true)
     {
         GameObject[] before = Visitors();
         M.customerSpawner.SpawnCustomerWithType(Host.Build.Get<GameObject>(M.customerSpawner, prefabField));
         GameObject visitor = Visitors().Except(before).Single();
         Transform bubble = visitor.transform.Find("Order");
-        Assert.True(Engine.RunUntil(() => bubble == null || bubble.GetComponent<CanvasGroup>().alpha == 1f, 3f));
+        Assert.True(!wait || Engine.RunUntil(() => visitor.transform.localScale.x >= 1f && (bubble == null || !bubble.gameObject.activeSelf || bubble.GetComponent<CanvasGroup>().alpha == 1f), 3f));
         return visitor;
     }
 

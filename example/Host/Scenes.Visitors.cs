@@ -252,7 +252,7 @@ namespace Host
         {
             for (int i = 0; i < 3; i++)
             {
-                GameObject piece = Go("Slime" + (i + 1), parent).At(-60 + 60 * i, 0);
+                GameObject piece = Go("Slime" + (i + 1), parent).At(-40 + 40 * i, 0);
                 if (vacuumable)
                     piece.Tagged("SlimePiece");
                 piece.Add<Image>();
