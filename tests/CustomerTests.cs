@@ -288,7 +288,7 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
-    public void RatingWidgetAndOrderCardShowStars()
+    public void RatingWidgetOrderCardAndExpiredOrderPopupShowTheFigures()
     {
         Host.Play.OpenShop();
         StarRating rating = Object.Instantiate(M.starRatingPrefab, M.shopParent.transform).GetComponent<StarRating>();
@@ -307,6 +307,13 @@ public class CustomerTests : GameTest
 
         string text = rating.gameObject.AddComponent<RecipeInfo>().GetStarRatingText(3.5f);
         Assert.Equal("<sprite name=star_full><sprite name=star_full><sprite name=star_full><sprite name=star_half><sprite name=star_empty>", text);
+
+        M.UpdateReputationAmountTextOrderExpired(-6);
+        TMP_Text popup = GameObject.Find("ReputationLostMessageSpawnPoint").GetComponentInChildren<ReputationAmountChangeIndicator>().GetComponent<TMP_Text>();
+        Engine.Step();
+        Assert.Equal("Order Expired: -6 Reputation", popup.text);
+        Engine.Run(1f);
+        Assert.True(popup == null);
     }
 
     [Fact]
@@ -334,9 +341,9 @@ public class CustomerTests : GameTest
         M.day = 3;
         string[] kinds = { "Thief", "FortuneTellingCustomer", "SleepingSheep", "Merchant", "CatInSlime", "Spirit" };
         var seen = new HashSet<string>();
-        for (int frame = 0; frame < 150 * 30; frame++)
+        for (int check = 0; check < 150 * 4; check++)
         {
-            Engine.Step();
+            Engine.Run(0.25f);
             foreach (string kind in kinds)
             {
                 int count = GameObject.FindGameObjectsWithTag(kind).Length;

@@ -143,6 +143,23 @@ public class VisitorTests : GameTest
     }
 
     [Fact]
+    public void HostileCatCallsForTheWandAndItsSlimeWaitsForTheHex()
+    {
+        OpenQuietShop();
+        GameObject cat = Spawn("catInSlimeHostileVariantPrefab");
+        Engine.Run(0.5f);
+        Assert.Single(cat.GetComponentsInChildren<HexTarget>());
+        Assert.True(GameObject.Find("Wand").GetComponent<Coffee.UIEffects.UIEffect>().enabled);
+        Vacuum(cat);
+        Assert.Equal(3, cat.transform.GetChild(0).childCount);
+        // What the hex targets do once dismissed: the slime turns into the vacuumable kind.
+        cat.GetComponent<CatInSlime>().HexSlime();
+        Engine.Run(0.5f);
+        Vacuum(cat);
+        Assert.True(cat.GetComponent<CatInSlime>().didBreakFree);
+    }
+
+    [Fact]
     public void MeanSpiritDrainsReputationUntilFreedAndLeavesUrnGoldAndReputation()
     {
         OpenQuietShop();
@@ -263,6 +280,11 @@ public class VisitorTests : GameTest
         Engine.Step();
         Assert.Equal((100 - price, owned + 1), (M.goldAmount, Owned()));
         Assert.True(Engine.RunUntil(() => merchant == null, 2f));
+
+        merchant = Spawn("merchantPrefab");
+        Pointer.Click(merchant.transform.Find("Order/Reject").gameObject);
+        Assert.True(Engine.RunUntil(() => merchant == null, 2f));
+        Assert.Equal(100 - price, M.goldAmount);
     }
 
     [Fact]

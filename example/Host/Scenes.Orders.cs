@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Spine.Unity;
 using TwoPm.TooltipDemo;
 using UnityEngine;
@@ -97,7 +98,7 @@ namespace Host
         public static StarRating Stars(GameObject go)
         {
             StarRating rating = go.Add<StarRating>(r => r.ratingText = Text("RatingText", go));
-            var stars = rating.Get<System.Collections.Generic.List<Image>>("stars");
+            var stars = rating.Get<List<Image>>("stars");
             for (int i = 1; i <= 5; i++)
                 stars.Add(Go("Star" + i, go).Add<Image>());
             return rating;
