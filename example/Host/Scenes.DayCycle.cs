@@ -38,23 +38,6 @@ namespace Host
             // The lock over the sanctuary's locked patches (the farming part; entering the sanctuary shows it).
             if (m.lockedFarmingPatchPrefab == null)
                 m.lockedFarmingPatchPrefab = Prefab("LockedFarmingPatch", p => p.Add<Image>());
-            // The offer's days and gold labels in a customer's bubble (the customers' part; a day's customers need them).
-            Customer customer = g.Spawner.customerPrefab.GetComponent<Customer>();
-            if (customer.dayText == null)
-            {
-                Transform bubble = g.Spawner.customerPrefab.transform.Find("Order");
-                customer.dayText = Text("DaysLeftText", bubble);
-                customer.goldText = Text("GoldOfferedText", bubble);
-            }
-
-            // The sign's frames and icons, chosen by index at a new game and restored from the save.
-            if (m.shopSignFrameSprites.Count == 0)
-                for (int i = 0; i < 3; i++)
-                {
-                    m.shopSignFrameSprites.Add(Art("sign_frame_" + i));
-                    m.shopSignIconSprites.Add(Art("sign_icon_" + i));
-                }
-
             GameObject speed = Go("GameSpeed", g.Canvas);
             GameSpeedManager speedManager = speed.Add<GameSpeedManager>();
             foreach (string mode in new[] { "Pause", "Play", "Fast", "Faster" })

@@ -64,15 +64,6 @@ namespace Host
                 p.Add<RecipeInfo>(r => r.recipeProgressPanelPrefab = progressPanel);
                 p.Add<ScrollItemDragForwarder>().enabled = false;
             });
-            m.dangerousExperimentPrefab = Prefab("DangerousExperiment", p =>
-            {
-                p.Tagged("Dangerous Experiment");
-                p.Add<Image>();
-                p.Add<CanvasGroup>();
-                p.Add<ReactToPointer>();
-                p.Add<RecipeInfo>();
-                p.Add<DangerousExperiment>();
-            });
             m.grimoireDoodlePrefab = Prefab("GrimoireDoodle", p =>
             {
                 p.Add<Image>();
