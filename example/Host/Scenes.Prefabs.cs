@@ -86,7 +86,7 @@ namespace Host
             m.stainSparkleFXPrefab = Prefab("StainSparkleFX", p => p.Add<CanvasGroup>());
 
             CustomerSpawner s = g.Spawner;
-            s.customerPrefab = Customer("Customer", c => c.Add<Customer>());
+            s.customerPrefab = Customer("Customer", c => c.Add<Customer>(k => { k.dayText = Text("DayText", c); k.goldText = Text("GoldText", c); }));
             s.Set("returningCustomerPrefab", Customer("ReturningCustomer", c => c.Tagged("ReturningCustomer").Add<Customer>()));
             s.thiefPrefab = Customer("Thief", c => c.Tagged("Thief").Add<Thief>());
             s.fortuneTellingCustomerPrefab = Customer("FortuneTellingCustomer", c => c.Tagged("FortuneTellingCustomer").Add<FortuneCustomer>());
@@ -170,7 +170,7 @@ namespace Host
             order.GetComponent<CanvasGroup>().alpha = 0f;
             Panel("Bubble", order);
             more?.Invoke(p);
-            MonoBehaviour visitor = p.GetComponent<MonoBehaviour>();
+            MonoBehaviour visitor = p.GetComponents<MonoBehaviour>()[^1];
             Button("Reject", order, visitor, "RejectOffer");
             Button("Accept", order, visitor, "AcceptOrder");
             GameObject patienceParent = Go("PatienceParent", order);

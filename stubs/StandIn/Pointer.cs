@@ -97,6 +97,9 @@ namespace StandIn
             data.dragging = true;
             data.eligibleForClick = false;
             ExecuteEvents.Execute<IBeginDragHandler>(dragger, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+            // A begin-drag handler may hand the drag and the press to another object (a dragged copy), as in Unity.
+            dragger = data.pointerDrag;
+            press = data.pointerPress;
             Vector2 previous = from;
             Vector2 screenTo = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(to) : to;
             for (int i = 1; i <= steps; i++)
