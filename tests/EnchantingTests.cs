@@ -60,32 +60,47 @@ public abstract class StationTest : GameTest
 /// <summary>J10: enchanting a customer's item at the magic circle.</summary>
 public class EnchantingTests : StationTest
 {
-    [Fact]
-    public void CharmOrderIsEnchantedAtTheMagicCircle()
+    EnchantmentMinigameManager OpenMinigame(RecipeInfo order)
     {
-        RecipeInfo order = TakeOrder(4012);
         GoToStation();
         PickOrder("Magic Circle", order.uniqueOrderId);
         Assert.True(Engine.RunUntil(() => GameObject.Find("Enchantment Minigame(Clone)") != null, 2f));
         Engine.Run(0.5f);
-        var manager = GameObject.Find("Enchantment Minigame(Clone)").GetComponent<EnchantmentMinigameManager>();
+        return GameObject.Find("Enchantment Minigame(Clone)").GetComponent<EnchantmentMinigameManager>();
+    }
 
-        // SULFUR and IMP FUR onto two incense burners; the customer item appears.
-        Pointer.Click(GameObject.Find("MineralsBox"));
+    /// <summary>Opens the box's picker and drops the ingredient on the incense burner.</summary>
+    void Burn(string box, string ingredient, int burner)
+    {
+        Pointer.Click(GameObject.Find(box));
         Engine.Run(0.5f);
-        DragIngredient("SULFUR", GameObject.Find("IncenseBurner1").transform.position);
+        DragIngredient(ingredient, GameObject.Find("IncenseBurner" + burner).transform.position);
         Engine.Run(0.6f);
-        Pointer.Click(GameObject.Find("OdditiesBox"));
-        Engine.Run(0.5f);
-        DragIngredient("IMP FUR", GameObject.Find("IncenseBurner2").transform.position);
-        Engine.Run(0.6f);
-        GameObject item = Object.FindObjectOfType<CustomerItemInfo>().gameObject;
-        Pointer.Drag(item, GameObject.Find("MagicCircleSnapTarget").transform.position, 20);
+    }
+
+    /// <summary>The customer item onto the magic circle, until the rune's tracer is there.</summary>
+    GameObject PlaceItem()
+    {
+        Pointer.Drag(Object.FindObjectOfType<CustomerItemInfo>().gameObject, GameObject.Find("MagicCircleSnapTarget").transform.position, 20);
         Assert.True(Engine.RunUntil(() => GameObject.Find("PathTracer(Clone)") != null, 2f));
         Engine.Run(0.5f);
+        return GameObject.Find("PathTracer(Clone)");
+    }
+
+    static void Trace(GameObject tracer) => Pointer.Drag(tracer, GameObject.FindWithTag("PathEnd").transform.position, 30);
+
+    [Fact]
+    public void CharmOrderIsEnchantedAtTheMagicCircle()
+    {
+        RecipeInfo order = TakeOrder(4012);
+        OpenMinigame(order);
+        Assert.Equal("rune2", GameObject.Find("RuneGlyph").GetComponent<UnityEngine.UI.Image>().sprite.name);
+
+        Burn("MineralsBox", "SULFUR", 1);
+        Burn("OdditiesBox", "IMP FUR", 2);
+        GameObject tracer = PlaceItem();
         Pointer.Click(GameObject.Find("CharmIdol"));
-        GameObject tracer = GameObject.Find("PathTracer(Clone)");
-        Pointer.Drag(tracer, GameObject.FindWithTag("PathEnd").transform.position, 30);
+        Trace(tracer);
         Assert.True(Engine.RunUntil(() => order.isReady, 2f));
         Engine.Run(1.5f);
 
@@ -96,5 +111,121 @@ public class EnchantingTests : StationTest
         Assert.Equal(1, Amount(2013));
         Assert.Equal(0, Amount(2022));
         Assert.Empty(M.ingredientsBuffer);
+    }
+
+    [Fact]
+    public void WrongIngredientWrongIdolAndStrayTracingCostStars()
+    {
+        RecipeInfo order = TakeOrder(4012);
+        OpenMinigame(order);
+        // SULFUR and ROSE for SULFUR and IMP FUR: one error, -1.
+        Burn("MineralsBox", "SULFUR", 1);
+        Burn("PlantsBox", "ROSE", 2);
+        // Released off the circle, the item goes back to its spawn point.
+        GameObject item = Object.FindObjectOfType<CustomerItemInfo>().gameObject;
+        Pointer.Drag(item, new Vector2(-450, 100), 10);
+        Engine.Run(0.5f);
+        Assert.Equal("CustomerItemSpawnPoint", item.transform.parent.name);
+        Assert.Equal(5f, Stars.rating);
+        GameObject tracer = PlaceItem();
+        Assert.Equal(4f, Stars.rating);
+
+        // Off the path: -0.5, and the tracer starts over.
+        Vector3 start = tracer.transform.position;
+        Pointer.Drag(tracer, start + new Vector3(0, 120), 12);
+        Engine.Run(0.6f);
+        Assert.Equal(3.5f, Stars.rating);
+        Assert.Equal(start, tracer.transform.position);
+        Assert.True(tracer.activeSelf);
+
+        // The curse idol for a charm: -1.
+        Pointer.Click(GameObject.Find("CurseIdol"));
+        Trace(tracer);
+        Assert.True(Engine.RunUntil(() => order.isReady, 2f));
+        Assert.Equal(2.5f, order.starRating);
+    }
+
+    /// <summary>The floating message a tool shows under the spot, read before it fades away.</summary>
+    protected static string Message(string spot)
+    {
+        Engine.Run(0.2f);
+        Transform t = GameObject.Find(spot).transform;
+        return t.childCount == 0 ? null : t.GetChild(0).GetComponent<TMPro.TMP_Text>().text;
+    }
+
+    [Fact]
+    public void MagicCircleShowsWhyNoPickerOpens()
+    {
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Magic Circle"));
+        Assert.Equal("No orders available", Message("MagicCircleRepSpot"));
+        Engine.Run(1.5f);
+        Assert.Equal(0, GameObject.Find("MagicCircleRepSpot").transform.childCount);
+
+        // With an order open but the tutorial running, the click does nothing.
+        Host.Play.GoTo(M.shopParent);
+        TakeOrder(4011);
+        GameObject.Find("GameCanvas").GetComponent<TutorialManager>().enabled = true;
+        GoToStation();
+        Pointer.Click(GameObject.Find("Magic Circle"));
+        Engine.Run(0.5f);
+        Assert.Null(GameObject.Find("RecipeSelectionPanel(Clone)"));
+
+        Host.Boot.Setup(DataFolder + "-demo", "1.0.0-demo");
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Magic Circle"));
+        Assert.Equal("Curses & enchantments are not available in demo!", Message("CandleMinigameIsLockedMessageSpawnPoint"));
+    }
+
+    [Fact]
+    public void CandlesRaiseTheRatingAndGoOutUnlessAllAreLit()
+    {
+        RecipeInfo order = TakeOrder(4011);
+        OpenMinigame(order);
+        var candles = Object.FindObjectsOfType<Candle>().OrderBy(c => c.name).ToArray();
+        GameObject spot1 = GameObject.Find("CandleSpot1");
+        Pointer.Drag(candles[0].gameObject, spot1.transform.position, 10);
+        Engine.Run(0.5f);
+        Assert.True(candles[0].isPlaced);
+        // An occupied spot is not a target: the second candle goes back.
+        Vector3 home = candles[1].transform.position;
+        Pointer.Drag(candles[1].gameObject, spot1.transform.position, 10);
+        Engine.Run(0.5f);
+        Assert.False(candles[1].isPlaced);
+        Assert.Equal(home, candles[1].transform.position);
+        Pointer.Drag(candles[1].gameObject, GameObject.Find("CandleSpot2").transform.position, 10);
+        Pointer.Drag(candles[2].gameObject, GameObject.Find("CandleSpot3").transform.position, 10);
+        Engine.Run(0.5f);
+
+        // Lit while highlighted: +0.25 (capped at 5); out again after 5 s unless all are lit: -0.3.
+        Candle Highlighted()
+        {
+            Candle c = null;
+            Assert.True(Engine.RunUntil(() => (c = candles.FirstOrDefault(k => k.isHighlighted)) != null, 3f));
+            return c;
+        }
+        Candle first = Highlighted();
+        Pointer.Click(first.gameObject);
+        Assert.True(first.isLit);
+        Engine.Run(5.1f);
+        Assert.False(first.isLit);
+        Assert.Equal(4.7f, Stars.rating, 3);
+        Pointer.Click(Highlighted().gameObject);
+        Assert.Equal(4.95f, Stars.rating, 3);
+        while (candles.Any(c => !c.isLit))
+            Pointer.Click(Highlighted().gameObject);
+        Assert.Equal(5f, Stars.rating);
+        Engine.Run(0.3f);
+        Assert.Equal(1f, GameObject.Find("RuneGlyph").GetComponent<CanvasGroup>().alpha, 2);
+
+        // Three ingredients against no recipe handed over: three errors.
+        Burn("MineralsBox", "SULFUR", 1);
+        Burn("OdditiesBox", "IMP FUR", 2);
+        Burn("PlantsBox", "ROSE", 3);
+        GameObject.Find("Enchantment Minigame(Clone)").GetComponent<EnchantmentMinigameManager>().ingredientsInfo = new System.Collections.Generic.List<string>();
+        PlaceItem();
+        Assert.Equal(2f, Stars.rating);
     }
 }
