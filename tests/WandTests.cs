@@ -78,4 +78,48 @@ public class WandTests : StationTest
         Assert.Equal(2, Amount(2012));
         Assert.Equal(gold + 10, M.goldAmount);
     }
+
+    [Fact]
+    public void ExtraClicksAndMissesCostStarsAndUnlocksAddThem()
+    {
+        RecipeInfo order = TakeOrder(4026);
+        WandCharger wand = OpenWand(order);
+        Assert.Equal(new[] { 1, 2, 3 }, wand.GetComponentsInChildren<Leaf>().Select(l => l.numOfRequiredClicks));
+        Assert.Equal(6, wand.totalClicksLeft);
+        // Two clicks beside the leaves leave 4 for 6 leaf clicks: the last two cost 0.2 each.
+        Pointer.Click(GameObject.Find("ClickDetector"));
+        Pointer.Click(GameObject.Find("ClickDetector"));
+        ClickLeavesOff(wand);
+        Assert.Equal(4.6f, Stars.rating, 3);
+
+        // A click before the indicator sweeps does nothing; the sweep takes 1.75 - 0.25 x tier 1 seconds.
+        CrystalChargingBar bar = ScratchDirtOff(wand);
+        Engine.Step();
+        Pointer.Click(bar.gameObject);
+        Assert.Equal(4.6f, Stars.rating, 3);
+        Assert.True(Engine.RunUntil(() => LeanTween.isTweening(bar.indicator), 1f));
+        float start = Time.time;
+        Assert.True(Engine.RunUntil(() => bar.indicator.transform.position.y <= bar.bottom.position.y, 3f));
+        Assert.Equal(1.5f, Time.time - start, 1);
+
+        // Each miss costs 0.3.
+        var indicator = bar.indicator.GetComponent<CrystalChargingIndicator>();
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.True(Engine.RunUntil(() => !indicator.isInTargetZone, 2f));
+            Pointer.Click(bar.gameObject);
+        }
+        Assert.Equal(3.1f, Stars.rating, 3);
+        Assert.Equal(225f, ((RectTransform)bar.targetZone).sizeDelta.y);
+        Hit(bar);
+        Assert.Equal(225f * 0.67f, ((RectTransform)Bar().targetZone).sizeDelta.y, 2);
+        Hit(Bar());
+
+        // 100803 with SULFUR in the buffer +1, 101202 +0.5, then rounded to a half star.
+        UnlockablesManager.Instance.unlockedUnlockables.AddRange(new[] { 100803, 101202 });
+        M.ingredientsBuffer.Add(2013);
+        DropGem();
+        Assert.Equal(4.5f, order.starRating);
+        Assert.Equal(1, Amount(2012));
+    }
 }
