@@ -50,7 +50,7 @@ public abstract class StationTest : GameTest
     protected StarRating Stars => GameObject.Find("StarRating(Clone)").GetComponent<StarRating>();
 
     /// <summary>Drags an ingredient card out of the open picker onto a point.</summary>
-    protected void DragIngredient(string name, Vector2 to)
+    protected static void DragIngredient(string name, Vector2 to)
     {
         IngredientInfo card = Object.FindObjectsOfType<IngredientInfo>().First(i => i.ingredientName == name && i.transform.parent.name.StartsWith("IngredientSelectionPanel"));
         Pointer.Drag(card.gameObject, to, 20);
