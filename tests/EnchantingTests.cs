@@ -146,7 +146,7 @@ public class EnchantingTests : StationTest
     }
 
     /// <summary>The floating message a tool shows under the spot, read before it fades away.</summary>
-    protected static string Message(string spot)
+    internal static string Message(string spot)
     {
         Engine.Run(0.2f);
         Transform t = GameObject.Find(spot).transform;

@@ -52,6 +52,7 @@ public class PoisonTests : StationTest
     public void PoisonedItemIsCleansedAtTheWaterBowl()
     {
         RecipeInfo order = TakeOrder(4030);
+        UnlockablesManager.Instance.unlockedUnlockables.Add(100702);
         PoisonCleaningMinigameManager manager = Open(order);
         Assert.Equal("", manager.state);
         DraggableSponge sponge = TraceAndWetSponge(PourIntoBowl("FAIRY DUST"));
@@ -75,6 +76,51 @@ public class PoisonTests : StationTest
         Assert.Equal(1, M.numOfPoisonedItemsCleaned);
         Assert.Contains(order.gameObject, M.ordersCraftedToday);
         Assert.Null(GameObject.Find("MinigamePanel(Clone)"));
-        Assert.Equal(0, Amount(2016));
+        // The FAIRY DUST went into the bowl; with 100702 the 40 % roll (this run's is under 40) gives one back.
+        Assert.Equal(1, Amount(2016));
+    }
+
+    [Fact]
+    public void CoatingFadesStainsInAndCountsOnlyAtTen()
+    {
+        RecipeInfo order = TakeOrder(4031);
+        PoisonCleaningMinigameManager manager = Open(order);
+        Assert.All(Stains, s => Assert.Equal(0f, s.GetComponent<CanvasGroup>().alpha));
+        GameObject tracer = PourIntoBowl("IMP FUR");
+        Assert.Equal("Infernal Water", manager.state);
+
+        // Off the path: -0.5, and the tracer starts over.
+        Vector3 start = tracer.transform.position;
+        Pointer.Drag(tracer, start + new Vector3(0, 120), 12);
+        Engine.Run(0.6f);
+        Assert.Equal(4.5f, Stars.rating);
+        Assert.Equal(start, tracer.transform.position);
+        DraggableSponge sponge = TraceAndWetSponge(tracer);
+
+        Wipe(sponge);
+        Assert.Equal(0.33f, Stains[0].GetComponent<CanvasGroup>().alpha, 2);
+        Wipe(sponge);
+        // A count that passes 10 without being 10 (11 on the first stain) never completes.
+        manager.counter = 10;
+        Wipe(sponge);
+        Assert.Equal(20, manager.counter);
+        Assert.False(order.isReady);
+        Assert.Equal(10, Stains.Length);
+        Assert.All(Stains, s => Assert.Equal(0.99f, s.GetComponent<CanvasGroup>().alpha, 2));
+    }
+
+    [Fact]
+    public void WaterBowlShowsWhyNoPickerOpens()
+    {
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Water Bowl"));
+        Assert.Equal("No orders available", EnchantingTests.Message("WaterBowlGoldSpot"));
+
+        Host.Boot.Setup(DataFolder + "-demo", "1.0.0-demo");
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Water Bowl"));
+        Assert.Equal("Not available in demo!", EnchantingTests.Message("PoisonMinigameIsLockedMessageSpawnPoint"));
     }
 }
