@@ -1,7 +1,10 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using TwoPm.TooltipDemo;
+using UnityEngine.UI;
 using Xunit;
+using static Host.Build;
 
 /// <summary>J11: crafting a wand at the wand box: leaves, dirt, the charging bar, the gem.</summary>
 public class WandTests : StationTest
@@ -121,5 +124,77 @@ public class WandTests : StationTest
         DropGem();
         Assert.Equal(4.5f, order.starRating);
         Assert.Equal(1, Amount(2012));
+    }
+
+    /// <summary>
+    /// A witch sitting at the coven, with what WandOrderButton's path looks up (the coven's own scene is another job's):
+    /// CovenManager on "Coven" with today's witches already placed, the witch under her slot with
+    /// "Interactions/WandOrderButton", the chat popup prefab and her hello sound.
+    /// </summary>
+    static WandOrderButton CovenWitch(int id, string slot)
+    {
+        GameManager m = GameManager.Instance;
+        if (m.covenParent.GetComponent<CovenManager>() == null)
+            m.covenParent.Add<CovenManager>();
+        m.witchFamiliarityLevels[1001] = 12;
+        m.covenLastInteractedDay = m.day;
+        m.witchChatMessageInfoPrefab ??= Prefab("WitchChatMessageInfo", p =>
+        {
+            p.Add<CanvasGroup>();
+            p.Add<WitchChatMessageInfo>(w =>
+            {
+                w.witchNameText = Text("WitchName", p);
+                w.witchMessageText = Text("WitchMessage", p);
+                w.witchSkeletonDataAssets = new System.Collections.Generic.List<Spine.Unity.SkeletonDataAsset>();
+                w.witchSkeletonGraphic = Go("Witch", p).Add<Spine.Unity.SkeletonGraphic>();
+                w.orderSpawnPoint = Go("OrderSpawnPoint", p).transform;
+                w.timerImage = Go("Timer", p).Add<Image>();
+                w.chatResponses = Go("ChatResponses", p, false);
+                w.orderResponses = Go("OrderResponses", p, false);
+                w.skipperImage = Button("Skipper", p).gameObject;
+            });
+        });
+        Witch row = m.witches.GetWitchById(id);
+        m.witchHelloSounds.Add(Sound(row.Name.ToLower() + "_hello", m.transform));
+        GameObject witch = Go("Witch", Go(slot, m.covenParent));
+        witch.Add<Image>();
+        WitchInfo info = witch.Add<WitchInfo>(w => w.witch = row);
+        info.witchImage = witch.GetComponent<Image>();
+        info.witchSkeletonDataAssets = new System.Collections.Generic.List<Spine.Unity.SkeletonDataAsset>();
+        info.witchSkeletonGraphic = Go("WitchSkeleton", witch).Add<Spine.Unity.SkeletonGraphic>();
+        GameObject interactions = Go("Interactions", witch);
+        Button("TakeGiftButton", interactions);
+        Button order = Button("WandOrderButton", interactions);
+        order.gameObject.Add<ReactToPointer>();
+        WandOrderButton button = order.gameObject.Add<WandOrderButton>();
+        order.onClick.AddPersistentListener(button, nameof(WandOrderButton.OrderWand));
+        return button;
+    }
+
+    [Fact]
+    public void CovenWitchTakesAWandOrderFromFamiliarityFour()
+    {
+        Host.Play.OpenShop();
+        M.DisableSpawners();
+        WandOrderButton bramble = CovenWitch(1002, "WitchSpawnPoint1");
+        WandOrderButton morwen = CovenWitch(1003, "WitchSpawnPoint2");
+        M.witchFamiliarityLevels[1002] = 3;
+        M.witchFamiliarityLevels[1003] = 4;
+        Host.Play.GoTo(M.covenParent);
+
+        Assert.False(bramble.GetComponent<Button>().interactable);
+        Assert.Equal("Raise your Relationship with this Witch to take a Wand order!", bramble.GetComponent<ReactToPointer>().TooltipMessage);
+        Pointer.Click(bramble.gameObject);
+        Assert.Null(GameObject.Find("WitchChatMessageInfo(Clone)"));
+
+        Pointer.Click(morwen.gameObject);
+        Engine.Run(0.6f);
+        RecipeInfo preview = GameObject.Find("WitchChatMessageInfo(Clone)").GetComponentInChildren<RecipeInfo>();
+        Assert.Equal(4025, preview.recipe.Id);
+        Assert.InRange(preview.daysLeft, 1, 4);
+        Assert.InRange(preview.goldOffered, (int)(12 * 0.8f) + M.day, 12 * 2 + M.day);
+        Assert.Equal(1, preview.uniqueOrderId);
+        Assert.True(preview.isCovenOrder);
+        Assert.False(morwen.transform.parent.gameObject.activeSelf);
     }
 }
