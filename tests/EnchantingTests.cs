@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static Host.Build;
 
 /// <summary>What the crafting station's tests share: an order taken from a customer, the trip to the station, the order picker.</summary>
 public abstract class StationTest : GameTest
@@ -146,6 +147,49 @@ public class EnchantingTests : StationTest
     }
 
     /// <summary>The floating message a tool shows under the spot, read before it fades away.</summary>
+    [Fact]
+    public void AutomationButtonFinishesTheTracingWithItsUnlock()
+    {
+        RecipeInfo order = TakeOrder(4012);
+        UnlockablesManager.Instance.unlockedUnlockables.Add(100503);
+        OpenMinigame(order);
+        Burn("MineralsBox", "SULFUR", 1);
+        Burn("OdditiesBox", "IMP FUR", 2);
+        PlaceItem();
+        Pointer.Click(GameObject.Find("CharmIdol"));
+        GameObject button = GameObject.Find("AutomationButtonCharm");
+        Pointer.Click(button);
+        Assert.False(button.GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.True(Engine.RunUntil(() => order.isReady, 2f));
+        Assert.Equal(5f, order.starRating);
+    }
+
+    [Fact]
+    public void SpellTracersFollowTheirPath()
+    {
+        Host.Play.OpenShop();
+        GoToStation();
+        MagicCircle circle = GameObject.Find("Magic Circle").GetComponent<MagicCircle>();
+        GameObject spell = Object.Instantiate(circle.Get<GameObject>("spellPrefab"), M.craftingStationParent.transform);
+        var art = spell.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>();
+        GameObject tracer = spell.GetComponentInChildren<SpellTracer>().gameObject;
+        Assert.Equal(new Vector3(-200, 0), tracer.transform.position);
+        // Along the path to the last waypoint: the path turns the success colour and the tracer hides.
+        Pointer.Drag(tracer, new Vector2(200, 0), 20);
+        Engine.Run(0.6f);
+        Assert.Equal(Color.green, art.color);
+        Assert.False(tracer.activeSelf);
+
+        // The variant finds the path by its tag; off the path it fails, then comes back at the start.
+        GameObject alt = Object.Instantiate(circle.Get<GameObject>("spellTracerPrefab"), M.craftingStationParent.transform);
+        alt.transform.position = new Vector3(-200, 0);
+        Pointer.Drag(alt, new Vector2(-200, 100), 5);
+        Engine.Run(0.6f);
+        Assert.Equal(Color.red, art.color);
+        Assert.True(alt.activeSelf);
+        Assert.Equal(new Vector3(-200, 0), alt.transform.position);
+    }
+
     internal static string Message(string spot)
     {
         Engine.Run(0.2f);

@@ -253,6 +253,38 @@ namespace Host
                 });
             });
 
+            // The older tracers the circle holds (nothing opens them): a spell path tagged "Spell" (child 0 its art,
+            // child 1 its waypoints) with a SpellTracer on it, and a SpellTracerAlt that finds the path by tag.
+            GameObject spell = Prefab("Spell", p =>
+            {
+                p.Tagged("Spell");
+                var path = p.Add<PathCreation.PathCreator>(c => c.points.AddRange(new[] { new Vector3(-200, 0), new Vector3(0, 0), new Vector3(200, 0) }));
+                Go("SpellArt", p).Add<Image>();
+                GameObject waypoints = Go("Waypoints", p);
+                foreach (Vector3 point in path.points)
+                    Zone("Waypoint", waypoints, "Untagged", point.x, point.y, 30);
+                GameObject tracer = Go("SpellTracer", p);
+                tracer.Add<CanvasGroup>();
+                Body(tracer, 10);
+                tracer.Add<SpellTracer>(t =>
+                {
+                    t.Set("path", path).distanceThreshold = 40f;
+                    t.successColor = Color.green;
+                    t.failColor = Color.red;
+                });
+            });
+            GameObject spellTracer = Prefab("SpellTracerAlt", p =>
+            {
+                p.Add<CanvasGroup>();
+                Body(p, 10);
+                p.Add<SpellTracerAlt>(t =>
+                {
+                    t.distanceThreshold = 40f;
+                    t.successColor = Color.green;
+                    t.failColor = Color.red;
+                });
+            });
+
             // Hovering shows child 0 and hides child 2.
             GameObject circle = Panel("Magic Circle", station).At(0, -100);
             Go("MagicCircleHover", circle, false);
@@ -260,7 +292,7 @@ namespace Host
             Go("MagicCircleIdle", circle);
             circle.Add<MagicCircle>(c =>
             {
-                c.Set("minigamePanelPrefab", minigamePanel).Set("candleMinigamePrefab", enchantment)
+                c.Set("minigamePanelPrefab", minigamePanel).Set("candleMinigamePrefab", enchantment).Set("spellPrefab", spell).Set("spellTracerPrefab", spellTracer)
                     .Set("recipeSelectionPanelPrefab", g.RecipeSelectionPanel);
                 c.clickDetector = clickDetector;
             });
