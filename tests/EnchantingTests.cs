@@ -14,12 +14,12 @@ public abstract class StationTest : GameTest
     {
         if (GameManager.Instance == null)
             Host.Play.OpenShop();
-        Transform slot = null;
-        Assert.True(Engine.RunUntil(() => (slot = M.customerSpawner.customerSlots.FirstOrDefault(s => s.childCount > 0 && s.GetChild(0).Find("Order").childCount > 4)) != null, 30f));
-        Transform customer = slot.GetChild(0);
+        RecipeInfo offer = null;
+        Assert.True(Engine.RunUntil(() => (offer = M.customerSpawner.customerSlots.Where(s => s.childCount > 0 && s.GetChild(0).GetComponent<Customer>() != null)
+            .Select(s => s.GetChild(0).Find("Order").GetComponentInChildren<RecipeInfo>()).FirstOrDefault(r => r != null)) != null, 30f));
+        Transform customer = offer.transform.parent.parent;
         Engine.Step();
         // This customer asks for the recipe (the spawner picks an offer at random).
-        RecipeInfo offer = customer.Find("Order").GetChild(1).GetComponent<RecipeInfo>();
         offer.recipe = M.recipes.GetRecipeById(recipeId);
         offer.FillRecipeInfo();
         Pointer.Click(customer.Find("Order/Accept").gameObject);
@@ -200,15 +200,7 @@ public class EnchantingTests : StationTest
     [Fact]
     public void MagicCircleShowsWhyNoPickerOpens()
     {
-        Host.Play.OpenShop();
-        GoToStation();
-        Pointer.Click(GameObject.Find("Magic Circle"));
-        Assert.Equal("No orders available", Message("MagicCircleRepSpot"));
-        Engine.Run(1.5f);
-        Assert.Equal(0, GameObject.Find("MagicCircleRepSpot").transform.childCount);
-
         // With an order open but the tutorial running, the click does nothing.
-        Host.Play.GoTo(M.shopParent);
         TakeOrder(4011);
         GameObject.Find("GameCanvas").GetComponent<TutorialManager>().enabled = true;
         GoToStation();
@@ -216,7 +208,17 @@ public class EnchantingTests : StationTest
         Engine.Run(0.5f);
         Assert.Null(GameObject.Find("RecipeSelectionPanel(Clone)"));
 
-        Host.Boot.Setup(DataFolder + "-demo", "1.0.0-demo");
+        Assert.Empty(Engine.Errors);
+        Host.Boot.Setup(System.IO.Path.Combine(DataFolder, "new"));
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Magic Circle"));
+        Assert.Equal("No orders available", Message("MagicCircleRepSpot"));
+        Engine.Run(1.5f);
+        Assert.Equal(0, GameObject.Find("MagicCircleRepSpot").transform.childCount);
+
+        Assert.Empty(Engine.Errors);
+        Host.Boot.Setup(System.IO.Path.Combine(DataFolder, "demo"), "1.0.0-demo");
         Host.Play.OpenShop();
         GoToStation();
         Pointer.Click(GameObject.Find("Magic Circle"));

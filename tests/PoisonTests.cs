@@ -67,6 +67,8 @@ public class PoisonTests : StationTest
         Wipe(sponge, 9);
         Assert.Equal(9, manager.counter);
         Assert.False(order.isReady);
+        // The completion's 40 % roll is this seed's first draw: 24.
+        Random.InitState(1);
         Wipe(sponge);
         Assert.True(order.isReady);
         Engine.Run(1.5f);
@@ -76,7 +78,7 @@ public class PoisonTests : StationTest
         Assert.Equal(1, M.numOfPoisonedItemsCleaned);
         Assert.Contains(order.gameObject, M.ordersCraftedToday);
         Assert.Null(GameObject.Find("MinigamePanel(Clone)"));
-        // The FAIRY DUST went into the bowl; with 100702 the 40 % roll (this run's is under 40) gives one back.
+        // The FAIRY DUST went into the bowl; with 100702 the roll under 40 gives one back.
         Assert.Equal(1, Amount(2016));
     }
 
@@ -117,7 +119,8 @@ public class PoisonTests : StationTest
         Pointer.Click(GameObject.Find("Water Bowl"));
         Assert.Equal("No orders available", EnchantingTests.Message("WaterBowlGoldSpot"));
 
-        Host.Boot.Setup(DataFolder + "-demo", "1.0.0-demo");
+        Assert.Empty(Engine.Errors);
+        Host.Boot.Setup(System.IO.Path.Combine(DataFolder, "demo"), "1.0.0-demo");
         Host.Play.OpenShop();
         GoToStation();
         Pointer.Click(GameObject.Find("Water Bowl"));
