@@ -94,13 +94,19 @@ public class EnchantingTests : StationTest
     public void CharmOrderIsEnchantedAtTheMagicCircle()
     {
         RecipeInfo order = TakeOrder(4012);
+        // 100602: +5 gold for a charm; 100502: one of its ingredients back at 5 stars.
+        UnlockablesManager.Instance.unlockedUnlockables.AddRange(new[] { 100602, 100502 });
         OpenMinigame(order);
         Assert.Equal("rune2", GameObject.Find("RuneGlyph").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
         Burn("MineralsBox", "SULFUR", 1);
         Burn("OdditiesBox", "IMP FUR", 2);
         GameObject tracer = PlaceItem();
+        Assert.Equal("MagicCircleSnapTarget", Object.FindObjectOfType<CustomerItemInfo>().transform.parent.name);
         Pointer.Click(GameObject.Find("CharmIdol"));
+        Assert.True(GameObject.Find("CharmIdol").transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(GameObject.Find("CurseIdol").transform.GetChild(0).gameObject.activeSelf);
+        int gold = M.goldAmount;
         Trace(tracer);
         Assert.True(Engine.RunUntil(() => order.isReady, 2f));
         Engine.Run(1.5f);
@@ -109,8 +115,8 @@ public class EnchantingTests : StationTest
         Assert.Equal(1, M.numOfCustomerItemsEnchanted);
         Assert.Contains(order.gameObject, M.ordersCraftedToday);
         Assert.Null(GameObject.Find("MinigamePanel(Clone)"));
-        Assert.Equal(1, Amount(2013));
-        Assert.Equal(0, Amount(2022));
+        Assert.Equal(2, Amount(2013) + Amount(2022));
+        Assert.Equal(gold + 5, M.goldAmount);
         Assert.Empty(M.ingredientsBuffer);
     }
 

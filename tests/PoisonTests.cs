@@ -52,7 +52,9 @@ public class PoisonTests : StationTest
     public void PoisonedItemIsCleansedAtTheWaterBowl()
     {
         RecipeInfo order = TakeOrder(4030);
-        UnlockablesManager.Instance.unlockedUnlockables.Add(100702);
+        // 100702: the 40 % FAIRY DUST; 101102: +2 reputation and +5 gold.
+        UnlockablesManager.Instance.unlockedUnlockables.AddRange(new[] { 100702, 101102 });
+        int gold = M.goldAmount, reputation = M.reputationAmount;
         PoisonCleaningMinigameManager manager = Open(order);
         Assert.Equal("", manager.state);
         DraggableSponge sponge = TraceAndWetSponge(PourIntoBowl("FAIRY DUST"));
@@ -78,6 +80,8 @@ public class PoisonTests : StationTest
         Assert.Equal(1, M.numOfPoisonedItemsCleaned);
         Assert.Contains(order.gameObject, M.ordersCraftedToday);
         Assert.Null(GameObject.Find("MinigamePanel(Clone)"));
+        Assert.Equal(gold + 5, M.goldAmount);
+        Assert.Equal(reputation + 2, M.reputationAmount);
         // The FAIRY DUST went into the bowl; with 100702 the roll under 40 gives one back.
         Assert.Equal(1, Amount(2016));
     }

@@ -83,6 +83,16 @@ public class WandTests : StationTest
     }
 
     [Fact]
+    public void WandBoxSaysWhenNoWandIsOrdered()
+    {
+        Host.Play.OpenShop();
+        GoToStation();
+        Pointer.Click(GameObject.Find("Wand Box"));
+        Assert.Equal("No orders available", EnchantingTests.Message("NoOrdersSpotWandBox"));
+        Assert.Null(GameObject.Find("RecipeSelectionPanel(Clone)"));
+    }
+
+    [Fact]
     public void ExtraClicksAndMissesCostStarsAndUnlocksAddThem()
     {
         RecipeInfo order = TakeOrder(4026);

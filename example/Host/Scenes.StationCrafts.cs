@@ -470,6 +470,8 @@ namespace Host
             {
                 w.minigamePanelPrefab = minigamePanel;
                 w.poisonCleaningMinigamePrefab = poison;
+                // The older bowl minigame the inspector still holds; nothing opens it.
+                w.waterBowlMinigamePrefab = Prefab("WaterBowlMinigame", p => p.Add<WaterBowlMinigameManager>());
                 w.recipeSelectionPanelPrefab = g.RecipeSelectionPanel;
                 w.clickDetector = clickDetector;
                 w.infernalVariant = Art("water_bowl_infernal");
