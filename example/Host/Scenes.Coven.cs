@@ -182,13 +182,6 @@ namespace Host
             // Entering the sanctuary shows its locked patches' overlay, unless the sanctuary's builder gave one.
             if (m.lockedFarmingPatchPrefab == null)
                 m.lockedFarmingPatchPrefab = Prefab("LockedFarmingPatch", p => p.Add<Image>());
-            if (m.lockedInDemoIndicatorPrefab == null)
-                m.lockedInDemoIndicatorPrefab = Prefab("LockedInDemoIndicator", p =>
-                {
-                    p.Add<TextMeshProUGUI>();
-                    p.Add<CanvasGroup>();
-                    p.Add<FadeAndDestroyObject>();
-                });
             // Offered cards are laid out and scrolled in the panel's list.
             if (m.ingredientPrefab.GetComponent<LayoutElement>() == null)
                 m.ingredientPrefab.Add<LayoutElement>();

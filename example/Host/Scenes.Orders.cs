@@ -69,7 +69,11 @@ namespace Host
             tabs.orderButton = Tab("OrdersTab", drawer, tabs, "ORDER");
             tabs.deliverablesButton = Tab("DeliverablesTab", drawer, tabs, "DELIVERABLE");
 
-            m.starRatingPrefab = Prefab("StarRating", p => Stars(p));
+            m.starRatingPrefab = Prefab("StarRating", p =>
+            {
+                p.Add<CanvasGroup>();
+                Stars(p);
+            });
             m.newCustomersNotificationPrefab = Prefab("NewCustomersNotification", p =>
             {
                 p.Add<CanvasGroup>();

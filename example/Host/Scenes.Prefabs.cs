@@ -47,6 +47,12 @@ namespace Host
             m.repChangeIndicatorInPlacePrefab = InPlaceIndicator("RepChangeIndicatorInPlace");
             m.goldChangeIndicatorInPlacePrefab = InPlaceIndicator("GoldChangeIndicatorInPlace");
             m.familiarityLevelChangeIndicatorInPlacePrefab = InPlaceIndicator("FamiliarityLevelChangeIndicatorInPlace");
+            m.lockedInDemoIndicatorPrefab = Prefab("LockedInDemoIndicator", p =>
+            {
+                p.Add<TextMeshProUGUI>();
+                p.Add<CanvasGroup>();
+                p.Add<FadeAndDestroyObject>();
+            });
             m.autoSaveIndicatorPrefab = Prefab("AutosaveIndicator", p =>
             {
                 p.Add<CanvasGroup>();

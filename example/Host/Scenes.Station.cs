@@ -1,3 +1,4 @@
+using Coffee.UIEffects;
 using System.Collections.Generic;
 using Spine.Unity;
 using TwoPm.TooltipDemo;
@@ -53,6 +54,9 @@ namespace Host
             m.draggableIngredientPrefab.Add<DraggableIngredient>();
             m.draggableIngredientPrefab.Add<Rigidbody2D>().gravityScale = 0f;
             m.draggableIngredientPrefab.Add<BoxCollider2D>(b => { b.size = new Vector2(80, 80); b.isTrigger = true; });
+            // Lit up on an incense burner once the customer item is placed (CustomerItemInfo).
+            m.draggableIngredientPrefab.Add<UIEffect>().enabled = false;
+            m.draggableIngredientPrefab.Add<UIEffectTweener>().enabled = false;
 
             GameObject progressPanel = RecipeProgressPanel();
             m.recipePrefab.GetComponent<RecipeInfo>().recipeProgressPanelPrefab = progressPanel;
