@@ -103,10 +103,6 @@ public class SanctuaryAudioManager : MonoBehaviour
                 }
             }
 
-            // Stamped before the alerts are shown, so leaving and re-entering on the same day
-            // skips this whole block.
-            GameManager.Instance.sanctuaryLastInteractedDay = GameManager.Instance.day;
-
             // Alpha is reset to 1 because clicking an upgrade fades its alert to 0 before
             // deactivating it.
             alertCrystal.GetComponent<CanvasGroup>().alpha = 1f;
@@ -230,6 +226,9 @@ public class SanctuaryAudioManager : MonoBehaviour
 
     private void Update()
     {
+        // Stamped after entry, once the farming patches' OnEnable has read the previous day, so
+        // leaving and re-entering on the same day skips the once-a-day block.
+        GameManager.Instance.sanctuaryLastInteractedDay = GameManager.Instance.day;
         magicSparkleCounter += Time.deltaTime;
         percussionCounter += Time.deltaTime;
         // The threshold is redrawn every frame, and the int overload of Random.Range excludes the

@@ -241,7 +241,7 @@ namespace Host
             });
         }
 
-        /// <summary>The areas the map travels to, each hidden until the player goes there; the farm's patches.</summary>
+        /// <summary>The areas the map travels to, each hidden until the player goes there.</summary>
         static void Areas(GameRefs g)
         {
             GameManager m = g.Manager;
@@ -249,24 +249,6 @@ namespace Host
             m.bazaarParent = g.Bazaar = Panel("Bazaar", g.Canvas, false);
             m.craftingStationParent = g.Station = Panel("CraftingStation", g.Canvas, false);
             m.covenParent = g.Coven = Panel("Coven", g.Canvas, false);
-
-            GameObject patches = Go("FarmingPatches", g.Sanctuary);
-            var patchList = new List<Transform>();
-            for (int i = 0; i < 8; i++)
-            {
-                GameObject patch = Panel("FarmingPatch" + (i + 1), patches).Tagged("FarmingPatch");
-                patch.Add<TwoPm.TooltipDemo.ReactToPointer>();
-                patch.Add<FarmingPatch>(f =>
-                {
-                    f.isAvailableInDemo = true;
-                    f.isLocked = i >= 2;
-                    f.farmingPatchNotPlanted = Art("farming_patch");
-                    f.farmingPatchPlanted = Art("farming_patch_planted");
-                    f.farmingPatchWatered = Art("farming_patch_watered");
-                });
-                patchList.Add(patch.transform);
-            }
-            m.farmingManager = patches.Add<FarmingManager>(f => f.farmingPatches = patchList);
         }
 
         /// <summary>The new game's difficulty choice: one button per mode, named after it.</summary>
