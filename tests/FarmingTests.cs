@@ -55,4 +55,154 @@ public class FarmingTests : GameTest
         Assert.Equal((0, 1), (patch.plantedSeedId, M.numOfPlantsGrown));
         Assert.True(crop == null);
     }
+
+    /// <summary>Opens a patch's seed panel and returns the seeds it lists.</summary>
+    static IngredientInfo[] Seeds(FarmingPatch patch)
+    {
+        Pointer.Click(patch.gameObject);
+        Engine.Run(0.5f);
+        return GameObject.Find("SeedSelectionPanel(Clone)").GetComponentsInChildren<IngredientInfo>();
+    }
+
+    static void Plant(FarmingPatch patch)
+    {
+        Pointer.Click(Seeds(patch)[0].gameObject);
+        Engine.Run(0.5f);
+    }
+
+    [Fact]
+    public void ALockedPatchIsUnlockedForFortyGoldPerPatchAlreadyOpen()
+    {
+        Play.NewRunInSanctuary();
+        Pointer.Enter(Patch(3).gameObject);
+        Assert.Equal("Unlock this patch for 40 Coins", ReactToPointer.ShownTooltip);
+
+        Pointer.Click(Patch(3).gameObject);
+        Engine.Run(0.5f);
+        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/RejectButton"));
+        Engine.Run(0.5f);
+        Assert.Null(GameObject.Find("FarmingPatchConfirmationPanel(Clone)"));
+        Assert.Equal(100, M.goldAmount);
+
+        Pointer.Click(Patch(3).gameObject);
+        Engine.Run(0.5f);
+        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
+        Engine.Run(0.5f);
+        Assert.Equal(60, M.goldAmount);
+        Assert.False(Patch(3).isLocked);
+        Assert.Null(GameObject.Find("FarmingPatchConfirmationPanel(Clone)"));
+        Assert.Null(Patch(3).transform.Find("LockedFarmingPatch(Clone)"));
+        Pointer.Enter(Patch(4).gameObject);
+        Assert.Equal("Unlock this patch for 80 Coins", ReactToPointer.ShownTooltip);
+
+        // Short of the 80: the patch opens no panel.
+        Pointer.Click(Patch(4).gameObject);
+        Engine.Run(0.5f);
+        Assert.Null(GameObject.Find("FarmingPatchConfirmationPanel(Clone)"));
+
+        M.goldAmount = 500;
+        foreach (int n in new[] { 4, 5 })
+        {
+            Pointer.Click(Patch(n).gameObject);
+            Engine.Run(0.5f);
+            Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
+            Engine.Run(0.5f);
+        }
+        Assert.Equal(500 - 80 - 120, M.goldAmount);
+        Pointer.Enter(Patch(6).gameObject);
+        Assert.Equal("Unlock this patch for 160 Coins", ReactToPointer.ShownTooltip);
+        Engine.Step();
+        M.farmingManager.PopulateFarmingPatchInfoLists();
+        Assert.Equal(new[] { false, false, false, false, false, true, true, true }, M.farmingManager.isLocked);
+    }
+
+    [Fact]
+    public void TheDemoBlocksPatchesSixToEightAndOffersOnlyItsPlants()
+    {
+        Host.Boot.Setup(DataFolder, "1.0.0-demo");
+        Play.NewRunInSanctuary();
+        M.goldAmount = 500;
+        Pointer.Enter(Patch(6).gameObject);
+        Assert.Equal("This patch is not available in demo", ReactToPointer.ShownTooltip);
+        Assert.Equal(new[] { true, true, true, true, true, false, false, false }, Enumerable.Range(1, 8).Select(n => Patch(n).isAvailableInDemo));
+        // Even bought open, a blocked patch takes no seed.
+        Pointer.Click(Patch(6).gameObject);
+        Engine.Run(0.5f);
+        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
+        Engine.Run(0.5f);
+        Pointer.Click(Patch(6).gameObject);
+        Engine.Run(0.5f);
+        Assert.False(Patch(6).isLocked);
+        Assert.Null(GameObject.Find("SeedSelectionPanel(Clone)"));
+
+        M.isSilverPitchforkUpgradeUsed = true;
+        Assert.Equal(new[] { 2001, 2002, 2003, 2004 }, Seeds(Patch(1)).Select(s => s.id));
+    }
+
+    [Fact]
+    public void SeedsOfferedFollowThePitchforks()
+    {
+        Play.NewRunInSanctuary();
+        var cases = new[] { (false, false, new[] { 2001, 2002 }), (true, false, new[] { 2001, 2002, 2003, 2004 }), (false, true, new[] { 2001, 2002, 2003, 2004, 2005 }), (true, true, new[] { 2001, 2002, 2003, 2004 }) };
+        foreach ((bool pitchfork, bool silver, int[] expected) in cases)
+        {
+            M.isPitchforkUpgradeUsed = pitchfork;
+            M.isSilverPitchforkUpgradeUsed = silver;
+            Assert.Equal(expected, Seeds(Patch(1)).Select(s => s.id));
+            Pointer.Click(M.clickDetectorPanelSanctuary);
+            Engine.Run(0.5f);
+        }
+    }
+
+    [Fact]
+    public void OnlyASeededDryPatchIsWateredAndRitualsMayCropOrWipeIt()
+    {
+        Play.NewRunInSanctuary();
+        GameObject can = GameObject.Find("WateringCan");
+        Water(Patch(1));
+        Engine.Run(0.5f);
+        Assert.False(Patch(1).isWatered);
+        Plant(Patch(1));
+        Water(Patch(1));
+        Engine.Run(0.5f);
+        Water(Patch(1));
+        Engine.Run(0.5f);
+        Assert.True(Patch(1).isWatered);
+        Assert.Equal(1, M.numOfPlantsWatered);
+
+        // A roll of 0 in 10 under ritual 6205 crops at once; 6202 wipes the seed on 0 in 2 and blooms it on 1.
+        M.activeRitualId = 6205;
+        Plant(Patch(2));
+        Roll(10, 0);
+        can.SendMessage("OnTriggerEnter2D", Patch(2).GetComponent<Collider2D>());
+        Assert.Equal((0, false, 2001), (Patch(2).daysLeftToBloom, Patch(2).isWatered, Patch(2).GetComponentInChildren<IngredientInfo>().ingredient.Id));
+
+        M.activeRitualId = 6202;
+        M.goldAmount = 500;
+        Pointer.Click(Patch(3).gameObject);
+        Engine.Run(0.5f);
+        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
+        Engine.Run(0.5f);
+        foreach ((int n, int roll) in new[] { (1, 0), (3, 1) })
+        {
+            Patch(n).isWatered = false; // dry again, as a day of growth leaves it
+            if (n == 3)
+                Plant(Patch(3));
+            Roll(2, roll);
+            can.SendMessage("OnTriggerEnter2D", Patch(n).GetComponent<Collider2D>());
+        }
+        Assert.Equal((0, "Planted: None"), (Patch(1).plantedSeedId, Patch(1).GetComponent<ReactToPointer>().TooltipMessage));
+        Assert.Equal((2001, 0), (Patch(3).plantedSeedId, Patch(3).daysLeftToBloom));
+        Assert.NotNull(Patch(3).GetComponentInChildren<IngredientInfo>());
+    }
+
+    /// <summary>Seeds the random numbers so that the next Random.Range(0, range) gives value.</summary>
+    static void Roll(int range, int value)
+    {
+        int seed = 0;
+        do
+            Random.InitState(++seed);
+        while (Random.Range(0, range) != value);
+        Random.InitState(seed);
+    }
 }
