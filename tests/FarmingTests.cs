@@ -13,8 +13,6 @@ public class FarmingTests : GameTest
 
     static void Water(FarmingPatch patch) => Pointer.Drag(GameObject.Find("WateringCan"), patch.transform.position, 10, null);
 
-    static int Stock(int id) => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
-
     [Fact]
     public void APlantedWateredSeedGrowsOnceADayAndIsHarvestedIntoTheInventory()
     {
@@ -48,10 +46,10 @@ public class FarmingTests : GameTest
         Assert.Equal(0, patch.daysLeftToBloom);
         IngredientInfo crop = patch.GetComponentInChildren<IngredientInfo>();
         Assert.Equal(2001, crop.ingredient.Id);
-        int roses = Stock(2001);
+        int roses = Play.Stock(2001);
         Pointer.Click(crop.gameObject);
         Engine.Run(1f);
-        Assert.Equal(roses + 1, Stock(2001));
+        Assert.Equal(roses + 1, Play.Stock(2001));
         Assert.Equal((0, 1), (patch.plantedSeedId, M.numOfPlantsGrown));
         Assert.True(crop == null);
     }
@@ -173,7 +171,7 @@ public class FarmingTests : GameTest
         // A roll of 0 in 10 under ritual 6205 crops at once; 6202 wipes the seed on 0 in 2 and blooms it on 1.
         M.activeRitualId = 6205;
         Plant(Patch(2));
-        Roll(10, 0);
+        Play.Roll(10, 0);
         can.SendMessage("OnTriggerEnter2D", Patch(2).GetComponent<Collider2D>());
         Assert.Equal((0, false, 2001), (Patch(2).daysLeftToBloom, Patch(2).isWatered, Patch(2).GetComponentInChildren<IngredientInfo>().ingredient.Id));
 
@@ -188,21 +186,11 @@ public class FarmingTests : GameTest
             Patch(n).isWatered = false; // dry again, as a day of growth leaves it
             if (n == 3)
                 Plant(Patch(3));
-            Roll(2, roll);
+            Play.Roll(2, roll);
             can.SendMessage("OnTriggerEnter2D", Patch(n).GetComponent<Collider2D>());
         }
         Assert.Equal((0, "Planted: None"), (Patch(1).plantedSeedId, Patch(1).GetComponent<ReactToPointer>().TooltipMessage));
         Assert.Equal((2001, 0), (Patch(3).plantedSeedId, Patch(3).daysLeftToBloom));
         Assert.NotNull(Patch(3).GetComponentInChildren<IngredientInfo>());
-    }
-
-    /// <summary>Seeds the random numbers so that the next Random.Range(0, range) gives value.</summary>
-    static void Roll(int range, int value)
-    {
-        int seed = 0;
-        do
-            Random.InitState(++seed);
-        while (Random.Range(0, range) != value);
-        Random.InitState(seed);
     }
 }
