@@ -122,4 +122,164 @@ public class SanctuaryTests : GameTest
         Play.Click("STATUE1/Statue");
         Assert.Equal((50 + reputation, 100 + gold, 1), (M.reputationAmount, M.goldAmount, M.statueLastInteractedDay));
     }
+
+    [Fact]
+    public void TheGeodeCracksOverFiveClicksAndDispensesMoreMineralsWithFloatingGeodes()
+    {
+        Play.NewRunInSanctuary();
+        GameObject crystal = Play.At("GEODE1/Crystal");
+        Pointer.Click(crystal);
+        Play.Click(crystal, 0.5f);
+        Assert.Equal("Geode 1 to 2", crystal.GetComponentInChildren<Spine.Unity.SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+        for (int i = 0; i < 4; i++)
+            Play.Click(crystal, 0.5f);
+        Engine.Run(1f);
+        IngredientInfo[] minerals = Play.Lying(M.sanctuaryParent);
+        Assert.InRange(minerals.Length, 1, 2);
+        Assert.Equal(minerals.Length, M.numOfCrystalsMined);
+        Assert.All(minerals, m => Assert.Equal("Mineral", m.type));
+        Assert.False(Play.At("AlertCrystal").activeSelf);
+
+        int stock = Play.Stock(minerals[0].id);
+        Play.Click(minerals[0].gameObject, 2f);
+        Assert.Equal(stock + 1, Play.Stock(minerals[0].id));
+
+        Play.Built("GEODE1", 5121);
+        Play.NextDay(M.sanctuaryParent);
+        int mined = M.numOfCrystalsMined;
+        for (int i = 0; i < 5; i++)
+            Play.Click(crystal, 0.5f);
+        Engine.Run(1.5f);
+        Assert.InRange(M.numOfCrystalsMined - mined, 3, 4);
+        Assert.Equal("Crystal-Animation-loop", Play.At("GEODE1/FloatingGeodes").GetComponentInChildren<Spine.Unity.SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+    }
+
+    [Fact]
+    public void TheLakeGivesAnOddityADayOfItsUpgradesTierAndTheThirtiethEarnsAnAchievement()
+    {
+        M_SetUp(27);
+        Play.Click("LAKE1/Lake");
+        Play.Click("LAKE1/Lake");
+        Assert.Equal(new[] { 1 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
+        Assert.Equal(1, M.lakeLastInteractedDay);
+
+        Play.Built("LAKE1", 5112);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("BuildButton");
+        Play.Click("LAKE1/Lake");
+        Assert.Equal(29 - 1, M.numOfOdditiesFoundInTheLake);
+        Play.Click("BuildButton");
+        Play.Click("LAKE1/Lake");
+        Assert.Equal(new[] { 2 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
+        Assert.False(Steamworks.SteamUserStats.Achievements.ContainsKey("Achievement16"));
+
+        Play.Built("LAKE1", 5113);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("LAKE1/Lake");
+        Assert.Equal(new[] { 3 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
+        Assert.Equal(30, M.numOfOdditiesFoundInTheLake);
+        Assert.True(Steamworks.SteamUserStats.Achievements["Achievement16"]);
+    }
+
+    void M_SetUp(int oddities)
+    {
+        Host.Play.OpenShop();
+        M.numOfOdditiesFoundInTheLake = oddities;
+        Play.DayOver();
+        Host.Play.GoTo(M.sanctuaryParent);
+    }
+
+    [Fact]
+    public void TheBloomingTreeGivesEveryTierThreePlantAndTheWishingTreeOneChosenPlant()
+    {
+        Play.NewRunInSanctuary();
+        Play.Click("TREE1/Tree");
+        Assert.Empty(Play.Lying(M.sanctuaryParent));
+        Assert.Equal(0, M.treeLastInteractedDay);
+
+        Play.Built("TREE1", 5111);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("TREE1/Tree", 2f);
+        Play.Click("TREE1/Tree", 2f);
+        Assert.Equal(new[] { 2005 }, Play.Lying(M.sanctuaryParent).Select(i => i.id));
+        Assert.Equal(2, M.treeLastInteractedDay);
+
+        Play.Built("TREE1", 5110);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("TREE1/Tree");
+        IngredientInfo[] plants = GameObject.Find("WishingTreeSelectionPanel(Clone)").GetComponentsInChildren<IngredientInfo>();
+        Assert.Equal(new[] { 2001, 2002, 2003, 2004, 2005 }, plants.Select(p => p.id));
+        Play.Click(plants[2].gameObject);
+        Assert.Equal(1, Play.Stock(2003));
+        Assert.Equal(3, M.treeLastInteractedDay);
+        Assert.Null(GameObject.Find("WishingTreeSelectionPanel(Clone)"));
+        Play.Click("TREE1/Tree");
+        Assert.Null(GameObject.Find("WishingTreeSelectionPanel(Clone)"));
+    }
+
+    [Fact]
+    public void TheFairyDenGivesFairyDustOnceADayFromTheCageOrFromTheBranchForAGoldCoin()
+    {
+        Host.Play.OpenShop();
+        Play.DayOver();
+        Play.Built("DEN1", 5114);
+        Host.Play.GoTo(M.sanctuaryParent);
+        Play.Click("DEN1/FairyDen");
+        Play.Click("DEN1/FairyDen");
+        Assert.Equal(new[] { 2016 }, Play.Lying(M.sanctuaryParent).Select(i => i.id));
+
+        Play.Built("DEN1", 5115);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("DEN1/FairyDen");
+        Play.Click("DEN1/FairyDen");
+        Assert.Equal(99, M.goldAmount);
+        Assert.Empty(Play.Lying(M.sanctuaryParent));
+
+        // The next day the gold left in the stump pays off on a roll of 35 or more in 100.
+        Play.NextDay(M.sanctuaryParent);
+        Play.Roll(100, 10);
+        Play.Click("DEN1/FairyDen");
+        Assert.Empty(Play.Lying(M.sanctuaryParent));
+        Play.Roll(100, 35);
+        Play.Click("DEN1/FairyDen");
+        Play.Click("DEN1/FairyDen");
+        Assert.Equal(new[] { 2016 }, Play.Lying(M.sanctuaryParent).Select(i => i.id));
+        Assert.Equal(99, M.goldAmount);
+    }
+
+    [Fact]
+    public void TheFamiliarHouseGivesItsHomesGiftsOnceADay()
+    {
+        Play.NewRunInSanctuary();
+        Play.Click("HOUSE1/FamiliarHouse");
+        Assert.Equal(1, M.specialLastInteractedDay);
+        Play.Built("HOUSE1", 5118);
+        Play.NextDay(M.sanctuaryParent);
+        Play.Click("HOUSE1/FamiliarHouse");
+        Play.Click("HOUSE1/FamiliarHouse");
+        Assert.Equal(new[] { "Mineral", "Plant" }, Play.Lying(M.sanctuaryParent).Select(i => i.type));
+    }
+
+    [Fact]
+    public void TheAltarOfWishesGivesIngredientsAnOpenOrderLacksByFamiliarity()
+    {
+        Host.Play.OpenShop();
+        GameObject order = Object.Instantiate(M.orderPrefab, M.ordersContent);
+        order.GetComponent<RecipeInfo>().recipe = M.recipes.GetRecipeById(4003);
+        M.activeOrders.Add(order);
+        Play.DayOver();
+        Host.Play.GoTo(M.covenParent);
+        GameObject altar = M.covenParent.transform.Find("AltarOfWishes").gameObject;
+        Play.Click(altar);
+        Play.Click(altar);
+        Assert.Equal(new[] { 2011 }, Play.Lying(M.covenParent).Select(i => i.id));
+        Play.Click(Play.Lying(M.covenParent)[0].gameObject, 2f);
+        Assert.Equal(1, Play.Stock(2011));
+
+        M.totalFamiliarityLevel = 100;
+        order.GetComponent<RecipeInfo>().isReady = true;
+        Play.NextDay(M.covenParent);
+        Play.Click(altar);
+        Assert.Equal(3, Play.Lying(M.covenParent).Length);
+    }
 }

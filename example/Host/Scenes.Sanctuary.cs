@@ -23,7 +23,7 @@ namespace Host
             // Placers in save order; each holds its building, whose first child is the building's spine art.
             var placers = new Dictionary<string, GameObject>();
             foreach ((string category, string building) in new[] { ("WELL1", "Well"), ("STATUE1", "Statue"), ("TREE1", "Tree"), ("LAKE1", "Lake"),
-                ("DEN1", "FairyDen"), ("ALTAR1", "Altar"), ("HOUSE1", "FamiliarHouse"), ("GEODE1", "Crystal"), ("LANTERN1", "Lantern") })
+                ("DEN1", "FairyDen"), ("ALTAR1", "Altar"), ("HOUSE1", "FamiliarHouse"), ("GEODE1", "FloatingGeodes"), ("LANTERN1", "Lantern") })
             {
                 GameObject placer = Go(category, s);
                 GameObject upgrade = Panel(building, placer);
@@ -46,8 +46,9 @@ namespace Host
             placers["DEN1"].Add<FairyDen>();
             placers["HOUSE1"].Add<FamiliarHouse>();
             placers["LANTERN1"].Add<Lantern>();
-            GameObject crystal = placers["GEODE1"];
-            SkeletonGraphic geode = crystal.transform.GetChild(0).GetComponent<SkeletonGraphic>();
+            // The geode sits by its floating geodes, which copy its animation.
+            GameObject crystal = Panel("Crystal", s.Find("GEODE1"));
+            SkeletonGraphic geode = Go("SkeletonGraphic", crystal).Add<SkeletonGraphic>();
             geode.skeletonDataAsset = Skeleton("Crystal", "Egg-Animation", "Crystal-Animation-loop", "Geode 1 to 2", "Geode 2 to 3", "Geode 3 to 4", "Geode 4 to 5", "Geode 5 to 6");
             geode.startingAnimation = "Egg-Animation";
             Sounds(crystal.Add<Crystal>());
