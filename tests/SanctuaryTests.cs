@@ -8,9 +8,12 @@ static class Play
 {
     static GameManager M => GameManager.Instance;
 
-    /// <summary>The shop's day is over: its clock's end stops the spawners and shows the build button (ShopTimer.Update).</summary>
+    /// <summary>The shop's day is over, as ShopTimer.Update leaves it: the clock at 0 and the spawners stopped, the last customer gone, the build button shown.</summary>
     public static void DayOver()
     {
+        ShopTimer timer = M.shopParent.GetComponent<ShopTimer>();
+        timer.remainingTime = 0f;
+        timer.didLastCustomerLeave = true;
         M.DisableSpawners();
         GameObject.Find("GameCanvas").transform.Find("BuildButton").gameObject.SetActive(true);
     }
@@ -54,9 +57,10 @@ static class Play
         Random.InitState(seed);
     }
 
-    /// <summary>Back to the shop, whose opening starts the next day; that day over, back to area.</summary>
+    /// <summary>On to the next day as the map's confirm does it (back to the shop, whose opening counts and saves the day); that day over, back to area.</summary>
     public static void NextDay(GameObject area)
     {
+        M.isProceedingToNextDay = true;
         Host.Play.GoTo(M.shopParent);
         DayOver();
         Host.Play.GoTo(area);

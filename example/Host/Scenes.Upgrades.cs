@@ -86,8 +86,6 @@ namespace Host
                 info.lockedIndicator = Button("LockedIndicator", p, info, nameof(UpgradeInfo.UnlockUpgrade), false).gameObject;
                 Text("CostText", Go("Cost", Go("LockConditionsParent", info.lockedIndicator)));
                 info.repCost = Panel("RepCost", p, false);
-                info.repCost.Add<ReactToPointer>();
-                info.repCost.Add<RepLock>();
                 Text("CostText", info.repCost);
             });
             m.removeUpgradeButtonPrefab = Prefab("RemoveUpgradeButton", p =>

@@ -1,0 +1,61 @@
+using System.Linq;
+using StandIn;
+using TwoPm.TooltipDemo;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J19: building upgrades in the shop and the sanctuary, and what they do.</summary>
+public class UpgradeTests : GameTest
+{
+    static GameManager M => GameManager.Instance;
+
+    static GameObject Spot(string category) => GameObject.Find(category);
+
+    /// <summary>Clicks a spot's indicator (in build mode) and returns the upgrade panel's entries once listed.</summary>
+    static UpgradeInfo[] OpenSpot(string category)
+    {
+        Pointer.Click(Spot(category).transform.Find("BuildableSpotIndicator(Clone)").gameObject);
+        Engine.Run(0.2f);
+        return GameObject.Find("UpgradeSelectionPanel(Clone)").GetComponentsInChildren<UpgradeInfo>();
+    }
+
+    static void Buy(UpgradeInfo entry)
+    {
+        Pointer.Click(entry.lockedIndicator);
+        Engine.Run(0.5f);
+    }
+
+    [Fact]
+    public void BuildingInTheSanctuaryPaysForAnUpgradeAndPlacesItInItsSpot()
+    {
+        Play.NewRunInSanctuary();
+        Play.Click("BuildButton");
+        Assert.True(M.isBuildModeOn);
+        Assert.All(M.sanctuaryUpgradePlacers, p => Assert.NotNull(p.transform.Find("BuildableSpotIndicator(Clone)")));
+
+        UpgradeInfo[] entries = OpenSpot("STATUE1");
+        Assert.Equal(new[] { 5105, 5106, 5107 }, entries.Select(e => e.id));
+        Assert.All(entries, e => Assert.True(e.lockedIndicator.activeSelf));
+        Assert.Equal("250", entries[2].lockedIndicator.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.Equal(("150", false), (entries[2].repCost.GetComponentInChildren<TMPro.TMP_Text>().text, entries[1].repCost.activeSelf));
+        Pointer.Enter(entries[0].gameObject);
+        Assert.Equal("<color=white>Statue of the Acolyte</color><br>Bless.", ReactToPointer.ShownTooltip);
+
+        Buy(entries[1]);
+        Assert.Equal(100, M.goldAmount);
+        Buy(entries[0]);
+        Assert.Equal(40, M.goldAmount);
+        Assert.Contains(5105, M.unlockedUpgrades);
+        Assert.Equal(1, M.numOfSanctuaryUpgradesUnlocked);
+        Assert.Equal(5105, Spot("STATUE1").GetComponent<SanctuaryUpgradePlacer>().id);
+        Assert.True(M.isStatueoftheAcolyteUpgradeUsed);
+        Assert.NotNull(Spot("STATUE1").transform.Find("BuildFX(Clone)"));
+        Assert.Null(GameObject.Find("UpgradeSelectionPanel(Clone)"));
+
+        Play.Click("BuildButton");
+        Assert.False(M.isBuildModeOn);
+        Assert.All(M.sanctuaryUpgradePlacers, p => Assert.Null(p.transform.Find("BuildableSpotIndicator(Clone)")));
+        Play.NextDay(M.sanctuaryParent);
+        Assert.Equal(5105, Save.instance.Game.GetSanctuaryUpgrades(null)[1]);
+    }
+}
