@@ -58,4 +58,57 @@ public class UpgradeTests : GameTest
         Play.NextDay(M.sanctuaryParent);
         Assert.Equal(5105, Save.instance.Game.GetSanctuaryUpgrades(null)[1]);
     }
+
+    [Fact]
+    public void BuildingInTheShopEquipsWhatIsAffordableAndTheRemoveButtonTakesItAway()
+    {
+        Host.Play.OpenShop();
+        Play.DayOver();
+        Play.Click(GameObject.Find("BuildButton"));
+        Assert.Null(Spot("ACTIVE4").transform.GetChild(0).GetComponent<BuildableSpot>());
+        UpgradeInfo[] entries = OpenSpot("ACTIVE4");
+        Assert.Equal(new[] { 5038 }, entries.Select(e => e.id));
+        Assert.False(entries[0].lockedIndicator.activeSelf);
+        Assert.NotNull(GameObject.Find("UpgradeSelectionPanel(Clone)").GetComponentInChildren<RemoveUpgradeButton>());
+
+        // One panel at a time: another spot's indicator opens nothing while it is open.
+        Pointer.Click(Spot("ACTIVE1").transform.Find("BuildableSpotIndicator(Clone)").gameObject);
+        Engine.Run(0.2f);
+        Assert.Single(Object.FindObjectsOfType<UpgradeSelectionPanel>());
+        Pointer.Click(M.clickDetectorPanelShop);
+        Engine.Run(0.5f);
+
+        Assert.Equal(new[] { 5027 }, OpenSpot("WAND").Select(e => e.id));
+        Assert.False(OpenSpotEntries()[0].lockedIndicator.activeSelf);
+        Pointer.Click(M.clickDetectorPanelShop);
+        Engine.Run(0.5f);
+
+        entries = OpenSpot("ACTIVE1");
+        Assert.Equal("80", entries[0].lockedIndicator.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Buy(entries[0]);
+        Assert.Equal(20, M.goldAmount);
+        Assert.Equal(5022, Spot("ACTIVE1").transform.GetChild(0).GetComponent<ShopUpgradeInfo>().id);
+        Assert.Equal(new[] { 5022 }, M.unlockedUpgrades);
+        Assert.Equal(1, M.numOfShopUpgradesUnlocked);
+
+        OpenSpot("ACTIVE1");
+        Play.Click(GameObject.Find("UpgradeSelectionPanel(Clone)").GetComponentInChildren<RemoveUpgradeButton>().gameObject);
+        Assert.Null(Spot("ACTIVE1").GetComponentInChildren<ShopUpgradeInfo>());
+        Assert.Null(GameObject.Find("UpgradeSelectionPanel(Clone)"));
+
+        // With 20 gold nothing for the floor is affordable: its spot greys out and its upgrade stays locked.
+        Play.Click(GameObject.Find("BuildButton"));
+        Play.Click(GameObject.Find("BuildButton"));
+        GameObject floor = Spot("FLOOR1").transform.Find("BuildableSpotIndicator(Clone)").gameObject;
+        Assert.Equal(floor.GetComponent<BuildableSpot>().cantAffordColor, floor.GetComponent<UnityEngine.UI.Image>().color);
+        Pointer.Enter(floor);
+        Assert.Equal("You can't afford any upgrades available for this spot", ReactToPointer.ShownTooltip);
+        Assert.NotEqual(floor.GetComponent<BuildableSpot>().cantAffordColor, Spot("ACTIVE4").transform.Find("BuildableSpotIndicator(Clone)").GetComponent<UnityEngine.UI.Image>().color);
+        Buy(OpenSpot("FLOOR1")[0]);
+        Assert.Equal(20, M.goldAmount);
+        Assert.DoesNotContain(5001, M.unlockedUpgrades);
+        Assert.Empty(Spot("FLOOR1").GetComponentsInChildren<ShopUpgradeInfo>());
+    }
+
+    static UpgradeInfo[] OpenSpotEntries() => GameObject.Find("UpgradeSelectionPanel(Clone)").GetComponentsInChildren<UpgradeInfo>();
 }
