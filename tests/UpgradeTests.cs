@@ -111,4 +111,64 @@ public class UpgradeTests : GameTest
     }
 
     static UpgradeInfo[] OpenSpotEntries() => GameObject.Find("UpgradeSelectionPanel(Clone)").GetComponentsInChildren<UpgradeInfo>();
+
+    static int Visitors() => M.customerSpawner.customerSlots.Count(slot => slot.childCount > 0);
+
+    [Fact]
+    public void TheConchSummonsACustomerOnceUntilItsCooldownAndNotOnceTheDayIsOver()
+    {
+        Host.Play.OpenShop();
+        M.DisableSpawners();
+        ShopUpgradeInfo conch = Spot("ACTIVE4").GetComponentInChildren<ShopUpgradeInfo>();
+        ShopUpgradeInfo twin = Place(5039);
+        Pointer.Click(conch.gameObject);
+        Pointer.Click(conch.gameObject);
+        Assert.Equal(1, Visitors());
+        Assert.False(conch.isAvailable);
+        Assert.Equal("active", conch.GetComponentInChildren<Spine.Unity.SkeletonGraphic>().AnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal(12f, conch.cooldownIndicator.GetComponentInChildren<CooldownTimer>().cooldown);
+
+        // The day over (clock at 0, build mode on), the twin conch calls no one.
+        Play.DayOver();
+        Pointer.Click(GameObject.Find("BuildButton"));
+        Pointer.Click(twin.gameObject);
+        Assert.True(M.isBuildModeOn && twin.isAvailable);
+        Assert.Equal(1, Visitors());
+    }
+
+    /// <summary>An upgrade in its spot, as ShopTimer.Start places a saved one.</summary>
+    static ShopUpgradeInfo Place(int id)
+    {
+        ShopUpgrade row = M.shopUpgrades.GetShopUpgradeById(id);
+        var upgrade = Object.Instantiate(M.shopUpgradePrefab, Spot(row.Category).transform).GetComponent<ShopUpgradeInfo>();
+        upgrade.shopUpgrade = row;
+        Engine.Step();
+        return upgrade;
+    }
+
+    [Fact]
+    public void ActiveUpgradesHexAThiefCalmCustomersAndDoubleTipsForTheirTimesAndCoolDown()
+    {
+        Host.Play.OpenShop();
+        M.DisableSpawners();
+        ShopUpgradeInfo[] upgrades = new[] { 5022, 5023, 5025, 5033 }.Select(Place).ToArray();
+        Object.Instantiate(M.customerSpawner.thiefPrefab, M.customerSpawner.customerSlots[0]);
+        Engine.Step();
+        foreach (ShopUpgradeInfo upgrade in upgrades)
+            Pointer.Click(upgrade.gameObject);
+        Engine.Step();
+        Assert.Equal(1, M.numOfThievesHexed);
+        Assert.True(M.isDreamyPerfumeUpgradeUsed && M.isCatnipUpgradeUsed);
+        Assert.All(upgrades, u => Assert.False(u.isAvailable));
+
+        Engine.Run(6.1f);
+        Assert.False(M.isDreamyPerfumeUpgradeUsed);
+        Assert.True(M.isCatnipUpgradeUsed);
+        Engine.Run(24f);
+        Assert.False(M.isCatnipUpgradeUsed);
+        Engine.Run(10.5f);
+        Assert.Equal(new[] { false, false, false, true }, upgrades.Select(u => u.isAvailable));
+        Engine.Run(20f);
+        Assert.Equal(new[] { true, false, false, true }, upgrades.Select(u => u.isAvailable));
+    }
 }
