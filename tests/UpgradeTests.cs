@@ -9,7 +9,7 @@ public class UpgradeTests : GameTest
 {
     static GameManager M => GameManager.Instance;
 
-    static GameObject Spot(string category) => GameObject.Find(category);
+    static GameObject Spot(string category) => M.shopUpgradeSpots.Concat(M.sanctuaryUpgradePlacers).Concat(M.basketAndPitchforkUpgradeSpots).First(s => s.name == category);
 
     /// <summary>Clicks a spot's indicator (in build mode) and returns the upgrade panel's entries once listed.</summary>
     static UpgradeInfo[] OpenSpot(string category)
@@ -170,5 +170,129 @@ public class UpgradeTests : GameTest
         Assert.Equal(new[] { false, false, false, true }, upgrades.Select(u => u.isAvailable));
         Engine.Run(20f);
         Assert.Equal(new[] { true, false, false, true }, upgrades.Select(u => u.isAvailable));
+    }
+
+    static bool[] Flags() => typeof(GameManager).GetFields().Where(f => f.Name.EndsWith("UpgradeUsed")).Select(f => (bool)f.GetValue(M)).ToArray();
+
+    [Fact]
+    public void AnUpgradeSetsTheFlagNamedAfterItWhileItStands()
+    {
+        Host.Play.OpenShop();
+        ShopUpgradeInfo vacuum = Place(5012);
+        Assert.True(M.isSlimeVacuum2UpgradeUsed);
+        Object.Destroy(vacuum.gameObject);
+        Engine.Step();
+        Assert.False(M.isSlimeVacuum2UpgradeUsed);
+
+        Play.DayOver();
+        Host.Play.GoTo(M.sanctuaryParent);
+        Play.Click("BuildButton");
+        Buy(OpenSpot("FARMING1")[0]);
+        Assert.True(M.isPitchforkUpgradeUsed);
+        Assert.Equal(5108, Spot("FARMING1").transform.GetChild(0).GetComponent<SanctuaryUpgradeInfo>().id);
+        Pointer.Click(OpenSpot("FARMING1")[0].gameObject);
+        Engine.Run(0.5f);
+        Assert.Equal(60, M.goldAmount);
+        Assert.Single(Spot("FARMING1").GetComponentsInChildren<SanctuaryUpgradeInfo>());
+
+        // No flag is named after the pumpkin: building it changes none.
+        bool[] flags = Flags();
+        Buy(OpenSpot("HALLOWEEN1")[0]);
+        Assert.Equal(10, M.goldAmount);
+        Assert.Equal(flags, Flags());
+        Assert.Equal(5128, Spot("HALLOWEEN1").transform.GetChild(0).GetComponent<SanctuaryUpgradeInfo>().id);
+    }
+
+    /// <summary>A seasonal upgrade in its spot, as ShopTimer.Start places a saved one.</summary>
+    static GameObject PlaceSeasonal(int id)
+    {
+        SanctuaryUpgrade row = M.sanctuaryUpgrades.GetSanctuaryUpgradeById(id);
+        GameObject upgrade = Object.Instantiate(M.sanctuaryUpgradePrefab, Spot(row.Category).transform);
+        upgrade.GetComponent<SanctuaryUpgradeInfo>().sanctuaryUpgrade = row;
+        Engine.Step();
+        return upgrade;
+    }
+
+    [Fact]
+    public void TheSeasonalUpgradesGiveAndConvertOnceADay()
+    {
+        Play.NewRunInSanctuary();
+        GameObject pumpkin = PlaceSeasonal(5128), bat = PlaceSeasonal(5129), coffin = PlaceSeasonal(5130);
+        Play.Click(pumpkin);
+        Play.Click(pumpkin);
+        Assert.Equal(102, M.goldAmount);
+        Assert.Equal(new[] { "Plant" }, Play.Lying(M.sanctuaryParent).Select(i => i.type));
+        Play.Click(Play.Lying(M.sanctuaryParent)[0].gameObject, 2f);
+
+        Play.Click(bat);
+        Assert.Equal(0, M.sleepingBatLastInteractedDay);
+        M.AddIngredientToInventory(2017, 1);
+        Engine.Step();
+        Play.Click(bat);
+        Play.Click(bat);
+        Assert.Equal((0, 1), (Play.Stock(2017), M.sleepingBatLastInteractedDay));
+        IngredientInfo diamond = Play.Lying(M.sanctuaryParent).Single();
+        Assert.Equal(2029, diamond.id);
+        Play.Click(diamond.gameObject, 2f);
+
+        Play.Click(coffin, 1.5f);
+        Assert.Equal(0, Play.Stock(2029));
+        Assert.Equal(Enumerable.Repeat(2031, 5), Play.Lying(M.sanctuaryParent).Select(i => i.id));
+    }
+
+    [Fact]
+    public void TheShopsPerfumeAndCatnipWorkOnceAVisitAndADisabledPerfumeLeavesItsFlagOn()
+    {
+        Host.Play.OpenShop();
+        M.DisableSpawners();
+        GameObject perfume = GameObject.Find("DreamyPerfume"), catnip = GameObject.Find("Catnip");
+        Pointer.Click(catnip);
+        Pointer.Click(perfume);
+        Engine.Run(6.1f);
+        Assert.False(M.isDreamyPerfumeUpgradeUsed);
+        Assert.True(M.isCatnipUpgradeUsed);
+        Pointer.Click(perfume);
+        Engine.Step();
+        Assert.False(M.isDreamyPerfumeUpgradeUsed);
+        Engine.Run(24f);
+        Assert.False(M.isCatnipUpgradeUsed);
+
+        Play.DayOver();
+        Host.Play.GoTo(M.sanctuaryParent);
+        Host.Play.GoTo(M.shopParent);
+        M.DisableSpawners();
+        Pointer.Click(perfume);
+        Engine.Step();
+        Assert.True(M.isDreamyPerfumeUpgradeUsed);
+        Host.Play.GoTo(M.sanctuaryParent);
+        Engine.Run(7f);
+        Assert.True(M.isDreamyPerfumeUpgradeUsed);
+    }
+
+    [Fact]
+    public void TheLanternsFlagLastsWhileInTheSanctuaryAndStationDecorationsShowTheirUnlockable()
+    {
+        Host.Play.OpenShop();
+        Play.DayOver();
+        Play.Built("LANTERN1", 5123);
+        Host.Play.GoTo(M.sanctuaryParent);
+        Assert.True(M.isGoldstoneUpgradeUsed);
+        Pointer.Enter(Play.At("LANTERN1/Lantern"));
+        Assert.Equal("<color=white>Goldstone</color><br>Sale.", ReactToPointer.ShownTooltip);
+        Host.Play.GoTo(M.craftingStationParent);
+        Assert.False(M.isGoldstoneUpgradeUsed);
+
+        UnlockablesManager.Instance.UnlockUnlockable(100402);
+        GameObject trinket = M.craftingStationParent.transform.Find("Unlockable100402").gameObject;
+        trinket.SetActive(true);
+        Engine.Step();
+        Pointer.Enter(trinket);
+        Assert.Equal("<color=white>Trinket</color><br>Fern", ReactToPointer.ShownTooltip);
+        M.isBrewingPotion = true;
+        GameObject keepsake = M.craftingStationParent.transform.Find("Unlockable100302").gameObject;
+        keepsake.SetActive(true);
+        Engine.Step();
+        Pointer.Enter(keepsake);
+        Assert.Equal("", ReactToPointer.ShownTooltip);
     }
 }
