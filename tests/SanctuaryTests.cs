@@ -280,10 +280,14 @@ public class SanctuaryTests : GameTest
         Play.Click(Play.Lying(M.covenParent)[0].gameObject, 2f);
         Assert.Equal(1, Play.Stock(2011));
 
-        M.totalFamiliarityLevel = 100;
+        M.totalFamiliarityLevel = 50;
         order.GetComponent<RecipeInfo>().isReady = true;
         Play.NextDay(M.covenParent);
         Play.Click(altar);
-        Assert.Equal(3, Play.Lying(M.covenParent).Length);
+        Assert.Equal(2, Play.Lying(M.covenParent).Length);
+        M.totalFamiliarityLevel = 100;
+        Play.NextDay(M.covenParent);
+        Play.Click(altar);
+        Assert.Equal(2 + 3, Play.Lying(M.covenParent).Length);
     }
 }

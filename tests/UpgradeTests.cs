@@ -295,4 +295,23 @@ public class UpgradeTests : GameTest
         Pointer.Enter(keepsake);
         Assert.Equal("", ReactToPointer.ShownTooltip);
     }
+
+    [Fact]
+    public void InTheDemoShopSpotsWithoutDemoUpgradesGreyOutAndTheSanctuaryShowsTheLock()
+    {
+        Host.Boot.Setup(DataFolder, "1.0.0-demo");
+        Host.Play.OpenShop();
+        Play.DayOver();
+        Play.Click(GameObject.Find("BuildButton"));
+        UnityEngine.UI.Image Indicator(string category) => Spot(category).transform.Find("BuildableSpotIndicator(Clone)").GetComponent<UnityEngine.UI.Image>();
+        Color grey = Indicator("FLOOR2").GetComponent<BuildableSpot>().cantAffordColor;
+        Assert.Equal(grey, Indicator("FLOOR2").color);
+        Assert.NotEqual(grey, Indicator("FLOOR1").color);
+
+        Play.Click(GameObject.Find("BuildButton"));
+        Host.Play.GoTo(M.sanctuaryParent);
+        Play.Click(GameObject.Find("BuildButton"));
+        Assert.Equal(1f, GameObject.Find("LockedInDemoPanel").GetComponent<CanvasGroup>().alpha);
+        Assert.True(GameObject.Find("BuildButton").GetComponent<UnityEngine.UI.Button>().interactable);
+    }
 }
