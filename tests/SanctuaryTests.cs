@@ -40,7 +40,10 @@ static class Play
         Engine.Run(seconds);
     }
 
-    public static void Click(string path, float seconds = 1f) => Click(path == "BuildButton" ? GameObject.Find(path) : At(path), seconds);
+    public static void Click(string path, float seconds = 1f) => Click(At(path), seconds);
+
+    /// <summary>Clicks the build button, which turns build mode on or off.</summary>
+    public static void BuildButton() => Click(GameObject.Find("BuildButton"));
 
     /// <summary>The gathered ingredients lying in an area, waiting to be picked up.</summary>
     public static IngredientInfo[] Lying(GameObject area) => area.GetComponentsInChildren<IngredientInfo>().Where(i => i.transform.parent == area.transform).ToArray();
@@ -117,10 +120,10 @@ public class SanctuaryTests : GameTest
         Play.DayOver();
         Play.Built("STATUE1", statue);
         Host.Play.GoTo(M.sanctuaryParent);
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Play.Click("STATUE1/Statue");
         Assert.Equal((50, 100, 0), (M.reputationAmount, M.goldAmount, M.statueLastInteractedDay));
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Play.Click("STATUE1/Statue", 0.1f);
         Assert.Equal("+ " + gold, Play.At("STATUE1/Statue/StatueGoldSpot").GetComponentInChildren<TMPro.TMP_Text>().text);
         Play.Click("STATUE1/Statue");
@@ -161,7 +164,8 @@ public class SanctuaryTests : GameTest
     [Fact]
     public void TheLakeGivesAnOddityADayOfItsUpgradesTierAndTheThirtiethEarnsAnAchievement()
     {
-        M_SetUp(27);
+        Play.NewRunInSanctuary();
+        M.numOfOdditiesFoundInTheLake = 27;
         Play.Click("LAKE1/Lake");
         Play.Click("LAKE1/Lake");
         Assert.Equal(new[] { 1 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
@@ -169,10 +173,10 @@ public class SanctuaryTests : GameTest
 
         Play.Built("LAKE1", 5112);
         Play.NextDay(M.sanctuaryParent);
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Play.Click("LAKE1/Lake");
-        Assert.Equal(29 - 1, M.numOfOdditiesFoundInTheLake);
-        Play.Click("BuildButton");
+        Assert.Equal(28, M.numOfOdditiesFoundInTheLake);
+        Play.BuildButton();
         Play.Click("LAKE1/Lake");
         Assert.Equal(new[] { 2 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
         Assert.False(Steamworks.SteamUserStats.Achievements.ContainsKey("Achievement16"));
@@ -183,14 +187,6 @@ public class SanctuaryTests : GameTest
         Assert.Equal(new[] { 3 }, Play.Lying(M.sanctuaryParent).Select(i => i.tier));
         Assert.Equal(30, M.numOfOdditiesFoundInTheLake);
         Assert.True(Steamworks.SteamUserStats.Achievements["Achievement16"]);
-    }
-
-    void M_SetUp(int oddities)
-    {
-        Host.Play.OpenShop();
-        M.numOfOdditiesFoundInTheLake = oddities;
-        Play.DayOver();
-        Host.Play.GoTo(M.sanctuaryParent);
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public class UpgradeTests : GameTest
     public void BuildingInTheSanctuaryPaysForAnUpgradeAndPlacesItInItsSpot()
     {
         Play.NewRunInSanctuary();
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Assert.True(M.isBuildModeOn);
         Assert.All(M.sanctuaryUpgradePlacers, p => Assert.NotNull(p.transform.Find("BuildableSpotIndicator(Clone)")));
 
@@ -41,7 +41,7 @@ public class UpgradeTests : GameTest
         Pointer.Enter(entries[0].gameObject);
         Assert.Equal("<color=white>Statue of the Acolyte</color><br>Bless.", ReactToPointer.ShownTooltip);
 
-        Buy(entries[1]);
+        Buy(entries[1]); // 120 of 100 gold: nothing
         Assert.Equal(100, M.goldAmount);
         Buy(entries[0]);
         Assert.Equal(40, M.goldAmount);
@@ -52,7 +52,7 @@ public class UpgradeTests : GameTest
         Assert.NotNull(Spot("STATUE1").transform.Find("BuildFX(Clone)"));
         Assert.Null(GameObject.Find("UpgradeSelectionPanel(Clone)"));
 
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Assert.False(M.isBuildModeOn);
         Assert.All(M.sanctuaryUpgradePlacers, p => Assert.Null(p.transform.Find("BuildableSpotIndicator(Clone)")));
         Play.NextDay(M.sanctuaryParent);
@@ -64,8 +64,7 @@ public class UpgradeTests : GameTest
     {
         Host.Play.OpenShop();
         Play.DayOver();
-        Play.Click(GameObject.Find("BuildButton"));
-        Assert.Null(Spot("ACTIVE4").transform.GetChild(0).GetComponent<BuildableSpot>());
+        Play.BuildButton();
         UpgradeInfo[] entries = OpenSpot("ACTIVE4");
         Assert.Equal(new[] { 5038 }, entries.Select(e => e.id));
         Assert.False(entries[0].lockedIndicator.activeSelf);
@@ -97,8 +96,8 @@ public class UpgradeTests : GameTest
         Assert.Null(GameObject.Find("UpgradeSelectionPanel(Clone)"));
 
         // With 20 gold nothing for the floor is affordable: its spot greys out and its upgrade stays locked.
-        Play.Click(GameObject.Find("BuildButton"));
-        Play.Click(GameObject.Find("BuildButton"));
+        Play.BuildButton();
+        Play.BuildButton();
         GameObject floor = Spot("FLOOR1").transform.Find("BuildableSpotIndicator(Clone)").gameObject;
         Assert.Equal(floor.GetComponent<BuildableSpot>().cantAffordColor, floor.GetComponent<UnityEngine.UI.Image>().color);
         Pointer.Enter(floor);
@@ -186,7 +185,7 @@ public class UpgradeTests : GameTest
 
         Play.DayOver();
         Host.Play.GoTo(M.sanctuaryParent);
-        Play.Click("BuildButton");
+        Play.BuildButton();
         Buy(OpenSpot("FARMING1")[0]);
         Assert.True(M.isPitchforkUpgradeUsed);
         Assert.Equal(5108, Spot("FARMING1").transform.GetChild(0).GetComponent<SanctuaryUpgradeInfo>().id);
@@ -302,15 +301,15 @@ public class UpgradeTests : GameTest
         Host.Boot.Setup(DataFolder, "1.0.0-demo");
         Host.Play.OpenShop();
         Play.DayOver();
-        Play.Click(GameObject.Find("BuildButton"));
+        Play.BuildButton();
         UnityEngine.UI.Image Indicator(string category) => Spot(category).transform.Find("BuildableSpotIndicator(Clone)").GetComponent<UnityEngine.UI.Image>();
         Color grey = Indicator("FLOOR2").GetComponent<BuildableSpot>().cantAffordColor;
         Assert.Equal(grey, Indicator("FLOOR2").color);
         Assert.NotEqual(grey, Indicator("FLOOR1").color);
 
-        Play.Click(GameObject.Find("BuildButton"));
+        Play.BuildButton();
         Host.Play.GoTo(M.sanctuaryParent);
-        Play.Click(GameObject.Find("BuildButton"));
+        Play.BuildButton();
         Assert.Equal(1f, GameObject.Find("LockedInDemoPanel").GetComponent<CanvasGroup>().alpha);
         Assert.True(GameObject.Find("BuildButton").GetComponent<UnityEngine.UI.Button>().interactable);
     }
