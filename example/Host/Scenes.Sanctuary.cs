@@ -142,6 +142,7 @@ namespace Host
             });
 
             GameObject patches = Go("FarmingPatches", g.Sanctuary);
+            Go("ArrowSpawnPointFarmingPatches", g.Sanctuary);
             var patchList = new List<Transform>();
             for (int i = 0; i < 8; i++)
             {
