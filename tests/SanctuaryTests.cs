@@ -284,6 +284,7 @@ public class SanctuaryTests : GameTest
         M.totalFamiliarityLevel = 100;
         Play.NextDay(M.covenParent);
         Play.Click(altar);
-        Assert.Equal(2 + 3, Play.Lying(M.covenParent).Length);
+        // The coven clears yesterday's leftovers on entry, so only today's three lie there.
+        Assert.Equal(3, Play.Lying(M.covenParent).Length);
     }
 }

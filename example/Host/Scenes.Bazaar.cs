@@ -50,24 +50,6 @@ namespace Host
             Sounds(manager);
             foreach (AudioSource ambience in manager.bazaarAmbienceSounds)
                 ambience.gameObject.Tagged("BazaarSound");
-
-            // The sanctuary's basket spot (its upgrade is the spot's first child) and lantern spot (a placer),
-            // unless the sanctuary already holds them.
-            if (m.basketSpot == null)
-            {
-                m.basketSpot = Go("BASKET1", g.Sanctuary);
-                m.basketAndPitchforkUpgradeSpots.Add(m.basketSpot);
-            }
-            if (m.lanternSpot == null)
-            {
-                m.lanternSpot = Go("LANTERN1", g.Sanctuary);
-                GameObject lantern = Panel("Lantern", m.lanternSpot, false);
-                Go("SkeletonGraphic (Lantern)", lantern).Add<SkeletonGraphic>();
-                lantern.Add<ReactToPointer>();
-                lantern.Add<Lantern>();
-                m.lanternSpot.Add<SanctuaryUpgradePlacer>(p => p.upgradeObject = lantern);
-                m.sanctuaryUpgradePlacers.Add(m.lanternSpot);
-            }
         }
     }
 }

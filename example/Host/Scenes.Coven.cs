@@ -179,21 +179,13 @@ namespace Host
                     Panel("Crystal" + i, crystals);
                 p.Add<RitualInfo>(r => r.ritualImage = Go("RitualImage", p).Add<Image>());
             });
-            // Entering the sanctuary shows its locked patches' overlay, unless the sanctuary's builder gave one.
-            if (m.lockedFarmingPatchPrefab == null)
-                m.lockedFarmingPatchPrefab = Prefab("LockedFarmingPatch", p => p.Add<Image>());
             // Offered cards are laid out and scrolled in the panel's list.
             if (m.ingredientPrefab.GetComponent<LayoutElement>() == null)
                 m.ingredientPrefab.Add<LayoutElement>();
             if (m.ingredientPrefab.GetComponent<ScrollItemDragForwarder>() == null)
                 m.ingredientPrefab.Add<ScrollItemDragForwarder>().enabled = false;
 
-            GameObject spot = Go("ALTAR1", sanctuary);
-            GameObject altar = Panel("Altar", spot);
-            Go("SkeletonGraphic (Altar)", altar).Add<SkeletonGraphic>();
-            altar.Add<ReactToPointer>();
-            spot.Add<SanctuaryUpgradePlacer>(p => p.upgradeObject = altar);
-            m.sanctuaryUpgradePlacers.Add(spot);
+            GameObject altar = sanctuary.Find("ALTAR1/Altar").gameObject;
             foreach (string name in new[] { "RitualsAreLockedMessageSpawnPoint", "AltarRewardSpot", "AltarRepChangeSpot", "AltarGoldChangeSpot" })
                 Go(name, sanctuary);
             GameObject clickDetector = sanctuary.Find("ClickDetectorPanel")?.gameObject;

@@ -35,9 +35,6 @@ namespace Host
             Go("Merchant", g.Bazaar).Add<Image>();
             Go("SkeletonGraphic (Merchant)", g.Bazaar.transform.Find("Merchant")).Add<SkeletonGraphic>(s => s.startingAnimation = "idle");
             Go("ActiveRitualParent", g.Canvas);
-            // The lock over the sanctuary's locked patches (the farming part; entering the sanctuary shows it).
-            if (m.lockedFarmingPatchPrefab == null)
-                m.lockedFarmingPatchPrefab = Prefab("LockedFarmingPatch", p => p.Add<Image>());
             GameObject speed = Go("GameSpeed", g.Canvas);
             GameSpeedManager speedManager = speed.Add<GameSpeedManager>();
             foreach (string mode in new[] { "Pause", "Play", "Fast", "Faster" })
