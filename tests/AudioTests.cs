@@ -80,4 +80,33 @@ public class AudioTests : GameTest
         Engine.Run(0.2f);
         Assert.Equal(1f, board.transform.localScale.x, 3);
     }
+
+    [Fact]
+    public void EnteringTheStationDressesItAndFlagsTheOpenOrdersByKind()
+    {
+        Host.Play.OpenShop(difficulty: null);
+        GameManager m = GameManager.Instance;
+        foreach (int recipe in new[] { 4001, 4012 })
+        {
+            GameObject note = Object.Instantiate(m.orderPrefab, m.customerTargetSlots[0]);
+            note.GetComponent<RecipeInfo>().recipe = m.recipes.GetRecipeById(recipe);
+            note.GetComponent<RecipeInfo>().daysLeft = 2;
+            Engine.Step();
+            Pointer.Click(note);
+            Engine.Run(0.6f);
+        }
+        Save.instance.Game.SetFamiliarSpriteId(3);
+        UnlockablesManager.Instance.unlockedUnlockables.Add(100402);
+        Host.Play.GoTo(m.craftingStationParent);
+
+        var station = m.craftingStationParent.GetComponent<CraftingStationAudioManager>();
+        Assert.True(station.unlockable100402.activeSelf);
+        Assert.False(station.unlockable100802.activeSelf);
+        Assert.Equal((true, true, false, false), (station.alertCauldron.activeSelf, station.alertEnchantment.activeSelf, station.alertWand.activeSelf, station.alertPoison.activeSelf));
+        Assert.Equal("tekir", GameObject.Find("SkeletonGraphic (Familiar)") == null
+            ? m.familiar.transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.Skin.Name
+            : GameObject.Find("SkeletonGraphic (Familiar)").GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.Skin.Name);
+        Assert.StartsWith("Crafting Station", Music.instance.source.clip.name);
+        Assert.Equal(m.day, m.stationLastInteractedDay);
+    }
 }

@@ -319,7 +319,7 @@ public class CustomerTests : GameTest
     [Fact]
     public void NormalSpawnRateShrinksWithTheDayDownToSeven()
     {
-        Host.Play.OpenShop();
+        Host.Play.OpenShop(difficulty: null);
         foreach (var (day, rate) in new[] { (10, 9.15), (30, 7.0) })
         {
             // Back at the shop on the next day, as the map's confirm button brings the player.

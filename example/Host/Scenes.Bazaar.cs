@@ -40,7 +40,7 @@ namespace Host
                     p.Add<RepLock>();
                     Text("RepCost", Panel("Lock", p));
                 });
-                b.displayLastTutorialButton = Button("DisplayLastTutorialButton", bazaar, null, null, false).gameObject;
+                b.displayLastTutorialButton = TutorialReplayButton(bazaar);
                 b.sceneTransitionButton = bazaar.Find("SceneTransitionButton").gameObject;
                 b.restockPriceLabel = Panel("RestockPriceLabel", bazaar, false);
                 b.restockCostText = Text("RestockCost", b.restockPriceLabel);

@@ -15,6 +15,15 @@ namespace Host
     /// </summary>
     public static partial class Scenes
     {
+        /// <summary>An area's speech button of the familiar (hidden), which shows the last tutorial again.</summary>
+        static GameObject TutorialReplayButton(Transform area)
+        {
+            Button replay = Button("DisplayLastTutorialButton", area, null, null, false);
+            replay.gameObject.Add<CanvasGroup>();
+            replay.onClick.AddPersistentListener(replay.gameObject.Add<FamiliarTutorialSpeechButton>(), nameof(FamiliarTutorialSpeechButton.DisplayLastTutorial));
+            return replay.gameObject;
+        }
+
         static partial void DayCycle(GameRefs g)
         {
             GameManager m = g.Manager;
@@ -150,11 +159,6 @@ namespace Host
                 });
                 p.Add<Button>().onClick.AddPersistentListener(info, nameof(TutorialInfo.FadeAndDestroyObject));
             }));
-
-            // The familiar's speech button in the shop shows the last tutorial again.
-            GameObject replay = g.Shop.GetComponent<ShopTimer>().displayLastTutorialButton;
-            replay.Add<CanvasGroup>();
-            replay.GetComponent<Button>().onClick.AddPersistentListener(replay.Add<FamiliarTutorialSpeechButton>(), nameof(FamiliarTutorialSpeechButton.DisplayLastTutorial));
 
             // The station's info button previews the video of the chosen order's craft.
             GameObject video = Prefab("VideoPlayerPanel", p =>

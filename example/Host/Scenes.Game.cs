@@ -70,6 +70,7 @@ namespace Host
             Bazaar(g);
             Coven(g);
             Grimoire(g);
+            StationEntry(g);
             PauseMenu(g);
             unlockables.alertPhotobook = g.Manager.alertPhotobook;
             // Each area's header refreshes the counters after the area's own OnEnable (the altar's reset among them).
@@ -89,6 +90,7 @@ namespace Host
         static partial void Bazaar(GameRefs g);
         static partial void Coven(GameRefs g);
         static partial void Grimoire(GameRefs g);
+        static partial void StationEntry(GameRefs g);
         static partial void PauseMenu(GameRefs g);
 
         /// <summary>The data tables and per-witch dictionaries GameManager holds in the inspector.</summary>
@@ -203,7 +205,8 @@ namespace Host
                 stainSlots.Add(Go("StainSlot" + i, stains).At(-300 + 300 * (i - 1), 0).transform);
             m.stainSpawner = stains.Add<StainSpawner>(s => s.Set("stainSlots", stainSlots));
 
-            GameObject familiar = Panel("Familiar", shop).Tagged("Familiar").At(-750, -300).Sized(150, 150);
+            // The familiar keeps the player company in every area (the station dresses it on entry), so it sits on the canvas.
+            GameObject familiar = Panel("Familiar", g.Canvas).Tagged("Familiar").At(-750, -300).Sized(150, 150);
             familiar.Add<BoxCollider2D>().size = new Vector2(150f, 150f);
             Go("SkeletonGraphic (Familiar)", familiar).Add<SkeletonGraphic>().skeletonDataAsset = FamiliarSkeleton();
             m.familiar = familiar.Add<FamiliarHunger>(f =>
@@ -213,7 +216,7 @@ namespace Host
                 f.hungerRangeMax = 40f;
             });
             Sounds(m.familiar);
-            Go("FamiliarRepChangeSpawnPoint", shop).At(-750, -200);
+            Go("FamiliarRepChangeSpawnPoint", g.Canvas).At(-750, -200);
 
             GameObject wandHolder = Go("WAND", shop).At(750, -300);
             GameObject wand = Panel("Wand", wandHolder);
@@ -242,7 +245,7 @@ namespace Host
                 t.sceneTransitionButton = Button("SceneTransitionButton", shop).gameObject;
                 t.mapButton = Button("MapButton", shop).gameObject;
                 t.buildButton = Button("BuildButton", g.Canvas).gameObject;
-                t.displayLastTutorialButton = Button("DisplayLastTutorialButton", shop, null, null, false).gameObject;
+                t.displayLastTutorialButton = TutorialReplayButton(shop);
                 t.difficultyModeSelectionPanel = difficultyPanel;
                 t.customizationPanel = customizationPanel;
                 t.shopSign = sign;

@@ -73,7 +73,7 @@ namespace Host
                 a.farmingPatchBlocker = Panel("FarmingPatchBlocker", s, false);
                 a.fireflies = Go("Fireflies", s, false);
                 a.mapButton = Button("MapButton", s, null, null, false).gameObject;
-                a.displayLastTutorialButton = Button("DisplayLastTutorialButton", s, null, null, false).gameObject;
+                a.displayLastTutorialButton = TutorialReplayButton(s);
                 a.buildButton = g.Canvas.transform.Find("BuildButton").gameObject;
                 a.magicSparkleMin = 5;
                 a.magicSparkleMax = 10;

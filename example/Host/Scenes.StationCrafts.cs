@@ -432,6 +432,9 @@ namespace Host
             });
 
             GameObject bowlTool = Panel("Water Bowl", station).At(500, -100);
+            // Child 1 is the water, whose art shows the bowl's state (CraftingStationAudioManager on entry).
+            Panel("Rim", bowlTool);
+            Panel("Water", bowlTool);
             bowlTool.Add<WaterBowl>(w =>
             {
                 w.minigamePanelPrefab = minigamePanel;

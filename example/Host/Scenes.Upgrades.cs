@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using TwoPm.TooltipDemo;
 using UnityEngine;
@@ -53,6 +52,7 @@ namespace Host
                 b.buildButtonSprite = Art("build");
                 b.closeButtonSprite = Art("close");
                 b.lockedInDemoPanel = Panel("LockedInDemoPanel", g.Canvas, false);
+                b.lockedInDemoPanel.Add<LockedInDemoPanel>();
                 b.buildableSpots.AddRange(m.shopUpgradeSpots);
                 b.buildableSpots.AddRange(m.sanctuaryUpgradePlacers);
                 b.buildableSpots.AddRange(m.basketAndPitchforkUpgradeSpots);
@@ -108,15 +108,11 @@ namespace Host
             catnip.Add<Catnip>(c => c.availabilityIndicator = Panel("AvailabilityIndicator", catnip));
 
             // The station's decorations, one per unlockable the station shows, hidden until it is unlocked.
-            var station = g.Station.GetComponent<CraftingStationAudioManager>();
             foreach (int id in new[] { 100202, 100302, 100402, 100502, 100602, 100603, 100702, 100703, 100802, 100803, 100902, 100903, 101002, 101003, 101102, 101202 })
             {
                 GameObject decoration = Panel("Unlockable" + id, g.Station, false);
                 decoration.Add<ReactToPointer>();
                 decoration.Add<StationUnlockableInfo>(u => u.id = id);
-                FieldInfo field = typeof(CraftingStationAudioManager).GetField("unlockable" + id);
-                if (station != null && field.GetValue(station) == null)
-                    field.SetValue(station, decoration);
             }
         }
 
