@@ -51,6 +51,13 @@ namespace Host
                 ChooseDifficulty(difficulty);
         }
 
+        /// <summary>A new game's customization panel: keeps the sign and familiar as they are and continues.</summary>
+        public static void ConfirmCustomization()
+        {
+            Pointer.Click(GameObject.Find("CustomizationContinueButton"));
+            Engine.Run(0.5f);
+        }
+
         /// <summary>Travels from the area on screen to another (shop, sanctuary, bazaar, crafting station, coven) through GameManager.SceneTransition, curtain and all.</summary>
         public static void GoTo(GameObject area)
         {
