@@ -161,6 +161,8 @@ public class BrewingTests : StationTest
         Transform content = Find("RecipeSelectionPanelContent").transform;
         Assert.Equal(new[] { "Recipe(Clone)", "Recipe(Clone)", "CustomPotion(Clone)" }, Entries());
         Assert.Equal(new[] { 4001, 4002 }, new[] { 0, 1 }.Select(i => content.GetChild(i).GetComponent<RecipeInfo>().id));
+        // "/z" in a recipe's name stands for a comma on its card.
+        Assert.Contains("Potion of Fortune, Plenty", content.GetChild(1).GetComponent<TwoPm.TooltipDemo.ReactToPointer>().TooltipMessage);
     }
 
     [Fact]
