@@ -306,9 +306,16 @@ public class BrewingTests : StationTest
     public void TheTutorialBoxesOfferOnlyRoseAndSilver()
     {
         OpenShop(tutorial: true);
+        TakeOrder(4001, 2);
         GoToStation();
         Assert.Equal(new[] { "ROSE" }, Offered("Plants Box"));
         Assert.Equal(new[] { "SILVER" }, Offered("Minerals Box"));
+
+        // A plant in the cauldron moves the tutorial on to the mineral step and locks the plants.
+        Pick(4001);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Assert.Equal(TutorialID.CauldronPourMineral, TutorialManager.Instance.currentTutorialId);
+        Assert.False(Find("Plants Box").GetComponent<UnityEngine.UI.Image>().raycastTarget);
     }
 
     string[] Offered(string box)
