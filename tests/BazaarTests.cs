@@ -9,14 +9,11 @@ using Xunit;
 /// <summary>J20: the bazaar's daily stalls, restocks and purchases.</summary>
 public class BazaarTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
     static BazaarManager Bazaar => M.bazaarParent.GetComponent<BazaarManager>();
 
     static IngredientInfo Stall(int slot) => Bazaar.bazaarSlots[slot].GetChild(0).GetComponent<IngredientInfo>();
 
     static IEnumerable<IngredientInfo> Stalls => Bazaar.bazaarSlots.Select(s => s.GetChild(0).GetComponent<IngredientInfo>()).Where(i => i != null);
-
-    static int Stock(int id) => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
 
     static SanctuaryUpgrade Upgrade(string name) => M.sanctuaryUpgrades.sanctuaryUpgrades.Find(u => u.Name == name);
 

@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public abstract class StationTest : GameTest
 {
-    protected GameManager M => GameManager.Instance;
-
     protected static GameObject Find(string name) => GameObject.Find(name);
 
     protected void OpenShop(bool tutorial = false) => Host.Play.OpenShop(tutorial, difficulty: null);

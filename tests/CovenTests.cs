@@ -9,11 +9,10 @@ using Xunit;
 /// <summary>J21: the coven's witches, chats, gifts and familiarity.</summary>
 public class CovenTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
     static CovenManager Coven => M.covenParent.GetComponent<CovenManager>();
 
     /// <summary>A new run whose reputation has reached 100 (the coven and its first witches unlocked), the run's state, then the walk to the coven.</summary>
-    static void EnterCoven(Action state = null)
+    internal static void EnterCoven(Action state = null)
     {
         Host.Play.OpenShop(difficulty: null);
         M.reputationAmount = 100;

@@ -11,8 +11,6 @@ using Object = UnityEngine.Object;
 /// <summary>J07: customers at the counter, their orders, the chest and delivery.</summary>
 public class CustomerTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     /// <summary>The visitors in the counter slots.</summary>
     internal static GameObject[] Visitors() => M.customerSpawner.customerSlots.Where(s => s.childCount > 0).Select(s => s.GetChild(0).gameObject).ToArray();
 

@@ -10,7 +10,6 @@ using static Host.Build;
 /// <summary>J06: the shop clock ends the day, the map and the area buttons travel, the crafts report leads into the next day.</summary>
 public class DayCycleTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
     static ShopTimer Timer => M.shopParent.GetComponent<ShopTimer>();
 
     /// <summary>A new game with the difficulty chosen and the sign panel closed, as its Continue does.</summary>

@@ -7,8 +7,6 @@ using static Host.Build;
 /// <summary>What the crafting station's tests share: an order taken from a customer, the trip to the station, the order picker.</summary>
 public abstract class CraftTest : GameTest
 {
-    protected GameManager M => GameManager.Instance;
-
     /// <summary>Opens the shop and takes a customer's order for the recipe: the offer is shown, Accept, then the order note.</summary>
     protected RecipeInfo TakeOrder(int recipeId)
     {

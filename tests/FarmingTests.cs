@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>J18: the farm's patches, seeds, watering can and harvest.</summary>
 public class FarmingTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     static FarmingPatch Patch(int n) => GameObject.Find("FarmingPatch" + n).GetComponent<FarmingPatch>();
 
     static void Water(FarmingPatch patch) => Pointer.Drag(GameObject.Find("WateringCan"), patch.transform.position, 10, null);
@@ -46,10 +44,10 @@ public class FarmingTests : GameTest
         Assert.Equal(0, patch.daysLeftToBloom);
         IngredientInfo crop = patch.GetComponentInChildren<IngredientInfo>();
         Assert.Equal(2001, crop.ingredient.Id);
-        int roses = Play.Stock(2001);
+        int roses = Stock(2001);
         Pointer.Click(crop.gameObject);
         Engine.Run(1f);
-        Assert.Equal(roses + 1, Play.Stock(2001));
+        Assert.Equal(roses + 1, Stock(2001));
         Assert.Equal((0, 1), (patch.plantedSeedId, M.numOfPlantsGrown));
         Assert.True(crop == null);
     }

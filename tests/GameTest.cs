@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using StandIn;
 using Xunit;
 
@@ -12,6 +13,11 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    protected static GameManager M => GameManager.Instance;
+
+    /// <summary>How many of the ingredient the inventory holds.</summary>
+    protected static int Stock(int id) => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
+
     protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "potionshop-test-" + Guid.NewGuid().ToString("N"));
 
     protected GameTest()

@@ -9,15 +9,11 @@ using Xunit;
 /// <summary>J22: the altar in the sanctuary: offerings, the ritual choice and the daily reset.</summary>
 public class RitualTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     static GameObject Sanctuary => M.sanctuaryParent;
 
     static GameObject OfferingPanel => GameObject.Find("AltarIngredientSelectionPanel(Clone)");
 
     static Transform ActiveRitual => GameObject.Find("ActiveRitualParent").transform;
-
-    static int Stock(int id) => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
 
     /// <summary>A new run (starter ingredients, no customers called yet), the run's state, then the walk to the sanctuary.</summary>
     static void EnterSanctuary(Action state = null)

@@ -48,8 +48,6 @@ static class Play
     /// <summary>The gathered ingredients lying in an area, waiting to be picked up.</summary>
     public static IngredientInfo[] Lying(GameObject area) => area.GetComponentsInChildren<IngredientInfo>().Where(i => i.transform.parent == area.transform).ToArray();
 
-    public static int Stock(int id) => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
-
     /// <summary>Seeds the random numbers so that the next Random.Range(0, range) gives value.</summary>
     public static void Roll(int range, int value)
     {
@@ -73,8 +71,6 @@ static class Play
 /// <summary>J17: gathering in the sanctuary.</summary>
 public class SanctuaryTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     static bool Shown(string alert) => M.sanctuaryParent.transform.Find(alert).gameObject.activeSelf;
 
     [Fact]
@@ -147,9 +143,9 @@ public class SanctuaryTests : GameTest
         Assert.All(minerals, m => Assert.Equal("Mineral", m.type));
         Assert.False(Play.At("AlertCrystal").activeSelf);
 
-        int stock = Play.Stock(minerals[0].id);
+        int stock = Stock(minerals[0].id);
         Play.Click(minerals[0].gameObject, 2f);
-        Assert.Equal(stock + 1, Play.Stock(minerals[0].id));
+        Assert.Equal(stock + 1, Stock(minerals[0].id));
 
         Play.Built("GEODE1", 5121);
         Play.NextDay(M.sanctuaryParent);
@@ -210,7 +206,7 @@ public class SanctuaryTests : GameTest
         IngredientInfo[] plants = GameObject.Find("WishingTreeSelectionPanel(Clone)").GetComponentsInChildren<IngredientInfo>();
         Assert.Equal(new[] { 2001, 2002, 2003, 2004, 2005 }, plants.Select(p => p.id));
         Play.Click(plants[2].gameObject);
-        Assert.Equal(1, Play.Stock(2003));
+        Assert.Equal(1, Stock(2003));
         Assert.Equal(3, M.treeLastInteractedDay);
         Assert.Null(GameObject.Find("WishingTreeSelectionPanel(Clone)"));
         Play.Click("TREE1/Tree");
@@ -274,7 +270,7 @@ public class SanctuaryTests : GameTest
         Play.Click(altar);
         Assert.Equal(new[] { 2011 }, Play.Lying(M.covenParent).Select(i => i.id));
         Play.Click(Play.Lying(M.covenParent)[0].gameObject, 2f);
-        Assert.Equal(1, Play.Stock(2011));
+        Assert.Equal(1, Stock(2011));
 
         M.totalFamiliarityLevel = 50;
         order.GetComponent<RecipeInfo>().isReady = true;

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using StandIn;
 using TwoPm.TooltipDemo;
@@ -8,19 +7,6 @@ using Xunit;
 /// <summary>J25: unlockables earned by familiarity, and the photobook that shows them.</summary>
 public class UnlockableTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
-    /// <summary>A new run at 100 reputation (the coven and its first witches unlocked), the run's state, then the walk to the coven.</summary>
-    static void EnterCoven(Action state = null)
-    {
-        Host.Play.OpenShop(difficulty: null);
-        M.reputationAmount = 100;
-        M.UpdateReputationAmountText();
-        state?.Invoke();
-        Host.Play.GoTo(M.covenParent);
-        Engine.Step();
-    }
-
     static WitchFamiliarityListItemInfo[] OpenPhotobook()
     {
         Pointer.Click(GameObject.Find("WitchPhotobook"));
@@ -33,7 +19,7 @@ public class UnlockableTests : GameTest
     [Fact]
     public void FamiliarityUnlocksItemsOnceAndThePhotobookListsTheWitches()
     {
-        EnterCoven(() => M.witchFamiliarityLevels[1003] = 8);
+        CovenTests.EnterCoven(() => M.witchFamiliarityLevels[1003] = 8);
         Assert.Equal(new[] { 100301, 100302 }, UnlockablesManager.Instance.unlockedUnlockables);
         Assert.Single(M.unlockedWands, w => w == "Void Wand");
         Assert.True(M.alertPhotobook.activeSelf);
@@ -58,7 +44,7 @@ public class UnlockableTests : GameTest
     [Fact]
     public void IconsOfLockedItemsAreGreyAndOfWitchesNotYetMetHidden()
     {
-        EnterCoven(() => M.witchFamiliarityLevels[1002] = M.witchFamiliarityLevels[1003] = 4);
+        CovenTests.EnterCoven(() => M.witchFamiliarityLevels[1002] = M.witchFamiliarityLevels[1003] = 4);
         WitchFamiliarityListItemInfo[] rows = OpenPhotobook();
 
         // Met, 4/12: the first item shows, the others are grey but named.
@@ -86,7 +72,7 @@ public class UnlockableTests : GameTest
     public void TheDemoKeepsItsWitchesToThoseAvailableInIt()
     {
         Host.Boot.Setup(DataFolder, "1.0.0-demo");
-        EnterCoven();
+        CovenTests.EnterCoven();
         Assert.Equal(new[] { 1002, 1004 }, M.unlockedWitchesAtCoven);
         Assert.Equal(new[] { 1002, 1004 }, M.covenParent.GetComponent<CovenManager>().witchSpawnPoints
             .Select(p => p.transform.GetChild(0).GetComponent<WitchInfo>().id).OrderBy(id => id));

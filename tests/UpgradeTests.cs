@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>J19: building upgrades in the shop and the sanctuary, and what they do.</summary>
 public class UpgradeTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     static GameObject Spot(string category) => M.shopUpgradeSpots.Concat(M.sanctuaryUpgradePlacers).Concat(M.basketAndPitchforkUpgradeSpots).First(s => s.name == category);
 
     /// <summary>Clicks a spot's indicator (in build mode) and returns the upgrade panel's entries once listed.</summary>
@@ -229,13 +227,13 @@ public class UpgradeTests : GameTest
         Engine.Step();
         Play.Click(bat);
         Play.Click(bat);
-        Assert.Equal((0, 1), (Play.Stock(2017), M.sleepingBatLastInteractedDay));
+        Assert.Equal((0, 1), (Stock(2017), M.sleepingBatLastInteractedDay));
         IngredientInfo diamond = Play.Lying(M.sanctuaryParent).Single();
         Assert.Equal(2029, diamond.id);
         Play.Click(diamond.gameObject, 2f);
 
         Play.Click(coffin, 1.5f);
-        Assert.Equal(0, Play.Stock(2029));
+        Assert.Equal(0, Stock(2029));
         Assert.Equal(Enumerable.Repeat(2031, 5), Play.Lying(M.sanctuaryParent).Select(i => i.id));
     }
 

@@ -11,8 +11,6 @@ using Object = UnityEngine.Object;
 /// <summary>J16: the special visitors and the random encounters.</summary>
 public class VisitorTests : GameTest
 {
-    static GameManager M => GameManager.Instance;
-
     static GameObject Spawn(string prefabField, bool wait = true) => CustomerTests.Spawn(prefabField, wait);
 
     /// <summary>The shop with the spawner's timer stopped, so only the visitors a test brings come in.</summary>
@@ -263,22 +261,21 @@ public class VisitorTests : GameTest
         GameObject merchant = Spawn("merchantPrefab");
         int price = int.Parse(merchant.transform.Find("Order/Offer/PriceLabel/PriceText").GetComponent<TMP_Text>().text);
         int id = merchant.transform.Find("IngredientSpawnSpot").GetChild(0).GetComponent<IngredientInfo>().id;
-        int Owned() => M.ingredientsInInventory.Select(i => i.GetComponent<IngredientInfo>()).Where(i => i.id == id).Sum(i => i.ingredientAmount);
-        int owned = Owned();
+        int owned = Stock(id);
         Button accept = merchant.transform.Find("Order/Accept").GetComponent<Button>();
 
         M.goldAmount = price - 1;
         M.UpdateGoldAmountText();
         Assert.False(accept.interactable);
         Pointer.Click(accept.gameObject);
-        Assert.Equal((price - 1, owned), (M.goldAmount, Owned()));
+        Assert.Equal((price - 1, owned), (M.goldAmount, Stock(id)));
 
         M.goldAmount = 100;
         M.UpdateGoldAmountText();
         Pointer.Click(accept.gameObject);
         merchant.GetComponent<Merchant>().SellIngredient();
         Engine.Step();
-        Assert.Equal((100 - price, owned + 1), (M.goldAmount, Owned()));
+        Assert.Equal((100 - price, owned + 1), (M.goldAmount, Stock(id)));
         Assert.True(Engine.RunUntil(() => merchant == null, 2f));
 
         merchant = Spawn("merchantPrefab");
