@@ -118,6 +118,21 @@ public class Altar : MonoBehaviour, IPointerClickHandler
         }
     }
 
+    // Opens the ritual choice under the Sanctuary, once a day and never in the demo, where rituals
+    // are locked.
+    public void OpenRitualSelectionPanel()
+    {
+        if (didSelectRitualToday == false
+            && DemoManager.instance.IsDemo() == false
+            && GameObject.Find(ritualSelectionPanelPrefab.name + "(Clone)") == null)
+        {
+            var ritualSelectionPanel = Instantiate(ritualSelectionPanelPrefab, GameObject.Find("Sanctuary").transform);
+            ritualSelectionPanel.GetComponent<CanvasGroup>().alpha = 0;
+            LeanTween.alphaCanvas(ritualSelectionPanel.GetComponent<CanvasGroup>(), 1, 0.25f);
+            ritualSelectionPanel.transform.SetAsLastSibling();
+        }
+    }
+
     private void OnDisable()
     {
         // Expects the parent to carry a SanctuaryUpgradePlacer.

@@ -125,27 +125,32 @@ public class RitualTests : GameTest
     }
 
     [Fact]
-    public void ReturningToTheAltarEndsTheRitualAndNeglectOfExactlyThreeDaysLowersAnAffiliation()
+    public void TheRitualChoiceOpensOnceADayAndNeglectOfExactlyThreeDaysLowersAnAffiliation()
     {
         EnterSanctuary(() =>
         {
-            (M.chaosAffiliationLevel, M.balanceAffiliationLevel, M.orderAffiliationLevel) = (3, 3, 0);
-            (M.numOfConsecutiveDaysWithoutChaosRitual, M.numOfConsecutiveDaysWithoutBalanceRitual, M.numOfConsecutiveDaysWithoutOrderRitual) = (3, 4, 3);
+            (M.chaosAffiliationLevel, M.balanceAffiliationLevel) = (3, 3);
+            M.numOfConsecutiveDaysWithoutBalanceRitual = 4;
         });
-        Assert.Equal((2, 3, 0), (M.chaosAffiliationLevel, M.balanceAffiliationLevel, M.orderAffiliationLevel));
-        Assert.Equal((0, 4, 0), (M.numOfConsecutiveDaysWithoutChaosRitual, M.numOfConsecutiveDaysWithoutBalanceRitual, M.numOfConsecutiveDaysWithoutOrderRitual));
+        for (int day = 1; day <= 3; day++)
+        {
+            Pointer.Click(GameObject.Find("RitualsButton"));
+            Engine.Step();
+            Pointer.Click(GameObject.Find("RitualSelectionPanel").transform.GetChild(2).gameObject);
+            Engine.Run(1f);
+            Assert.StartsWith("63", M.activeRitualId.ToString());
+            Pointer.Click(GameObject.Find("RitualsButton"));
+            Engine.Step();
+            Assert.Null(GameObject.Find("RitualSelectionPanel"));
+            Play.NextDay(Sanctuary);
+            Engine.Step();
+            Assert.Equal(0, M.activeRitualId);
+            Assert.Equal(0, ActiveRitual.childCount);
+        }
 
-        Pointer.Click(GameObject.Find("RitualsButton"));
-        Engine.Step();
-        Pointer.Click(GameObject.Find("RitualSelectionPanel").transform.GetChild(2).gameObject);
-        Engine.Run(1f);
-        Assert.StartsWith("63", M.activeRitualId.ToString());
-
-        Host.Play.GoTo(M.bazaarParent);
-        Host.Play.GoTo(Sanctuary);
-        Engine.Step();
-        Assert.Equal(0, M.activeRitualId);
-        Assert.Equal(0, ActiveRitual.childCount);
+        Assert.Equal(4, M.day);
+        Assert.Equal((2, 3, 3), (M.chaosAffiliationLevel, M.balanceAffiliationLevel, M.orderAffiliationLevel));
+        Assert.Equal((0, 7, 0), (M.numOfConsecutiveDaysWithoutChaosRitual, M.numOfConsecutiveDaysWithoutBalanceRitual, M.numOfConsecutiveDaysWithoutOrderRitual));
     }
 
     [Fact]
@@ -154,7 +159,10 @@ public class RitualTests : GameTest
         Host.Boot.Setup(DataFolder, "1.0.0-demo");
         EnterSanctuary();
         ClickAltar();
+        Pointer.Click(GameObject.Find("RitualsButton"));
+        Engine.Step();
         Assert.Null(OfferingPanel);
+        Assert.Null(GameObject.Find("RitualSelectionPanel"));
         Assert.Equal("Rituals are locked in demo!", GameObject.Find("RitualsAreLockedMessageSpawnPoint").GetComponentInChildren<TMP_Text>().text);
     }
 }

@@ -159,7 +159,7 @@ namespace Host
 
         /// <summary>
         /// The altar (Altar.OnDisable reads its parent's SanctuaryUpgradePlacer, the offering panel opens under "Sanctuary"),
-        /// the spots its rewards appear at, the ritual choice the scene holds with the button that shows it, and the HUD's
+        /// the spots its rewards appear at, the ritual choice it opens with the button that calls it, and the HUD's
         /// active ritual card.
         /// </summary>
         static void Altar(GameRefs g)
@@ -194,18 +194,22 @@ namespace Host
                 clickDetector = Panel("ClickDetectorPanel", sanctuary, false);
                 clickDetector.Add<ClickDetectorPanel>();
             }
-            altar.Add<Altar>(a =>
+            Altar altarScript = altar.Add<Altar>(a =>
             {
                 a.altarUpgradeSelectionPanelPrefab = OfferingPanelPrefab();
                 a.clickDetectorPanel = clickDetector;
+                a.Set("ritualSelectionPanelPrefab", RitualSelectionPrefab());
             });
-
-            // The ritual choice: "RitualSelectionPanel" (found by name) lists the rituals and closes by destroying its parent.
-            GameObject choice = Panel("RitualSelection", sanctuary, false);
-            RitualSelectionPanel rituals = Go("RitualSelectionPanel", choice).Add<RitualSelectionPanel>();
-            Button("CloseButton", choice, rituals, nameof(RitualSelectionPanel.CloseRitualSelectionPanel));
-            Button("RitualsButton", sanctuary).onClick.AddPersistentListener(choice, nameof(GameObject.SetActive), true);
+            Button("RitualsButton", sanctuary, altarScript, nameof(global::Altar.OpenRitualSelectionPanel));
         }
+
+        /// <summary>The ritual choice: root (faded, destroyed on close), child "RitualSelectionPanel" (found by name) listing the rituals.</summary>
+        static GameObject RitualSelectionPrefab() => Prefab("RitualSelection", p =>
+        {
+            p.Add<CanvasGroup>();
+            RitualSelectionPanel rituals = Go("RitualSelectionPanel", p).Add<RitualSelectionPanel>();
+            Button("CloseButton", p, rituals, nameof(RitualSelectionPanel.CloseRitualSelectionPanel));
+        });
 
         /// <summary>The offering panel: root (faded, destroyed on close), child 0 the panel with its type tabs and the scrolled card list.</summary>
         static GameObject OfferingPanelPrefab() => Prefab("AltarIngredientSelectionPanel", p =>
