@@ -52,19 +52,38 @@ public class InputTests : GameTest
     }
 
     [Fact]
-    public void ThePadClicksWhatIsUnderTheCursor()
+    public void ThePadMovesTheCursorOntoAButtonAndClicksIt()
     {
         Pause();
-        HostInput.MousePosition = GameObject.Find("ResumeButton").transform.position;
+        // Up at 400 px a second of real time (the game is paused) for 0.8 s: onto the Resume button at (0, 300).
+        var input = GameObject.Find("GameCanvas/Controller").GetComponent<VirtualMouseInput>();
+        var mouse = input.virtualMouse;
+        HostInput.LeftStick = Vector2.up;
+        Engine.Run(0.8f);
+        HostInput.LeftStick = Vector2.zero;
+        Assert.Equal(320f, mouse.position.value.y, 1);
+        Assert.Equal(mouse.position.value, (Vector2)input.cursorTransform.position);
         Tap(KeyCode.JoystickButton0);
         Assert.Null(GameObject.Find("MenuCanvas"));
         Assert.Equal(1f, Time.timeScale);
 
         // The virtual cursor is kept on the screen.
-        var mouse = GameObject.Find("GameCanvas/Controller").GetComponent<VirtualMouseInput>().virtualMouse;
         UnityEngine.InputSystem.LowLevel.InputState.Change(mouse.position, new Vector2(-40f, 5000f));
         Engine.Step();
         Assert.Equal(new Vector2(0f, Screen.height), mouse.position.value);
+    }
+
+    [Fact]
+    public void OnASteamDeckTheSettingsSaveInputModeThreeAndReloadTheMenu()
+    {
+        Host.Boot.Setup(DataFolder, steamDeck: true);
+        Host.Boot.Start();
+        Engine.Step();
+        Menu before = Menu.instance;
+        Pointer.Click(GameObject.Find("SettingsButton"));
+        Engine.Step();
+        Assert.Equal(3, Save.instance.PlayerPrefs.GetInt("InputMode"));
+        Assert.NotSame(before, Menu.instance);
     }
 
     [Fact]

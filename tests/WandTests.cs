@@ -30,11 +30,21 @@ public class WandTests : CraftTest
         Assert.True(Engine.RunUntil(() => wand.dirtyLayer.GetComponent<ScratchCard.ScratchCardMaskUGUI>().enabled, 2f));
     }
 
-    /// <summary>The dirt scratched off: the scratch card's completion event (wired in the inspector) brings the charging bar.</summary>
+    /// <summary>
+    /// Strokes from the dirt's middle to a 7x7 grid of points across it until the scratch card's completion (wired in
+    /// the inspector) brings the charging bar; the first stroke leaves it dirty.
+    /// </summary>
     static CrystalChargingBar ScratchDirtOff(WandCharger wand)
     {
-        wand.InstantiateCrystalChargingBar();
-        return Bar();
+        var corners = new Vector3[4];
+        ((RectTransform)wand.dirtyLayer.transform).GetWorldCorners(corners);
+        for (int i = 0; i < 49 && (i == 0 || Bar() == null); i++)
+        {
+            Pointer.Drag(wand.dirtyLayer, new Vector2(Mathf.Lerp(corners[0].x, corners[2].x, (i % 7 + 0.5f) / 7), Mathf.Lerp(corners[0].y, corners[2].y, (i / 7 + 0.5f) / 7)));
+            if (i == 0)
+                Assert.Null(Bar());
+        }
+        return Object.FindObjectsOfType<CrystalChargingBar>().Single();
     }
 
     static CrystalChargingBar Bar() => Object.FindObjectsOfType<CrystalChargingBar>().FirstOrDefault();
@@ -65,6 +75,9 @@ public class WandTests : CraftTest
         int gold = M.goldAmount;
         ClickLeavesOff(wand);
         CrystalChargingBar bar = ScratchDirtOff(wand);
+        // The card completes once: scratching on brings no second bar.
+        Pointer.Drag(wand.dirtyLayer, wand.dirtyLayer.transform.position + new Vector3(40f, -40f));
+        Assert.Single(Object.FindObjectsOfType<CrystalChargingBar>());
         Hit(bar);
         Assert.Equal(1, wand.numOfSuccessfulHits);
         Hit(Bar());

@@ -17,12 +17,13 @@ namespace Host
         /// <summary>The local replacement for the feedback webhook, which every run on this machine posts to.</summary>
         public static WebhookServer Webhook => webhook ??= new WebhookServer();
 
-        /// <summary>Forgets any previous run and sets up a new one with its saves in dataFolder.</summary>
-        public static void Setup(string dataFolder, string version = FullVersion)
+        /// <summary>Forgets any previous run and sets up a new one with its saves in dataFolder, on a Steam Deck if steamDeck.</summary>
+        public static void Setup(string dataFolder, string version = FullVersion, bool steamDeck = false)
         {
             Engine.Reset();
             HostSettings.PersistentDataPath = dataFolder;
             HostSettings.Version = version;
+            HostSettings.SteamDeck = steamDeck;
             Directory.CreateDirectory(dataFolder);
             Tables.UseLocalSheets();
             DiscordWebhook.WebhookUrl = Webhook.Url;

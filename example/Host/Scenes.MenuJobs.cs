@@ -130,12 +130,15 @@ namespace Host
             var camera = GameObject.Find("RTSCameraTarget").GetComponent<RTSCameraTargetController>();
             g.MenuCanvas.GetComponentInChildren<Settings>(true).Set("Controller", camera);
 
-            // The pad: clicks go to the game canvas, the virtual cursor and the pad click live on GameCanvas' Controller.
+            // The pad: clicks go to the game canvas, the virtual cursor (an image that takes no clicks) and the pad click
+            // live on GameCanvas' Controller.
             var control = GameObject.Find("ControlSystem").GetComponent<ControlSystem>();
             control.Raycaster = g.Canvas.GetComponent<GraphicRaycaster>();
             GameObject controller = g.Canvas.transform.Find("Controller").gameObject;
             controller.Add<GamepadController>(p => p.Control = control);
-            controller.Add<VirtualMouseInput>();
+            GameObject cursor = Go("VirtualCursor", controller);
+            cursor.Add<Image>().raycastTarget = false;
+            controller.Add<VirtualMouseInput>(v => v.cursorTransform = (RectTransform)cursor.transform);
             controller.Add<VirtualMouseUI>();
             Go("GameControllers").Add<GameControllers>();
 

@@ -335,7 +335,8 @@ namespace Host
                 Go("ClickDetector", p).Add<WandMinigameClickDetector>();
                 GameObject dirt = Go("DirtyLayer", p, false);
                 dirt.Add<RawImage>();
-                dirt.Add<ScratchCard.ScratchCardMaskUGUI>().enabled = false;
+                var mask = dirt.Add<ScratchCard.ScratchCardMaskUGUI>();
+                mask.enabled = false;
                 dirt.Add<ScratchCard.ScratchCardMaskUGUIDissolve>().enabled = false;
                 GameObject clicksLeft = Go("ClicksLeftInfo", p);
                 clicksLeft.Add<CanvasGroup>();
@@ -360,6 +361,7 @@ namespace Host
                     w.isNewMinigame = true;
                 });
                 detachAll.Add<Button>().onClick.AddPersistentListener(charger, nameof(WandCharger.DetachAllLeaves));
+                mask.onCompleted.AddPersistentListener(charger, nameof(WandCharger.InstantiateCrystalChargingBar));
             });
 
             GameObject box = Panel("Wand Box", station).At(-500, -100);

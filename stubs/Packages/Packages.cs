@@ -1,7 +1,8 @@
 // Stand-ins for the small packages the scripts import: NaughtyAttributes (inspector attributes),
 // AYellowpaper.SerializedCollections (a serializable Dictionary), Coffee.UIEffects / UIExtensions (UI effects
-// that keep their enabled state), Cinemachine (a virtual camera with its noise gain), ScratchCard (mask
-// components), and the namespaces PaintIn3D, Board2D, UnityEngine.UIElements and UnityEngine.U2D.
+// that keep their enabled state), Cinemachine (a virtual camera with its noise gain), ScratchCard (a mask that
+// the pointer's drags scratch off, raising its completion once), and the namespaces PaintIn3D, Board2D,
+// UnityEngine.UIElements and UnityEngine.U2D.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -80,7 +81,57 @@ namespace Cinemachine
 
 namespace ScratchCard
 {
-    public class ScratchCardMaskUGUI : Behaviour { }
+    /// <summary>
+    /// A layer to scratch off a UI element: while enabled, the pointer's drags over its RectTransform scratch the
+    /// cells of a coarse grid they pass over; once the scratched share reaches completeThreshold, onCompleted is
+    /// raised, once.
+    /// </summary>
+    public class ScratchCardMaskUGUI : Behaviour, UnityEngine.EventSystems.IBeginDragHandler, UnityEngine.EventSystems.IDragHandler
+    {
+        const int Grid = 8;
+
+        /// <summary>The share of the layer (0 to 1) to scratch off.</summary>
+        public float completeThreshold = 0.8f;
+
+        /// <summary>Raised when the scratched share first reaches completeThreshold.</summary>
+        public UnityEngine.Events.UnityEvent onCompleted = new UnityEngine.Events.UnityEvent();
+
+        readonly bool[] scratched = new bool[Grid * Grid];
+        int count;
+
+        float progress => (float)count / scratched.Length;
+
+        public void OnBeginDrag(UnityEngine.EventSystems.PointerEventData eventData) => Scratch(eventData.position, eventData.position);
+
+        public void OnDrag(UnityEngine.EventSystems.PointerEventData eventData) => Scratch(eventData.position - eventData.delta, eventData.position);
+
+        /// <summary>Scratches the cells along the stroke between two screen points, a quarter of a cell apart.</summary>
+        void Scratch(Vector2 from, Vector2 to)
+        {
+            if (progress >= completeThreshold)
+                return;
+            var rt = (RectTransform)transform;
+            Rect r = rt.rect;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, from, Camera.main, out Vector2 a);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, to, Camera.main, out Vector2 b);
+            int samples = 1 + (int)(Vector2.Distance(a, b) * Grid * 4 / Mathf.Min(r.width, r.height));
+            for (int i = 0; i <= samples; i++)
+            {
+                Vector2 p = Vector2.Lerp(a, b, (float)i / samples);
+                if (!r.Contains(p))
+                    continue;
+                int cell = (int)((p.y - r.yMin) / r.height * Grid) * Grid + (int)((p.x - r.xMin) / r.width * Grid);
+                if (!scratched[cell])
+                {
+                    scratched[cell] = true;
+                    count++;
+                }
+            }
+            if (progress >= completeThreshold)
+                onCompleted.Invoke();
+        }
+    }
+
     public class ScratchCardMaskUGUIDissolve : Behaviour { }
 }
 

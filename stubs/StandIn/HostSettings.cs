@@ -1,6 +1,6 @@
 // The stand-in's settings for this machine: where persistent data lives, where the shipped Resources are,
-// and the build's version string (Application.version). The host sets them; environment variables override
-// the defaults.
+// the build's version string (Application.version) and whether it is a Steam Deck. The host sets them;
+// environment variables override the defaults.
 using System;
 using System.IO;
 
@@ -18,6 +18,9 @@ namespace StandIn
 
         /// <summary>Application.version: the build's version string; "1.0.0-full" is the full game (README).</summary>
         public static string Version = Environment.GetEnvironmentVariable("POTIONSHOP_VERSION") ?? "1.0.0-full";
+
+        /// <summary>SteamUtils.IsSteamRunningOnSteamDeck(): false, a desktop, by default.</summary>
+        public static bool SteamDeck;
 
         /// <summary>Print Debug.Log output and script exceptions to the console.</summary>
         public static bool Verbose = Environment.GetEnvironmentVariable("POTIONSHOP_VERBOSE") == "1";

@@ -1,6 +1,7 @@
 // Stand-in for Steamworks.NET and its SteamManager sample: a running Steam client whose achievements, stats
-// and leaderboard score live in memory. Its language is English (0) unless the host sets it; it is no Steam
-// Deck; overlay pages are only recorded. As in Steamworks.NET, calls throw while SteamManager is not initialized.
+// and leaderboard score live in memory. Its language is English (0) unless the host sets it; it is a Steam
+// Deck only when HostSettings.SteamDeck says so; overlay pages are only recorded. As in Steamworks.NET, calls
+// throw while SteamManager is not initialized.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -106,7 +107,7 @@ namespace Steamworks
         public static bool IsSteamRunningOnSteamDeck()
         {
             SteamClient.Check();
-            return false;
+            return StandIn.HostSettings.SteamDeck;
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the tooltip sample the game imports (namespace TwoPm.TooltipDemo), written from its callers:
 // ReactToPointer shows its message as the tooltip while the pointer is over its object and it is enabled, and
 // raises OnPointerSelected on a click; ControlSystem turns a pad's primary click into a click on what lies
-// under the cursor.
+// under the cursor: the virtual one when the pad's stick moved it last, else the mouse.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,11 +74,15 @@ namespace TwoPm.TooltipDemo
         {
             if (Raycaster == null)
                 return;
-            var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+            var pad = FindObjectOfType<UnityEngine.InputSystem.UI.VirtualMouseInput>();
+            bool padCursor = pad != null && pad.movedLast;
+            var data = new PointerEventData(EventSystem.current) { position = padCursor ? pad.virtualMouse.position.value : (Vector2)Input.mousePosition };
             var hits = new List<RaycastResult>();
             Raycaster.Raycast(data, hits);
             if (hits.Count > 0)
                 StandIn.Pointer.Click(hits[0].gameObject);
+            if (padCursor)
+                pad.KeepMovedLast();
         }
     }
 }

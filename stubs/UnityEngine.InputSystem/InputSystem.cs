@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input System package: actions with bindings ("<Keyboard>/escape", "<Gamepad>/buttonSouth")
 // grouped in maps; an enabled action fires started and performed when the host presses a bound key or pad
-// button (StandIn.HostInput) and canceled when it is released. Also the virtual mouse and InputState.Change.
+// button (StandIn.HostInput) and canceled when it is released. Also InputState.Change and the virtual mouse,
+// which the pad's left stick (HostInput.LeftStick) moves with its cursor.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -241,12 +242,35 @@ namespace UnityEngine.InputSystem.LowLevel
 
 namespace UnityEngine.InputSystem.UI
 {
-    /// <summary>The pad-driven software cursor: a mouse device whose position the game reads and clamps.</summary>
+    /// <summary>
+    /// The pad-driven software cursor: a mouse device whose position the game reads and clamps. While enabled, the
+    /// pad's left stick moves it at cursorSpeed pixels a second of unscaled time, and cursorTransform with it.
+    /// </summary>
     public class VirtualMouseInput : MonoBehaviour
     {
         public Mouse virtualMouse { get; } = new Mouse();
         public RectTransform cursorTransform;
         public float cursorSpeed = 400f;
+
+        /// <summary>Input.mousePosition when the stick last moved the cursor.</summary>
+        Vector3? mouseAtStick;
+
+        /// <summary>Whether the stick moved the cursor since the mouse last moved.</summary>
+        internal bool movedLast => isActiveAndEnabled && mouseAtStick == Input.mousePosition;
+
+        /// <summary>Counts the mouse where it is now as not moved since the stick (the pad's own click moves it).</summary>
+        internal void KeepMovedLast() => mouseAtStick = Input.mousePosition;
+
+        void Update()
+        {
+            if (HostInput.LeftStick == Vector2.zero)
+                return;
+            Vector2 position = virtualMouse.position.value + HostInput.LeftStick * (cursorSpeed * Time.unscaledDeltaTime);
+            LowLevel.InputState.Change(virtualMouse.position, position);
+            if (cursorTransform != null)
+                cursorTransform.position = position;
+            KeepMovedLast();
+        }
     }
 
     public class InputSystemUIInputModule : UnityEngine.EventSystems.BaseInputModule { }

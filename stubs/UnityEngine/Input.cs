@@ -101,7 +101,14 @@ namespace StandIn
         /// <summary>Names of the connected pads, as Input.GetJoystickNames gives them.</summary>
         public static List<string> Joysticks => UnityEngine.Input.joysticks;
 
-        internal static void Clear() => queue.Clear();
+        /// <summary>The pad's left stick, -1 to 1 on each axis; it stays tilted until set back to zero.</summary>
+        public static Vector2 LeftStick { get; set; }
+
+        internal static void Clear()
+        {
+            queue.Clear();
+            LeftStick = Vector2.zero;
+        }
 
         internal static void Apply()
         {
