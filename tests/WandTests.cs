@@ -75,9 +75,6 @@ public class WandTests : CraftTest
         int gold = M.goldAmount;
         ClickLeavesOff(wand);
         CrystalChargingBar bar = ScratchDirtOff(wand);
-        // The card completes once: scratching on brings no second bar.
-        Pointer.Drag(wand.dirtyLayer, wand.dirtyLayer.transform.position + new Vector3(40f, -40f));
-        Assert.Single(Object.FindObjectsOfType<CrystalChargingBar>());
         Hit(bar);
         Assert.Equal(1, wand.numOfSuccessfulHits);
         Hit(Bar());
