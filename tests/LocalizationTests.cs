@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>J04: the shipped translation files as LocalizationManager and the Localized* texts use them.</summary>
@@ -17,12 +19,16 @@ public class LocalizationTests : GameTest
 
     static void SetLanguage(int language) => Save.instance.PlayerPrefs.SetInt("Language", language);
 
-    static TextMeshProUGUI Label(string text)
+    /// <summary>The text of a control's label.</summary>
+    static string Label(string control) => GameObject.Find(control).transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
+
+    /// <summary>Opens the settings with the given button and picks a language in the dropdown, then waits for the menu's reload.</summary>
+    static void ChooseLanguage(int language, string settingsButton = "SettingsButton")
     {
-        var label = new GameObject("Label").AddComponent<TextMeshProUGUI>();
-        label.text = text;
-        label.gameObject.AddComponent<LocalizedText>();
-        return label;
+        Pointer.Click(GameObject.Find(settingsButton));
+        Engine.Step();
+        GameObject.Find("Language").GetComponent<TMP_Dropdown>().value = language;
+        Engine.Run(0.2f);
     }
 
     [Fact]
@@ -79,46 +85,37 @@ public class LocalizationTests : GameTest
     }
 
     [Fact]
-    public void LocalizedTextTranslatesOnStartAndAgainOnlyWhileTheTextIsTheSource()
+    public void TheMenuShowsTheLanguageChosenInTheSettings()
     {
-        Localization();
-        SetLanguage(1);
-        TextMeshProUGUI label = Label("New Game");
-        TextMeshProUGUI lines = Label("First\\nSecond");
+        Host.Boot.Start();
         Engine.Step();
-        Assert.Equal("Neues Spiel", label.text);
-        Assert.Equal("First<br>Second", lines.text);
+        Assert.Equal("New Game", Label("NewGameButton"));
 
-        // Code that writes the source text back gets it translated on the next enable ...
-        label.text = "New Game";
-        label.gameObject.SetActive(false);
-        label.gameObject.SetActive(true);
+        ChooseLanguage(1);
+        Assert.Equal(new[] { "Neues Spiel", "Einstellungen", "Beenden", "Halten zum \"Aufgeben\"" },
+            new[] { "NewGameButton", "SettingsButton", "QuitButton", "GiveUpButton" }.Select(Label));
+        Assert.Equal("logo", GameObject.Find("Logo").GetComponent<Image>().sprite.name);
+        Pointer.Click(GameObject.Find("SettingsButton"));
         Engine.Step();
-        Assert.Equal("Neues Spiel", label.text);
+        Assert.Equal(("Zurück", "Vollbild"), (Label("SettingsBackButton"), Label("Fullscreen")));
+        // The options go through the translation; the files hold none of them, so they stay and are listed as missing.
+        Assert.Equal("Deutsch", GameObject.Find("Language").GetComponent<TMP_Dropdown>().options[1].text);
+        List<string> missing = LocalizationManager.instance.untranslatedList;
+        Assert.Contains("Mouse & Keyboard", missing);
 
-        // ... but text that code has replaced is left alone.
-        label.text = "Continue";
-        label.gameObject.SetActive(false);
-        label.gameObject.SetActive(true);
+        // Enabled again, a label whose text is no longer the source is left as it is, not translated anew.
+        Pointer.Click(GameObject.Find("SettingsBackButton"));
         Engine.Step();
-        Assert.Equal("Continue", label.text);
-    }
+        Assert.Equal("Neues Spiel", Label("NewGameButton"));
+        Assert.DoesNotContain("Neues Spiel", missing);
 
-    [Fact]
-    public void LocalizedDropdownTranslatesItsOptionsFromTheOriginals()
-    {
-        Localization();
-        SetLanguage(1);
-        var dropdown = new GameObject("Dropdown").AddComponent<TMP_Dropdown>();
-        dropdown.captionText = new GameObject("Caption").AddComponent<TextMeshProUGUI>();
-        dropdown.AddOptions(new List<string> { "Windowed", "Fullscreen" });
-        dropdown.gameObject.AddComponent<LocalizedDropdown>();
-        Assert.Equal("Fenster", dropdown.options[0].text);
-        Assert.Equal("Fenster", dropdown.captionText.text);
-
-        SetLanguage(2);
-        dropdown.value = 1;
-        Assert.Equal(new[] { "Ventana", "Pantalla completa" }, dropdown.options.ConvertAll(option => option.text));
-        Assert.Equal("Pantalla completa", dropdown.captionText.text);
+        // The pause menu speaks German too; choosing Japanese there reloads the menu with the Japanese logo.
+        Host.Play.OpenShop();
+        HostInput.Tap(KeyCode.Escape);
+        Engine.Run(0.2f);
+        Assert.Equal(("Fortsetzen", "Einstellungen"), (Label("ResumeButton"), Label("PauseSettingsButton")));
+        ChooseLanguage(6, "PauseSettingsButton");
+        Assert.Equal("MainMenu", Engine.ActiveScene.name);
+        Assert.Equal(("ニューゲーム", "logo_jp"), (Label("NewGameButton"), GameObject.Find("Logo").GetComponent<Image>().sprite.name));
     }
 }

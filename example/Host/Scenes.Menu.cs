@@ -75,7 +75,28 @@ namespace Host
                 .Set("SettingsTabs", new[] { settings.tabs[0], settings.tabs[1] })
                 .Set("GlossaryTabs", new[] { Go("GlossaryTab", screens[7]) });
             menu.QuitReviewGameObject = Panel("QuitReview", canvas, false);
+            foreach (var (control, text) in MenuLabels)
+                Label(canvas.transform.Find(control), text);
+            Text("CreditsText", screens[2]).gameObject.Add<LocalizedParagraph>(p => p.paragraph = CreditsParagraph());
             return menu;
+        }
+
+        /// <summary>The labelled controls and their English texts, as the translation files spell them.</summary>
+        static readonly (string control, string text)[] MenuLabels =
+        {
+            ("MainPanel/NewGameButton", "New Game"), ("MainPanel/ContinueButton", "Continue"), ("MainPanel/SettingsButton", "Settings"),
+            ("MainPanel/QuitButton", "Quit"), ("SettingsPanel/SettingsBackButton", "Back"), ("SettingsPanel/SettingsContent0/Fullscreen", "Fullscreen"),
+            ("PausePanel/ResumeButton", "Continue"), ("PausePanel/PauseSettingsButton", "Settings")
+        };
+
+        /// <summary>The credits' paragraph asset: English, then its translations in TranslateSO's slot order (zh-Hans, zh-Hant, tr, ja, ko, de, es, fr, pt-BR, ru).</summary>
+        static ParagraphSO CreditsParagraph()
+        {
+            var paragraph = ScriptableObject.CreateInstance<ParagraphSO>();
+            paragraph.description = "Thank you for playing!";
+            paragraph.descriptionLocale = "感谢游玩！&&感謝遊玩！&&Oynadığınız için teşekkürler!&&遊んでくれてありがとう！&&플레이해 주셔서 감사합니다!&&"
+                + "Danke fürs Spielen!&&¡Gracias por jugar!&&Merci d'avoir joué !&&Obrigado por jogar!&&Спасибо за игру!";
+            return paragraph;
         }
 
         /// <summary>The settings screen: two tabs (child 0 the highlight), their contents, and a control per preference.</summary>
@@ -95,23 +116,23 @@ namespace Host
                 s.tabs = tabs;
                 s.contents = contents;
                 s.RenderPipelineAssets = new[] { Asset("Low"), Asset("Medium"), Asset("High") };
-                s.Set("Language", Dropdown("Language", box, 12))
+                s.Set("Language", Dropdown("Language", box, LanguageNames))
                     .Set("TutorialToggle", Go("TutorialToggle", box).Add<Toggle>())
                     .Set("LessAnimationsToggle", Go("LessAnimationsToggle", box).Add<Toggle>())
-                    .Set("InputDevice", Dropdown("InputDevice", box, 4))
+                    .Set("InputDevice", Dropdown("InputDevice", box, "Mouse & Keyboard", "Xbox", "PlayStation", "Steam Deck"))
                     .Set("CameraSensitivity", Go("CameraSensitivity", box).Add<Slider>())
-                    .Set("CameraMode", Dropdown("CameraMode", box, 2))
+                    .Set("CameraMode", Dropdown("CameraMode", box, "Fixed", "Freeform"))
                     .Set("MasterVolume", Go("MasterVolume", box).Add<Slider>())
                     .Set("TrackVolume", Go("TrackVolume", box).Add<Slider>())
                     .Set("SoundEffects", Go("SoundEffects", box).Add<Slider>())
                     .Set("SpeechVolume", Go("SpeechVolume", box).Add<Slider>())
                     .Set("AutismFilter", Go("AutismFilter", box).Add<Toggle>())
                     .Set("Fullscreen", Go("Fullscreen", box).Add<Toggle>())
-                    .Set("GraphicsQuality", Dropdown("GraphicsQuality", box, 3))
+                    .Set("GraphicsQuality", Dropdown("GraphicsQuality", box, "Low", "Medium", "High"))
                     .Set("VSync", Go("VSync", box).Add<Toggle>())
-                    .Set("ShadowQuality", Dropdown("ShadowQuality", box, 3))
-                    .Set("VFXQuality", Dropdown("VFXQuality", box, 3))
-                    .Set("PostProcessing", Dropdown("PostProcessing", box, 3))
+                    .Set("ShadowQuality", Dropdown("ShadowQuality", box, "Off", "Hard Only", "All"))
+                    .Set("VFXQuality", Dropdown("VFXQuality", box, "Low", "Medium", "High"))
+                    .Set("PostProcessing", Dropdown("PostProcessing", box, "Off", "Low", "High"))
                     .Set("ControlButtons", ControlsContent(contents[1].transform, box));
             });
             for (int i = 0; i < 2; i++)
@@ -143,6 +164,10 @@ namespace Host
             ("PostProcessing", "Settings_Graphics_ChangePostProcessing")
         };
 
+        /// <summary>The languages by the index LocalizationManager reads (0 English … 11 Polish), each in its own language.</summary>
+        static readonly string[] LanguageNames =
+            { "English", "Deutsch", "Español", "Français", "简体中文", "繁體中文", "日本語", "한국어", "Türkçe", "Português (Brasil)", "Русский", "Polski" };
+
         static UnityEngine.Rendering.RenderPipelineAsset Asset(string name)
         {
             var asset = ScriptableObject.CreateInstance<UnityEngine.Rendering.RenderPipelineAsset>();
@@ -150,11 +175,12 @@ namespace Host
             return asset;
         }
 
-        static TMP_Dropdown Dropdown(string name, Transform parent, int options)
+        /// <summary>A dropdown with its options in English (in the order of the values the handler reads), translated by its LocalizedDropdown.</summary>
+        static TMP_Dropdown Dropdown(string name, Transform parent, params string[] options)
         {
             var dropdown = Go(name, parent).Add<TMP_Dropdown>();
-            for (int i = 0; i < options; i++)
-                dropdown.options.Add(new TMP_Dropdown.OptionData(name + " " + i));
+            dropdown.AddOptions(new List<string>(options));
+            dropdown.gameObject.Add<LocalizedDropdown>();
             return dropdown;
         }
     }

@@ -35,6 +35,18 @@ namespace Host
                 u.HoldIndicator = Go("HoldIndicator", giveUp, false);
                 u.onPressedOverSeconds.AddPersistentListener(menu, nameof(global::Menu.GiveUp));
             });
+            Label(giveUp.transform, "Hold to \"Give Up\"");
+
+            // The game's logo; the Chinese, Japanese and Korean menus show their regional logo instead.
+            GameObject logo = Go("Logo", canvas.Find("MainPanel"));
+            logo.Add<Image>(i => i.sprite = Art("logo"));
+            logo.Add<LogoLocalizer>(l =>
+            {
+                l.logo_zh_simplified = Art("logo_zh_simplified");
+                l.logo_zh_trad = Art("logo_zh_trad");
+                l.logo_jp = Art("logo_jp");
+                l.logo_kr = Art("logo_kr");
+            });
 
             // The reset-all dialog the settings open; its reset button sits where DialogueBoxControls reaches it (child 2/2/0/0).
             GameObject dialog = Panel("WannaReset", canvas, false);
