@@ -19,6 +19,8 @@ public class LocalizationTests : GameTest
 
     static void SetLanguage(int language) => Save.instance.PlayerPrefs.SetInt("Language", language);
 
+    static TMP_Dropdown Quality => GameObject.Find("GraphicsQuality").GetComponent<TMP_Dropdown>();
+
     /// <summary>The text of a control's label.</summary>
     static string Label(string control) => GameObject.Find(control).transform.Find("Label").GetComponent<TextMeshProUGUI>().text;
 
@@ -95,19 +97,26 @@ public class LocalizationTests : GameTest
         Assert.Equal(new[] { "Neues Spiel", "Einstellungen", "Beenden", "Halten zum \"Aufgeben\"" },
             new[] { "NewGameButton", "SettingsButton", "QuitButton", "GiveUpButton" }.Select(Label));
         Assert.Equal("logo", GameObject.Find("Logo").GetComponent<Image>().sprite.name);
+        Pointer.Click(GameObject.Find("CreditsButton"));
+        Engine.Run(0.1f);
+        Assert.Equal("Danke fürs Spielen!", GameObject.Find("CreditsText").GetComponent<TMP_Text>().text);
+        HostInput.Tap(KeyCode.Escape);
+        Engine.Step();
         Pointer.Click(GameObject.Find("SettingsButton"));
         Engine.Step();
         Assert.Equal(("Zurück", "Vollbild"), (Label("SettingsBackButton"), Label("Fullscreen")));
-        // The options go through the translation; the files hold none of them, so they stay and are listed as missing.
-        Assert.Equal("Deutsch", GameObject.Find("Language").GetComponent<TMP_Dropdown>().options[1].text);
+        Assert.Equal("Hoch", Quality.options[2].text);
         List<string> missing = LocalizationManager.instance.untranslatedList;
-        Assert.Contains("Mouse & Keyboard", missing);
 
-        // Enabled again, a label whose text is no longer the source is left as it is, not translated anew.
+        // Enabled again, a label whose text is no longer the source is left as it is, not translated anew, and the
+        // options are translated again from their English originals.
         Pointer.Click(GameObject.Find("SettingsBackButton"));
         Engine.Step();
         Assert.Equal("Neues Spiel", Label("NewGameButton"));
-        Assert.DoesNotContain("Neues Spiel", missing);
+        Pointer.Click(GameObject.Find("SettingsButton"));
+        Engine.Step();
+        Assert.Equal("Hoch", Quality.options[2].text);
+        Assert.Empty(missing.Intersect(new[] { "Neues Spiel", "Hoch" }));
 
         // The pause menu speaks German too; choosing Japanese there reloads the menu with the Japanese logo.
         Host.Play.OpenShop();

@@ -43,6 +43,7 @@ namespace Host
             GameObject continueButton = Button("ContinueButton", main, menu, nameof(global::Menu.Continue)).gameObject;
             Button("QuitButton", main, menu, nameof(global::Menu.QuitGame));
             Button("SettingsButton", main).onClick.AddPersistentListener(menu, nameof(global::Menu.OpenPanel), 3);
+            Button("CreditsButton", main).onClick.AddPersistentListener(menu, nameof(global::Menu.OpenPanel), 2);
             Button("SettingsBackButton", screens[3], menu, nameof(global::Menu.OnCancelKey));
             GameObject warning = Panel("NewGameWarningPanel", canvas, false);
             Button confirm = Button("ConfirmNewGame", warning, menu, nameof(global::Menu.ResetSave));
