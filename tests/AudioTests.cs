@@ -69,16 +69,16 @@ public class AudioTests : GameTest
     public void HoveringAnObjectGrowsItAndPlaysItsSound()
     {
         Host.Play.OpenShop(difficulty: null);
-        Host.Play.GoTo(GameManager.Instance.covenParent);
-        GameObject board = GameObject.Find("QuestBoard");
-        Pointer.Enter(board);
+        Host.Play.GoTo(GameManager.Instance.craftingStationParent);
+        GameObject mortar = GameObject.Find("Mortar");
+        Pointer.Enter(mortar);
         Engine.Run(0.2f);
 
-        Assert.NotNull(Clone("Bulletin Board Hover"));
-        Assert.Equal(1.05f, board.transform.localScale.x, 3);
+        Assert.NotNull(Clone("Pestle&MortarHover"));
+        Assert.Equal(1.05f, mortar.transform.localScale.x, 3);
         Pointer.Exit();
         Engine.Run(0.2f);
-        Assert.Equal(1f, board.transform.localScale.x, 3);
+        Assert.Equal(1f, mortar.transform.localScale.x, 3);
     }
 
     [Fact]

@@ -69,6 +69,17 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
+    public void ADayAtSeventyReputationWithNoWitchUnlockedRunsToItsEnd()
+    {
+        Host.Play.OpenShop();
+        Host.Play.ConfirmCustomization();
+        M.reputationAmount = 70;
+        Assert.True(Engine.RunUntil(() => M.shopParent.GetComponent<ShopTimer>().mapButton.activeSelf, 240f));
+        // The witch share came: the basic witch, the only one at hand.
+        Assert.True(M.didShowWitchNotification);
+    }
+
+    [Fact]
     public void RejectedCustomerLeavesWithoutAnOrder()
     {
         Host.Play.OpenShop();

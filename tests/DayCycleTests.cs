@@ -40,6 +40,20 @@ public class DayCycleTests : GameTest
 
     static void Click(string name) => Pointer.Click(GameObject.Find(name));
 
+    /// <summary>The day ends; the map's shop button and the report's confirm lead into the next day.</summary>
+    internal static void NextDay()
+    {
+        int day = M.day;
+        EndDay();
+        Pointer.Click(Timer.mapButton);
+        Engine.Step();
+        Click("ShopButton");
+        Engine.Step();
+        Click("ConfirmButton");
+        Travel(M.shopParent);
+        Assert.Equal(day + 1, M.day);
+    }
+
     static void Travel(GameObject area) =>
         Assert.True(Engine.RunUntil(() => area.activeSelf && !M.isSceneTransitionInProgress && M.sceneTransitionCurtain.GetComponent<CanvasGroup>().alpha == 0f, 5f));
 

@@ -124,6 +124,15 @@ public class FamiliarTests : GameTest
     }
 
     [Fact]
+    public void TheFamiliarGetsHungryAgainOnTheNextDay()
+    {
+        ShopDay.Open();
+        Host.Play.ConfirmCustomization();
+        DayCycleTests.NextDay();
+        Assert.True(Engine.RunUntil(() => Familiar.hungerIndicator.activeSelf, 41f));
+    }
+
+    [Fact]
     public void PettingTheSleepingFamiliarCountsTowardAchievement35()
     {
         GameManager m = ShopDay.Open();

@@ -71,6 +71,12 @@ public class MenuTests : GameTest
         Assert.Equal(("MainMenu", "MainPanel"), (Engine.ActiveScene.name, Shown()));
         Assert.True(File.Exists(GameFile));
 
+        // Back closes the warning and keeps the save; a second New Game asks again.
+        Click("BackNewGame");
+        Assert.Null(GameObject.Find("NewGameWarningPanel"));
+        Assert.Equal("MainPanel", Shown());
+        Assert.True(File.Exists(GameFile));
+        Click("NewGameButton");
         Click("ConfirmNewGame");
         Assert.False(File.Exists(GameFile));
         Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "Game", 3.5f));

@@ -145,6 +145,26 @@ public class SaveTests : GameTest
         Assert.Equal("orange", GameObject.Find("SkeletonGraphic (Familiar)").GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.Skin.Name);
     }
 
+    [Fact]
+    public void MainMenuFromThePauseMenuKeepsTheDayReachedForContinue()
+    {
+        Host.Boot.Start();
+        Engine.Step();
+        Host.Play.SetTutorial(false);
+        Host.Play.NewGame();
+        Host.Play.ChooseDifficulty("Normal");
+        Host.Play.ConfirmCustomization();
+        DayCycleTests.NextDay();
+
+        HostInput.Tap(KeyCode.Escape);
+        Engine.Run(0.1f);
+        Pointer.Click(GameObject.Find("MainMenuButton"));
+        Assert.True(Engine.RunUntil(() => Engine.ActiveScene.name == "MainMenu", 3.5f));
+        Engine.Step();
+        Host.Play.Continue();
+        Assert.Equal(2, GameManager.Instance.day);
+    }
+
     static List<(int, int)> Stock(GameManager m) =>
         m.ingredientsInInventory.Select(i => (i.GetComponent<IngredientInfo>().ingredient.Id, i.GetComponent<IngredientInfo>().ingredientAmount)).ToList();
 

@@ -12,14 +12,14 @@ public class ThiefTests : GameTest
     /// <summary>The thief's slot number, the last digit of its slot's name.</summary>
     static int Slot(GameObject thief) => thief.transform.parent.name[^1] - '0';
 
-    /// <summary>The wand held over each hex target the thief shows until its rune circle has shrunk, until the thief is hexed; returns the targets held.</summary>
-    static int HexWithWand(GameObject thief)
+    /// <summary>The wand held over each hex target the visitor shows until its rune circle has shrunk, until hexed holds; returns the targets held.</summary>
+    internal static int HexWithWand(GameObject visitor, System.Func<bool> hexed)
     {
-        int hexed = GameManager.Instance.numOfThievesHexed, i = 0;
-        for (; i < 8 && GameManager.Instance.numOfThievesHexed == hexed; i++)
+        int i = 0;
+        for (; i < 8 && !hexed(); i++)
         {
             HexTarget target = null;
-            Assert.True(Engine.RunUntil(() => (target = thief.GetComponentsInChildren<HexTarget>().FirstOrDefault(t => t.GetComponent<CircleCollider2D>().enabled)) != null, 3f));
+            Assert.True(Engine.RunUntil(() => (target = visitor.GetComponentsInChildren<HexTarget>().FirstOrDefault(t => t.GetComponent<CircleCollider2D>().enabled)) != null, 3f));
             Pointer.Drag(Wand, target.transform.position, hold: target.duration + 0.2f);
             Engine.Run(0.5f);
         }
@@ -37,7 +37,7 @@ public class ThiefTests : GameTest
         Assert.True(Engine.RunUntil(() => m.goldAmount == 95, 6f));
 
         // The count is raised after each target's fade, so the hex comes on the target after the needed number is dismissed.
-        Assert.Equal(m.numOfTargetsNeededToHexThieves + 1, HexWithWand(thief));
+        Assert.Equal(m.numOfTargetsNeededToHexThieves + 1, HexWithWand(thief, () => m.numOfThievesHexed == 1));
         Assert.Equal(1, m.numOfThievesHexed);
         Engine.Run(1f);
         Assert.True(thief == null);
@@ -79,7 +79,7 @@ public class ThiefTests : GameTest
         Engine.Step();
         Assert.Equal(2f * 0.7f * 0.4f, thief.GetComponentInChildren<HexTarget>().duration, 4);
 
-        HexWithWand(thief);
+        HexWithWand(thief, () => m.numOfThievesHexed == 1);
         Assert.Equal(1, m.numOfThievesHexed);
         Engine.Run(1f);
         Assert.Equal(new[] { 50, 50 }, Piles(slot).Select(p => p.amount));

@@ -150,8 +150,8 @@ public class VisitorTests : GameTest
         Assert.True(GameObject.Find("Wand").GetComponent<Coffee.UIEffects.UIEffect>().enabled);
         Vacuum(cat);
         Assert.Equal(3, cat.transform.GetChild(0).childCount);
-        // What the hex targets do once dismissed: the slime turns into the vacuumable kind.
-        cat.GetComponent<CatInSlime>().HexSlime();
+        // Two targets hexed with the wand turn the slime into the vacuumable kind.
+        Assert.Equal(2, ThiefTests.HexWithWand(cat, () => cat.transform.Find("SlimeParentVacuumable").gameObject.activeSelf));
         Engine.Run(0.5f);
         Vacuum(cat);
         Assert.True(cat.GetComponent<CatInSlime>().didBreakFree);
@@ -193,8 +193,8 @@ public class VisitorTests : GameTest
         Assert.Single(dark.GetComponentsInChildren<HexTarget>());
         Vacuum(dark);
         Assert.Equal(3, dark.transform.GetChild(0).childCount);
-        // What the finished hex target does: the slime becomes vacuumable.
-        dark.GetComponent<Spirit>().HexSlime();
+        // One target hexed with the wand makes the slime vacuumable.
+        Assert.Equal(1, ThiefTests.HexWithWand(dark, () => dark.transform.GetChild(0).GetChild(0).CompareTag("SlimePiece")));
         Vacuum(dark);
         Vacuum(time);
         Assert.True(Engine.RunUntil(() => dark == null && time == null, 3f));

@@ -131,6 +131,8 @@ namespace Host
                 m.witchChatProgresses[id] = 2;
                 m.witchCompletionInfoList[id] = false;
             }
+            // The basic witch (1001) comes to the counter from the start; the others are added as the coven unlocks them.
+            m.unlockedWitchesAtCovenNames.Add("basic_witch");
         }
 
         /// <summary>A skeleton asset (blank art) with the given name and animations.</summary>
@@ -192,7 +194,7 @@ namespace Host
                 s.thiefStealingFrequency = 3f;
                 s.commonerCustomerSprites = new List<Sprite> { Art("uncle"), Art("boy1"), Art("auntie"), Art("girl2"), Art("boy2") };
                 s.middlerCustomerSprites = new List<Sprite> { Art("bard"), Art("catgirl"), Art("orc"), Art("girl3") };
-                s.witchCustomerSprites = new[] { "good_witch", "bad_witch", "wild_witch", "shaman", "mystic", "lunar_witch", "solar_witch", "brewmistress", "ritualist", "timekeeper", "bookworm_witch" }.Select(Art).ToList();
+                s.witchCustomerSprites = new[] { "basic_witch", "good_witch", "bad_witch", "wild_witch", "shaman", "mystic", "lunar_witch", "solar_witch", "brewmistress", "ritualist", "timekeeper", "bookworm_witch" }.Select(Art).ToList();
                 s.lordCustomerSprites = new List<Sprite> { Art("fashionista"), Art("doctor"), Art("chef") };
                 s.royalCustomerSprites = new List<Sprite> { Art("queen"), Art("bodyguard"), Art("king") };
             });
@@ -205,8 +207,8 @@ namespace Host
                 stainSlots.Add(Go("StainSlot" + i, stains).At(-300 + 300 * (i - 1), 0).transform);
             m.stainSpawner = stains.Add<StainSpawner>(s => s.Set("stainSlots", stainSlots));
 
-            // The familiar keeps the player company in every area (the station dresses it on entry), so it sits on the canvas.
-            GameObject familiar = Panel("Familiar", g.Canvas).Tagged("Familiar").At(-750, -300).Sized(150, 150);
+            // The familiar lives in the shop, so each day's opening of the shop runs its OnEnable (its hunger) again.
+            GameObject familiar = Panel("Familiar", shop).Tagged("Familiar").At(-750, -300).Sized(150, 150);
             familiar.Add<BoxCollider2D>().size = new Vector2(150f, 150f);
             Go("SkeletonGraphic (Familiar)", familiar).Add<SkeletonGraphic>().skeletonDataAsset = FamiliarSkeleton();
             m.familiar = familiar.Add<FamiliarHunger>(f =>
@@ -216,7 +218,7 @@ namespace Host
                 f.hungerRangeMax = 40f;
             });
             Sounds(m.familiar);
-            Go("FamiliarRepChangeSpawnPoint", g.Canvas).At(-750, -200);
+            Go("FamiliarRepChangeSpawnPoint", shop).At(-750, -200);
 
             GameObject wandHolder = Go("WAND", shop).At(750, -300);
             GameObject wand = Panel("Wand", wandHolder);
@@ -225,6 +227,7 @@ namespace Host
             wand.Add<UIEffectTweener>().enabled = false;
             wand.Add<BoxCollider2D>(c => { c.isTrigger = true; c.size = new Vector2(20f, 20f); });
             wand.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            wand.Add<HoverAnimation>();
             wand.Add<ShopUpgradeInfo>(u => { u.upgradeImage = wand.GetComponent<Image>(); u.upgradeSprites = new List<Sprite> { Art("Enchanted Wand"), Art("Superior Wand") }; });
             wand.Add<Wand>();
 

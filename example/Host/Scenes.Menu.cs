@@ -47,10 +47,13 @@ namespace Host
             GameObject warning = Panel("NewGameWarningPanel", canvas, false);
             Button confirm = Button("ConfirmNewGame", warning, menu, nameof(global::Menu.ResetSave));
             confirm.onClick.AddPersistentListener(menu, nameof(global::Menu.Continue));
+            Button("BackNewGame", warning).onClick.AddPersistentListener(warning, nameof(GameObject.SetActive), false);
             Button resume = Button("ResumeButton", screens[4], menu, nameof(global::Menu.OnCancelKey));
             resume.gameObject.At(0, 300);
             Button("PauseSettingsButton", screens[4]).onClick.AddPersistentListener(menu, nameof(global::Menu.OpenPanel), 3);
-            Button("MainMenuButton", screens[4], menu, nameof(global::Menu.MainMenu));
+            // Main Menu saves the run first, so Continue brings back the day reached.
+            Button mainMenu = Button("MainMenuButton", screens[4], GameObject.Find("Save").GetComponent<Save>(), nameof(Save.SaveAll));
+            mainMenu.onClick.AddPersistentListener(menu, nameof(global::Menu.MainMenu));
 
             Settings settings = SettingsPanel(screens[3]);
             Button defaultTab = settings.tabs[0].GetComponent<Button>();

@@ -102,7 +102,7 @@ namespace Host
             }), s);
 
             // The coven's daily gift: its ingredients appear in "Coven" to be collected.
-            Panel("AltarOfWishes", g.Coven).Add<AltarOfWishes>();
+            Panel("AltarOfWishes", g.Coven).Add<HoverAnimation>().gameObject.Add<AltarOfWishes>();
         }
 
         /// <summary>A hidden full-screen catcher named ClickDetectorPanel that closes the panel it was given when clicked.</summary>

@@ -21,12 +21,14 @@ namespace Host
             GameObject rag = Panel("Rag", Go("RAG", shop).At(750, 300)).Sized(70, 179);
             rag.Add<BoxCollider2D>(c => { c.isTrigger = true; c.size = new Vector2(70f, 179f); });
             rag.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            rag.Add<HoverAnimation>();
             rag.Add<ShopUpgradeInfo>(u => { u.upgradeImage = rag.GetComponent<Image>(); u.upgradeSprites = new List<Sprite> { Art("Enchanted Rag") }; });
             rag.Add<Rag>(r => r.Set("ragInHandSprite", Art("rag_in_hand")).Set("ragOnWallSprite", Art("rag_on_wall"))
                 .Set("enchantedRagInHandSprite", Art("enchanted_rag_in_hand")).Set("enchantedRagOnWallSprite", Art("enchanted_rag_on_wall")));
 
             // The jar under "JAR" hands a piece of food to the drag that starts on it.
             GameObject jar = Panel("Jar", Go("JAR", shop).At(-750, 300));
+            jar.Add<HoverAnimation>();
             jar.Add<ShopUpgradeInfo>(u => { u.upgradeImage = jar.GetComponent<Image>(); u.upgradeSprites = new List<Sprite> { Art("Delicious Food") }; });
             jar.Add<Jar>(j => j.Set("petFoodPrefab", Prefab("PetFood", p =>
             {
@@ -72,7 +74,7 @@ namespace Host
             thief.hexTargetPrefab = HexTargetPrefab("HexTargetThief");
         }
 
-        /// <summary>A hex target (tag HexTargetThief or HexTargetSlime): its collider wakes after the intro spin; the rune circle shrinks over duration.</summary>
+        /// <summary>A hex target with its tag (HexTargetThief: the wand held on it brings up a rune circle): its collider wakes after the intro spin; the rune circle shrinks over duration.</summary>
         static GameObject HexTargetPrefab(string tag) => Prefab("HexTarget", p =>
         {
             p.Tagged(tag);

@@ -90,7 +90,7 @@ namespace Host
         /// <summary>A box on the station that opens its ingredient panel on click.</summary>
         static void Box<T>(string name, Transform station, float x, float y, GameObject clickDetector, GameObject panel, GameObject vertical) where T : MonoBehaviour
         {
-            Panel(name, station).At(x, y).Add<T>().Set("clickDetectorPanel", clickDetector).Set("ingredientSelectionPanelPrefab", panel).Set("ingredientSelectionPanelVerticalPrefab", vertical);
+            Panel(name, station).At(x, y).Add<HoverAnimation>().gameObject.Add<T>().Set("clickDetectorPanel", clickDetector).Set("ingredientSelectionPanelPrefab", panel).Set("ingredientSelectionPanelVerticalPrefab", vertical);
         }
 
         /// <summary>The boxes' panel: its first child "IngredientSelectionPanel" holds the cards and closes the panel.</summary>
@@ -126,6 +126,7 @@ namespace Host
             GameObject mortar = Panel("Mortar", station).Tagged("Mortar").At(300, 0);
             mortar.Add<BoxCollider2D>(b => { b.size = new Vector2(200, 200); b.isTrigger = true; });
             mortar.Add<ReactToPointer>();
+            mortar.Add<HoverAnimation>();
             mortar.Add<StationUnlockableInfo>(u => u.id = 100403).enabled = false;
             GameObject spotsParent = Go("PestleTargetSpots", mortar);
             var spots = new List<Transform>();

@@ -256,6 +256,7 @@ namespace Host
             Go("MagicCircleHover", circle, false);
             Go("MagicCircleArt", circle);
             Go("MagicCircleIdle", circle);
+            circle.Add<HoverAnimation>();
             circle.Add<MagicCircle>(c =>
             {
                 c.Set("minigamePanelPrefab", minigamePanel).Set("candleMinigamePrefab", enchantment).Set("spellPrefab", spell).Set("spellTracerPrefab", spellTracer)
@@ -325,6 +326,7 @@ namespace Host
                 {
                     GameObject leaf = Panel("Leaf" + (i + 1), p).At(-100 + 100 * i, 50).Tagged(i % 2 == 0 ? "LeafLeft" : "LeafRight");
                     leaf.Add<Rigidbody2D>().gravityScale = 0f;
+                    leaf.Add<HoverAnimation>();
                     leaf.Add<Leaf>(l =>
                     {
                         l.leftSprites = new List<Sprite> { Art(colours[i] + "_leaf_left") };
@@ -365,6 +367,7 @@ namespace Host
             GameObject box = Panel("Wand Box", station).At(-500, -100);
             box.Add<UIEffect>().enabled = false;
             box.Add<UIEffectTweener>().enabled = false;
+            box.Add<HoverAnimation>();
             box.Add<WandBox>(b =>
             {
                 b.Set("minigamePanelPrefab", minigamePanel).Set("wandPrefab", wand).Set("recipeSelectionPanelPrefab", g.RecipeSelectionPanel);
@@ -435,6 +438,7 @@ namespace Host
             // Child 1 is the water, whose art shows the bowl's state (CraftingStationAudioManager on entry).
             Panel("Rim", bowlTool);
             Panel("Water", bowlTool);
+            bowlTool.Add<HoverAnimation>();
             bowlTool.Add<WaterBowl>(w =>
             {
                 w.minigamePanelPrefab = minigamePanel;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Spine.Unity;
 using UnityEngine;
 using static Host.Build;
 
@@ -21,6 +22,8 @@ namespace Host
             m.allRecipesDiscoveredMessage = Prefab("AllRecipesDiscoveredMessage", p => p.Add<CanvasGroup>());
             m.allPotionsDiscoveredEndingPanel = Prefab("AllPotionsDiscoveredEndingPanel", p => p.Add<CanvasGroup>());
             Go("ArrowSpawnPointGrimoire", station);
+            // The station's own familiar art, which its entry dresses in the chosen skin.
+            Go("SkeletonGraphic (Familiar)", station).Add<SkeletonGraphic>().skeletonDataAsset = FamiliarSkeleton();
 
             CraftingStationAudioManager entry = g.Station.Add<CraftingStationAudioManager>(a =>
             {

@@ -61,6 +61,7 @@ namespace Host
                     p.Add<Image>();
                     p.Add<CanvasGroup>();
                     p.Add<ReactToPointer>();
+                    p.Add<HoverAnimation>();
                     p.Add<BuildableSpot>(s => s.cantAffordColor = new Color(0.5f, 0.5f, 0.5f));
                 });
             });

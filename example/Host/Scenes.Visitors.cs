@@ -147,6 +147,7 @@ namespace Host
             jar.Add<VoidJar>(v => v.vacuumPoint = Go("VacuumPoint", jar));
             jar.Add<CapsuleCollider2D>(c => { c.size = new Vector2(100, 100); c.isTrigger = true; });
             jar.Add<Rigidbody2D>().gravityScale = 0f;
+            jar.Add<HoverAnimation>();
 
             // The crystal orb: its art (child 0), particles (child 1) and hint arrow (child 2).
             GameObject orb = Go("Crystal Orb", Go("CRYSTALORB", shop).At(800, -400));
@@ -157,6 +158,7 @@ namespace Host
             orb.Add<CrystalOrb>();
             orb.Add<CircleCollider2D>(c => { c.radius = 40; c.isTrigger = true; });
             orb.Add<Rigidbody2D>().gravityScale = 0f;
+            orb.Add<HoverAnimation>();
         }
 
         /// <summary>A visitor prefab: portrait, fade-out, a trigger box the tools and orders meet; it grows in from scale 0.</summary>
@@ -280,7 +282,7 @@ namespace Host
                 c.slimeParentVacuumable = vacuumable != null ? vacuumable.transform : null;
                 c.transparentSlimeParentVacuumable = transparentVacuumable != null ? transparentVacuumable.transform : null;
                 c.catInSlime = cat.transform;
-                c.hexTargetPrefab = HexTargetPrefab("HexTargetSlime");
+                c.hexTargetPrefab = HexTargetPrefab("HexTargetThief");
                 c.hexTargets = HexSpots(Go("HexTargets", p));
             });
         });
@@ -304,7 +306,7 @@ namespace Host
                 sp.leaveDuration = 30;
                 if (dark)
                 {
-                    sp.hexTargetPrefab = HexTargetPrefab("HexTargetSlime");
+                    sp.hexTargetPrefab = HexTargetPrefab("HexTargetThief");
                     sp.hexTargets = HexSpots(p);
                 }
             });
