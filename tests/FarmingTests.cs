@@ -9,7 +9,7 @@ public class FarmingTests : GameTest
 {
     static FarmingPatch Patch(int n) => GameObject.Find("FarmingPatch" + n).GetComponent<FarmingPatch>();
 
-    static void Water(FarmingPatch patch) => Pointer.Drag(GameObject.Find("WateringCan"), patch.transform.position, 10, null);
+    internal static void Water(FarmingPatch patch) => Pointer.Drag(GameObject.Find("WateringCan"), patch.transform.position, 10, null);
 
     [Fact]
     public void APlantedWateredSeedGrowsOnceADayAndIsHarvestedIntoTheInventory()
@@ -60,7 +60,7 @@ public class FarmingTests : GameTest
         return GameObject.Find("SeedSelectionPanel(Clone)").GetComponentsInChildren<IngredientInfo>();
     }
 
-    static void Plant(FarmingPatch patch)
+    internal static void Plant(FarmingPatch patch)
     {
         Pointer.Click(Seeds(patch)[0].gameObject);
         Engine.Run(0.5f);

@@ -13,7 +13,7 @@ public class ThiefTests : GameTest
     static int Slot(GameObject thief) => thief.transform.parent.name[^1] - '0';
 
     /// <summary>The wand held over each hex target the thief shows until its rune circle has shrunk, until the thief is hexed; returns the targets held.</summary>
-    static int HexWithWand(GameObject thief)
+    internal static int HexWithWand(GameObject thief)
     {
         int hexed = GameManager.Instance.numOfThievesHexed, i = 0;
         for (; i < 8 && GameManager.Instance.numOfThievesHexed == hexed; i++)

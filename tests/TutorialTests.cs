@@ -5,7 +5,7 @@ using UnityEngine.Video;
 using Xunit;
 
 /// <summary>J27: the tutorial's popups, shown by id from the tutorials table, closed after their skip time and chained.</summary>
-public class TutorialTests : GameTest
+public class TutorialTests : StationTest
 {
     static TutorialManager Manager => GameObject.Find("GameCanvas").GetComponent<TutorialManager>();
 
@@ -19,21 +19,24 @@ public class TutorialTests : GameTest
         return Popup();
     }
 
-    /// <summary>Clicks the popup once its skip time has run out.</summary>
+    /// <summary>Clicks the popup once its skip time has run out and waits for it to fade and go, its next step taken.</summary>
     static void Close(TutorialInfo popup)
     {
         Engine.Run(popup.skipDuration);
         Pointer.Click(popup.gameObject);
+        Assert.True(Engine.RunUntil(() => popup == null, 1f));
+        Engine.Step();
     }
 
     [Fact]
-    public void NewTutorialGameStopsTheShopAndTheCatsStepsFollowEachOther()
+    public void NewTutorialGameStopsTheShopAndItsStepsLeadThroughTheFirstPotionToTheWand()
     {
         Host.Boot.Start();
         Engine.Step();
         Host.Play.SetTutorial(true);
         Host.Play.NewGame();
         Host.Play.ChooseDifficulty("Normal");
+        Host.Play.ConfirmCustomization();
         Assert.True(Manager.enabled);
         Assert.True(GameManager.Instance.didStartWithTutorial);
         Assert.Null(GameObject.Find("Timer"));
@@ -54,7 +57,124 @@ public class TutorialTests : GameTest
         Assert.True(first == null);
         Assert.Equal(9002, Manager.currentTutorialId);
         Close(second);
-        Assert.True(Engine.RunUntil(() => GameObject.Find("ArrowSpawnPointPetfood").transform.childCount == 1, 1f));
+        Assert.True(Engine.RunUntil(() => Find("ArrowSpawnPointPetfood").transform.childCount == 1, 1f));
+        Assert.Null(Popup());
+
+        // The shop's steps, each brought by the last: food, a customer's order, the fortune teller, coins, the stain,
+        // the thief, the sheep, the merchant, the slimed cat, the wand order, then building the wand and the map.
+        Pointer.Drag(Find("Jar"), M.familiar.transform.position);
+        Close(Shown(9003));
+        GameObject customer = CustomerTests.Arrived("Customer");
+        Close(Shown(9004));
+        Pointer.Click(customer.transform.Find("Order/Accept").gameObject);
+        Engine.Run(0.6f);
+        Pointer.Click(Object.FindObjectOfType<OrderNote>().gameObject);
+        GameObject teller = CustomerTests.Arrived("FortuneTellingCustomer");
+        Close(Shown(9005));
+        Assert.Equal(1, Find("ArrowSpawnPointCrystalOrb").transform.childCount);
+        Pointer.Drag(Find("Crystal Orb"), VisitorTests.Zone(teller, "T1").position, hold: 6f);
+        Engine.Run(1f);
+        Pointer.Click(Object.FindObjectOfType<CoinPile>().gameObject);
+        Close(Shown(9006));
+        Close(Shown(9007));
+        Close(Shown(9008));
+        for (int i = 0; i < 3; i++)
+        {
+            Pointer.Drag(Find("Rag"), GameObject.FindWithTag("Stain").transform.position);
+            Engine.Run(0.5f);
+        }
+        Close(Shown(9009));
+        Assert.Equal(1, Find("ArrowSpawnPointWand").transform.childCount);
+        ThiefTests.HexWithWand(GameObject.FindWithTag("Thief"));
+        Close(Shown(9010));
+        Close(Shown(9011));
+        VisitorTests.ClickZsUntilAwake(Object.FindObjectOfType<SleepingGuy>());
+        Pointer.Click(CustomerTests.Arrived("Merchant").transform.Find("Order/Accept").gameObject);
+        Close(Shown(9012));
+        Close(Shown(9013));
+        Assert.Equal(1, Find("ArrowSpawnPointVoidJar").transform.childCount);
+        VisitorTests.Vacuum(Object.FindObjectOfType<CatInSlime>().gameObject);
+        customer = CustomerTests.Arrived("Customer");
+        Close(Shown(9014));
+        Pointer.Click(customer.transform.Find("Order/Accept").gameObject);
+        Engine.Run(0.6f);
+        Pointer.Click(Object.FindObjectOfType<OrderNote>().gameObject);
+        Close(Shown(9031));
+        Assert.Equal(1, Find("BuildButtonArrowSpawnPoint").transform.childCount);
+        Pointer.Click(Find("BuildButton"));
+        Engine.Run(0.5f);
+        Assert.Equal(1, Find("ArrowSpawnPointWand").transform.childCount);
+        Pointer.Click(Find("WAND").transform.Find("BuildableSpotIndicator(Clone)").gameObject);
+        Engine.Run(0.2f);
+        Pointer.Click(Find("UpgradeSelectionPanel(Clone)").GetComponentInChildren<UpgradeInfo>().gameObject);
+        Engine.Run(0.5f);
+        Pointer.Click(Find("BuildButton"));
+        Close(Shown(9015));
+        Assert.Equal(1, Find("ShopMapButtonArrowSpawnPoint").transform.childCount);
+        Pointer.Click(M.shopSceneMapButton);
+        Close(Shown(9034));
+
+        // The sanctuary: gathering, a seed planted and watered; then the bazaar.
+        Pointer.Click(Find("SanctuaryButton"));
+        Close(Shown(9016));
+        Assert.Equal(1, Find("ArrowSpawnPoint").transform.childCount);
+        Play.Click("LAKE1/Lake");
+        for (int i = 0; i < 6 && M.numOfCrystalsMined == 0; i++)
+            Play.Click("GEODE1/Crystal", 0.5f);
+        Close(Shown(9017));
+        FarmingPatch patch = Find("FarmingPatch1").GetComponent<FarmingPatch>();
+        FarmingTests.Plant(patch);
+        Close(Shown(9018));
+        Assert.Equal(1, Find("ArrowSpawnPointWateringCan").transform.childCount);
+        FarmingTests.Water(patch);
+        Close(Shown(9019));
+        Assert.Equal(1, Find("SanctuaryMapButtonArrowSpawnPoint").transform.childCount);
+        Pointer.Click(M.sanctuaryParent.GetComponent<SanctuaryAudioManager>().mapButton);
+        Engine.Step();
+        Pointer.Click(Find("BazaarButton"));
+        Close(Shown(9020));
+        Pointer.Click(M.bazaarParent.GetComponent<BazaarManager>().bazaarSlots[0].GetChild(0).gameObject);
+        Engine.Run(1f);
+        Pointer.Click(M.bazaarParent.GetComponent<BazaarManager>().mapButton);
+        Engine.Step();
+        Pointer.Click(Find("CraftingStationButton"));
+
+        // The station: the first order brewed step by step. The recipe asks for two roses, but the mineral step takes
+        // the plants box's raycasts after the first (only the stand-in's pointer still reaches it), and shows again.
+        Close(Shown(9021));
+        Close(Shown(9022));
+        Assert.Equal(1, Find("ArrowSpawnPointCauldron").transform.childCount);
+        Pick(4001);
+        Close(Shown(9023));
+        Close(Shown(9024));
+        Assert.Equal(1, Find("ArrowSpawnPointPlantBox").transform.childCount);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Close(Shown(9025));
+        Assert.Equal(1, Find("ArrowSpawnPointMineralBox").transform.childCount);
+        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Close(Shown(9025));
+        Grind("SILVER");
+        Close(Shown(9026));
+        Stir(12);
+        Assert.True(Engine.RunUntil(() => Find("ResultSlot(Clone)").transform.childCount > 0, 10f));
+        Close(Shown(9027));
+        Assert.Equal(1, Find("ArrowSpawnPointResultSlot").transform.childCount);
+        Pointer.Click(Find("ResultSlot(Clone)").transform.GetChild(0).gameObject);
+        Engine.Run(0.5f);
+        Assert.True(M.activeOrders[0].GetComponent<RecipeInfo>().isReady);
+        Assert.Equal(1, M.numOfPotionsBrewed);
+        Assert.Equal(1, Find("ArrowSpawnPointWandBox").transform.childCount);
+        Transform blocker = M.craftingStationParent.GetComponent<CraftingStationAudioManager>().craftingStationBlocker.transform;
+        Assert.Equal(new[] { false, false, true }, blocker.Cast<Transform>().Select(t => t.gameObject.activeSelf));
+
+        // The wand order at the wand box, up to the dirt that is scratched off next.
+        Pointer.Click(Find("Wand Box"));
+        Engine.Run(0.3f);
+        Pointer.Click(Find("RecipeSelectionPanelContent").GetComponentInChildren<RecipeInfo>().gameObject);
+        Close(Shown(9028));
+        WandTests.ClickLeavesOff(Find("Wand(Clone)").GetComponent<WandCharger>());
+        Close(Shown(9032));
+        Engine.Run(1f);
         Assert.Null(Popup());
     }
 

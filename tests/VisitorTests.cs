@@ -21,7 +21,7 @@ public class VisitorTests : GameTest
     }
 
     /// <summary>Drags the void jar over the visitor's slime and waits for the pieces it took to go.</summary>
-    static void Vacuum(GameObject visitor)
+    internal static void Vacuum(GameObject visitor)
     {
         Pointer.Drag(GameObject.Find("VoidJar"), visitor.transform.position, 10);
         Engine.Run(1.2f);
@@ -49,10 +49,10 @@ public class VisitorTests : GameTest
         Engine.Run(0.5f);
     }
 
-    static Transform Zone(GameObject visitor, string name) => visitor.GetComponentsInChildren<BoxCollider2D>().Select(c => c.transform).First(t => t.name == name);
+    internal static Transform Zone(GameObject visitor, string name) => visitor.GetComponentsInChildren<BoxCollider2D>().Select(c => c.transform).First(t => t.name == name);
 
     /// <summary>Clicks the sheep's Zs as they float up until it wakes; returns the wake chance after each click.</summary>
-    static List<int> ClickZsUntilAwake(SleepingGuy sheep)
+    internal static List<int> ClickZsUntilAwake(SleepingGuy sheep)
     {
         var chances = new List<int>();
         var clicked = new HashSet<SleepingGuyZ>();

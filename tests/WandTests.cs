@@ -19,7 +19,7 @@ public class WandTests : CraftTest
     }
 
     /// <summary>Clicks each leaf off (as many clicks as its colour asks) and waits for the dirt layer.</summary>
-    static void ClickLeavesOff(WandCharger wand)
+    internal static void ClickLeavesOff(WandCharger wand)
     {
         foreach (Leaf leaf in wand.GetComponentsInChildren<Leaf>())
         {

@@ -227,6 +227,7 @@ namespace Host
             wand.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             wand.Add<ShopUpgradeInfo>(u => { u.upgradeImage = wand.GetComponent<Image>(); u.upgradeSprites = new List<Sprite> { Art("Enchanted Wand"), Art("Superior Wand") }; });
             wand.Add<Wand>();
+            Go("ArrowSpawnPointWand", shop);
 
             Go("ACTIVE4", shop);
             Go("OrderNoteTarget", shop);
@@ -251,6 +252,8 @@ namespace Host
                 t.shopSign = sign;
                 t.shopSignButton = sign.Add<Button>();
             });
+            Go("ShopMapButtonArrowSpawnPoint", shop);
+            Go("BuildButtonArrowSpawnPoint", g.Canvas);
         }
 
         /// <summary>The areas the map travels to, each hidden until the player goes there.</summary>

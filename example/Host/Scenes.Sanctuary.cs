@@ -52,6 +52,8 @@ namespace Host
             geode.skeletonDataAsset = Skeleton("Crystal", "Egg-Animation", "Crystal-Animation-loop", "Geode 1 to 2", "Geode 2 to 3", "Geode 3 to 4", "Geode 4 to 5", "Geode 5 to 6");
             geode.startingAnimation = "Egg-Animation";
             Sounds(crystal.Add<Crystal>());
+            // Where the tutorial's first sanctuary step (9016) points: the geode, to gather from.
+            Go("ArrowSpawnPoint", s);
             m.lanternSpot = placers["LANTERN1"].transform.parent.gameObject;
 
             // Spots whose upgrade is a SanctuaryUpgradeInfo child (basket, pitchfork, seasonal), in save order.
@@ -72,7 +74,9 @@ namespace Host
             {
                 a.farmingPatchBlocker = Panel("FarmingPatchBlocker", s, false);
                 a.fireflies = Go("Fireflies", s, false);
-                a.mapButton = Button("MapButton", s, null, null, false).gameObject;
+                // The map button shows on entry, in the tutorial only once its step has come (9019).
+                a.mapButton = s.Find("MapButton").gameObject;
+                a.mapButton.SetActive(false);
                 a.displayLastTutorialButton = TutorialReplayButton(s);
                 a.buildButton = g.Canvas.transform.Find("BuildButton").gameObject;
                 a.magicSparkleMin = 5;
@@ -100,6 +104,7 @@ namespace Host
                 a.halloween2Spot = s.Find("HALLOWEEN2").gameObject;
                 a.halloween3Spot = s.Find("HALLOWEEN3").gameObject;
             }), s);
+            Go("SanctuaryMapButtonArrowSpawnPoint", s);
 
             // The coven's daily gift: its ingredients appear in "Coven" to be collected.
             Panel("AltarOfWishes", g.Coven).Add<AltarOfWishes>();
@@ -170,6 +175,7 @@ namespace Host
             can.Add<BoxCollider2D>(c => c.isTrigger = true).size = new Vector2(40, 40);
             can.Add<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             can.Add<WateringCan>();
+            Go("ArrowSpawnPointWateringCan", g.Sanctuary);
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Host
             cauldron.Add<Cauldron>(c => c.clickDetector = clickDetector).Set("recipeSelectionPanelPrefab", g.RecipeSelectionPanel);
             m.boilingAnimation = Go("BoilingAnimation", cauldron, false);
             m.originalCauldronColor = Color.white;
+            Go("ArrowSpawnPointCauldron", station);
             Go("Center", station).At(0, -150);
             GameObject spoon = Panel("Spoon", station).At(0, -50);
             // The spoon keeps up with the pointer at 30 frames a second.
@@ -47,6 +48,8 @@ namespace Host
             Box<PlantsBox>("Plants Box", station, -400, -350, clickDetector, panel, vertical);
             Box<MineralsBox>("Minerals Box", station, 400, -350, clickDetector, panel, vertical);
             Box<OdditiesBox>("Oddities Box", station, -400, 50, clickDetector, panel, vertical);
+            Go("ArrowSpawnPointPlantBox", station);
+            Go("ArrowSpawnPointMineralBox", station);
 
             Mortar(station);
 
@@ -205,6 +208,7 @@ namespace Host
                 Button close = Button("CloseButton", p, r, nameof(global::RecipeProgressPanel.RefundIngredients));
                 close.onClick.AddPersistentListener(r, nameof(global::RecipeProgressPanel.CloseRecipeProgressPanel));
                 r.closeButton = close.gameObject;
+                Go("ArrowSpawnPointResultSlot", panel);
             });
         }
 

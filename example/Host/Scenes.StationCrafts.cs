@@ -370,6 +370,7 @@ namespace Host
                 b.Set("minigamePanelPrefab", minigamePanel).Set("wandPrefab", wand).Set("recipeSelectionPanelPrefab", g.RecipeSelectionPanel);
                 b.clickDetector = clickDetector;
             });
+            Go("ArrowSpawnPointWandBox", station);
         }
 
         /// <summary>J12: the water bowl, and the poison cleaning minigame it opens (bowl, rune, sponge, stained item).</summary>

@@ -21,12 +21,16 @@ namespace Host
             m.allRecipesDiscoveredMessage = Prefab("AllRecipesDiscoveredMessage", p => p.Add<CanvasGroup>());
             m.allPotionsDiscoveredEndingPanel = Prefab("AllPotionsDiscoveredEndingPanel", p => p.Add<CanvasGroup>());
             Go("ArrowSpawnPointGrimoire", station);
+            Go("CraftingStationMapButtonArrowSpawnPoint", station);
 
             CraftingStationAudioManager entry = g.Station.Add<CraftingStationAudioManager>(a =>
             {
                 a.sceneTransitionButton = station.Find("SceneTransitionButton").gameObject;
                 a.mapButton = station.Find("MapButton").gameObject;
                 a.craftingStationBlocker = Panel("CraftingStationBlocker", station, false);
+                // The tutorial uncovers the ingredient boxes, the wand box, then the grimoire (children 0, 1, 2) as it comes to them.
+                foreach (string covered in new[] { "Boxes", "WandBox", "Grimoire" })
+                    Panel(covered + "Blocker", a.craftingStationBlocker);
                 a.displayLastTutorialButton = TutorialReplayButton(station);
                 a.alertEnchantment = Panel("AlertEnchantment", station, false);
                 a.alertCauldron = Panel("AlertCauldron", station, false);

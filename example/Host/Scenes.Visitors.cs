@@ -24,6 +24,8 @@ namespace Host
             // A returning customer finds its portrait among every customer's sprites by the order's orderedBy.
             s.customerSprites = s.commonerCustomerSprites.Concat(s.middlerCustomerSprites).Concat(s.witchCustomerSprites)
                 .Concat(s.lordCustomerSprites).Concat(s.royalCustomerSprites).ToList();
+            // The tutorial's second customer, who orders a wand, is a witch.
+            m.tutorialWitchSprites = new List<Sprite> { s.witchCustomerSprites[0] };
             s.Set("timeSpiritProbability", 10).Set("chainSpiritProbability", 10);
             s.arrowPrefab = m.arrowPrefab;
 
@@ -147,6 +149,7 @@ namespace Host
             jar.Add<VoidJar>(v => v.vacuumPoint = Go("VacuumPoint", jar));
             jar.Add<CapsuleCollider2D>(c => { c.size = new Vector2(100, 100); c.isTrigger = true; });
             jar.Add<Rigidbody2D>().gravityScale = 0f;
+            Go("ArrowSpawnPointVoidJar", shop);
 
             // The crystal orb: its art (child 0), particles (child 1) and hint arrow (child 2).
             GameObject orb = Go("Crystal Orb", Go("CRYSTALORB", shop).At(800, -400));
@@ -157,6 +160,7 @@ namespace Host
             orb.Add<CrystalOrb>();
             orb.Add<CircleCollider2D>(c => { c.radius = 40; c.isTrigger = true; });
             orb.Add<Rigidbody2D>().gravityScale = 0f;
+            Go("ArrowSpawnPointCrystalOrb", shop);
         }
 
         /// <summary>A visitor prefab: portrait, fade-out, a trigger box the tools and orders meet; it grows in from scale 0.</summary>
