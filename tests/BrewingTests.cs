@@ -106,11 +106,10 @@ public class BrewingTests : StationTest
 
         Pick(4001);
         Assert.True(M.isBrewingPotion);
-        Assert.Equal(3, GameObject.FindGameObjectsWithTag("IngredientSlot").Length);
-        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("IngredientSlot").Length);
         Drop("Plants Box", "ROSE", Find("Cauldron"));
         Grind("SILVER");
-        Assert.Equal(new[] { "ROSE", "ROSE", "SILVER" }, GameObject.FindGameObjectsWithTag("IngredientSlot").Select(s => s.transform.GetChild(0).GetComponent<IngredientInfo>().ingredientName));
+        Assert.Equal(new[] { "ROSE", "SILVER" }, GameObject.FindGameObjectsWithTag("IngredientSlot").Select(s => s.transform.GetChild(0).GetComponent<IngredientInfo>().ingredientName));
         Assert.NotNull(Find("CauldronStirringMinigame(Clone)"));
 
         Stir(12);
@@ -127,8 +126,7 @@ public class BrewingTests : StationTest
         Assert.Contains(order, M.ordersCraftedToday);
         Assert.False(M.isBrewingPotion);
         Assert.Null(Find("RecipeProgressPanel(Clone)"));
-        Assert.Equal(0, Amount("ROSE"));
-        Assert.Equal(1, Amount("SILVER"));
+        Assert.Equal((1, 1), (Amount("ROSE"), Amount("SILVER")));
         Assert.Empty(M.ingredientsBuffer);
 
         // A ready order is no longer offered.
@@ -194,7 +192,6 @@ public class BrewingTests : StationTest
         GoToStation();
         Pick(4001);
         Drop("Plants Box", "ROSE", Find("Cauldron"));
-        Drop("Plants Box", "ROSE", Find("Cauldron"));
         Grind("SILVER");
 
         GameObject minigame = Find("CauldronStirringMinigame(Clone)");
@@ -212,12 +209,12 @@ public class BrewingTests : StationTest
     public void TwoRightAndOneWrongAddNothingAndAnUnstirredBrewLosesHalfAStar()
     {
         OpenShop();
-        GameObject order = TakeOrder(4001, 3);
+        GameObject order = TakeOrder(4002, 3);
         GoToStation();
-        Pick(4001);
-        Drop("Plants Box", "ROSE", Find("Cauldron"));
-        Drop("Plants Box", "ROSE", Find("Cauldron"));
+        Pick(4002);
+        Drop("Plants Box", "MINT", Find("Cauldron"));
         Grind("SULFUR");
+        Drop("Oddities Box", "IMP FUR", Find("Cauldron"));
 
         // The indicator rests left of the bar and is never stirred into a zone.
         Assert.True(Engine.RunUntil(() => Rating != 2f, 9f));
@@ -267,7 +264,6 @@ public class BrewingTests : StationTest
         TakeOrder(4001, 3);
         GoToStation();
         Pick(4001);
-        Drop("Plants Box", "ROSE", Find("Cauldron"));
         Drop("Plants Box", "ROSE", Find("Cauldron"));
         Grind("SILVER");
         Transform indicator = Find("CauldronIndicator").transform;

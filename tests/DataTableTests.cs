@@ -20,13 +20,13 @@ public class DataTableTests : GameTest
         Recipe fondness = recipes.GetRecipeById(4001);
         Assert.Equal("Potion", fondness.Type);
         Assert.Equal(1, fondness.MaxIngredientTier);
-        Assert.Equal(new[] { "ROSE", "ROSE", "SILVER" }, new[] { fondness.Ingredient1, fondness.Ingredient2, fondness.Ingredient3 });
+        Assert.Equal(new[] { "ROSE", "SILVER", "" }, new[] { fondness.Ingredient1, fondness.Ingredient2, fondness.Ingredient3 });
         Assert.Equal("G0-2;Y3-5;R6-9", fondness.BarColorInfo);
         Assert.Equal(0.5f, fondness.IndicatorDecreaseSpeed);
         Assert.True(fondness.IncludedInDemo);
         Assert.False(recipes.GetRecipeById(4005).IncludedInDemo);
         Assert.Equal("Trank", fondness.Type_G);
-        Assert.Equal("СЕРЕБРО", fondness.Ingredient3_R);
+        Assert.Equal("СЕРЕБРО", fondness.Ingredient2_R);
         // A quoted cell keeps its comma.
         Assert.Equal("Zdobądź więcej reputacji, by odblokować to miejsce",
             Host.Tables.UITexts.GetUITextWithVariableByText("Gain more Reputation to unlock this slot").Text_PL);

@@ -19,7 +19,7 @@ public class WandTests : CraftTest
     }
 
     /// <summary>Clicks each leaf off (as many clicks as its colour asks) and waits for the dirt layer.</summary>
-    static void ClickLeavesOff(WandCharger wand)
+    internal static void ClickLeavesOff(WandCharger wand)
     {
         foreach (Leaf leaf in wand.GetComponentsInChildren<Leaf>())
         {
@@ -34,7 +34,7 @@ public class WandTests : CraftTest
     /// Strokes from the dirt's middle to a 7x7 grid of points across it until the scratch card's completion (wired in
     /// the inspector) brings the charging bar; the first stroke leaves it dirty.
     /// </summary>
-    static CrystalChargingBar ScratchDirtOff(WandCharger wand)
+    internal static CrystalChargingBar ScratchDirtOff(WandCharger wand)
     {
         var corners = new Vector3[4];
         ((RectTransform)wand.dirtyLayer.transform).GetWorldCorners(corners);
@@ -47,10 +47,10 @@ public class WandTests : CraftTest
         return Object.FindObjectsOfType<CrystalChargingBar>().Single();
     }
 
-    static CrystalChargingBar Bar() => Object.FindObjectsOfType<CrystalChargingBar>().FirstOrDefault();
+    internal static CrystalChargingBar Bar() => Object.FindObjectsOfType<CrystalChargingBar>().FirstOrDefault();
 
     /// <summary>Waits for the sweeping indicator to be in the zone, then clicks.</summary>
-    static void Hit(CrystalChargingBar bar)
+    internal static void Hit(CrystalChargingBar bar)
     {
         var indicator = bar.indicator.GetComponent<CrystalChargingIndicator>();
         Assert.True(Engine.RunUntil(() => indicator.isInTargetZone && LeanTween.isTweening(bar.indicator), 4f));
@@ -58,7 +58,7 @@ public class WandTests : CraftTest
         Engine.Run(0.4f);
     }
 
-    static void DropGem()
+    internal static void DropGem()
     {
         GameObject gem = null;
         Assert.True(Engine.RunUntil(() => (gem = GameObject.Find("Gem(Clone)")) != null, 2f));
