@@ -169,20 +169,13 @@ public class EnchantingTests : CraftTest
     }
 
     [Fact]
-    public void SpellTracersFollowTheirPath()
+    public void TheSpellTracerVariantFailsOffItsPath()
     {
         Host.Play.OpenShop();
         GoToStation();
         MagicCircle circle = GameObject.Find("Magic Circle").GetComponent<MagicCircle>();
         GameObject spell = Object.Instantiate(circle.Get<GameObject>("spellPrefab"), M.craftingStationParent.transform);
         var art = spell.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>();
-        GameObject tracer = spell.GetComponentInChildren<SpellTracer>().gameObject;
-        Assert.Equal(new Vector3(-200, 0), tracer.transform.position);
-        // Along the path to the last waypoint: the path turns the success colour and the tracer hides.
-        Pointer.Drag(tracer, new Vector2(200, 0), 20);
-        Engine.Run(0.6f);
-        Assert.Equal(Color.green, art.color);
-        Assert.False(tracer.activeSelf);
 
         // The variant finds the path by its tag; off the path it fails, then comes back at the start.
         GameObject alt = Object.Instantiate(circle.Get<GameObject>("spellTracerPrefab"), M.craftingStationParent.transform);

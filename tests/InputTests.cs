@@ -61,8 +61,9 @@ public class InputTests : GameTest
         HostInput.LeftStick = Vector2.up;
         Engine.Run(0.8f);
         HostInput.LeftStick = Vector2.zero;
-        Assert.Equal(320f, mouse.position.value.y, 1);
-        Assert.Equal(mouse.position.value, (Vector2)input.cursorTransform.position);
+        // The cursor starts in the screen's middle, where the camera sees world (0, 0).
+        Assert.Equal(860f, mouse.position.value.y, 1);
+        Assert.Equal(320f, input.cursorTransform.position.y, 1);
         Tap(KeyCode.JoystickButton0);
         Assert.Null(GameObject.Find("MenuCanvas"));
         Assert.Equal(1f, Time.timeScale);
@@ -71,6 +72,22 @@ public class InputTests : GameTest
         UnityEngine.InputSystem.LowLevel.InputState.Change(mouse.position, new Vector2(-40f, 5000f));
         Engine.Step();
         Assert.Equal(new Vector2(0f, Screen.height), mouse.position.value);
+    }
+
+    [Fact]
+    public void ThePadCursorReachesTheSpeedButtonsAndTheChestBelowThem()
+    {
+        // Down from the middle: South over the speed buttons (the clear dark-spirit vignette above them takes no
+        // click), then on to the chest at (0, -450).
+        Host.Play.OpenShop(difficulty: null);
+        HostInput.LeftStick = Vector2.down;
+        Engine.Run(0.1f);
+        Tap(KeyCode.JoystickButton0);
+        Assert.Equal(8f, Time.timeScale);
+        Engine.Run(1f);
+        HostInput.LeftStick = Vector2.zero;
+        Tap(KeyCode.JoystickButton0);
+        Assert.NotNull(GameObject.Find("OrderSelectionPanel(Clone)"));
     }
 
     [Fact]

@@ -130,7 +130,9 @@ namespace Host
             s.darkSpiritPrefab = SpiritVisitor("DarkSpirit", true);
             s.timeSpiritPrefab = SpiritVisitor("TimeSpirit", false);
             s.chainSpiritPrefab = SpiritVisitor("ChainSpirit", false);
-            Panel("DarkSpiritVignette", g.Canvas).GetComponent<CanvasGroup>().alpha = 0f;
+            CanvasGroup vignette = Panel("DarkSpiritVignette", g.Canvas).GetComponent<CanvasGroup>();
+            vignette.alpha = 0f;
+            vignette.blocksRaycasts = false;
 
             m.fairySpawnPoint = Go("FairySpawnPoint", shop).At(-1000, 300).transform;
             m.fairyEndPoint = Go("FairyEndPoint", shop).At(1000, 300).transform;

@@ -261,14 +261,21 @@ namespace UnityEngine.InputSystem.UI
         /// <summary>Counts the mouse where it is now as not moved since the stick (the pad's own click moves it).</summary>
         internal void KeepMovedLast() => mouseAtStick = Input.mousePosition;
 
+        /// <summary>The cursor starts where its transform is drawn.</summary>
+        void OnEnable()
+        {
+            if (cursorTransform != null && Camera.main != null)
+                LowLevel.InputState.Change(virtualMouse.position, (Vector2)Camera.main.WorldToScreenPoint(cursorTransform.position));
+        }
+
         void Update()
         {
             if (HostInput.LeftStick == Vector2.zero)
                 return;
             Vector2 position = virtualMouse.position.value + HostInput.LeftStick * (cursorSpeed * Time.unscaledDeltaTime);
             LowLevel.InputState.Change(virtualMouse.position, position);
-            if (cursorTransform != null)
-                cursorTransform.position = position;
+            if (cursorTransform != null && Camera.main != null)
+                cursorTransform.position = Camera.main.ScreenToWorldPoint(position);
             KeepMovedLast();
         }
     }

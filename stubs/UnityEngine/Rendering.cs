@@ -1,4 +1,5 @@
-// Stand-ins for the camera, screen and quality settings: Camera maps screen and world points one to one;
+// Stand-ins for the camera, screen and quality settings: Camera maps screen and world points one to one, as a camera
+// centred on the world origin (world (0, 0) is the screen's middle);
 // Screen, QualitySettings, GraphicsSettings and the URP Volume keep what is set. Nothing is rendered.
 using System.Collections.Generic;
 
@@ -29,11 +30,13 @@ namespace UnityEngine
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
+        static Vector3 Middle => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => position - Middle;
+        public Vector3 WorldToScreenPoint(Vector3 position) => position + Middle;
         public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        public Vector3 ViewportToWorldPoint(Vector3 position) => new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        public Vector3 WorldToViewportPoint(Vector3 position) => ScreenToViewportPoint(position);
+        public Vector3 ViewportToWorldPoint(Vector3 position) => ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
+        public Vector3 WorldToViewportPoint(Vector3 position) => ScreenToViewportPoint(WorldToScreenPoint(position));
     }
 
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
@@ -85,10 +88,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => rect.rect.Contains((Vector2)rect.InverseTransformPoint(screenPoint));
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) => RectangleContainsScreenPoint(rect, screenPoint);
     }
 
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
