@@ -11,11 +11,13 @@ public class TutorialTests : StationTest
 
     static TutorialInfo Popup() => GameObject.Find("TutorialMessage(Clone)")?.GetComponent<TutorialInfo>();
 
-    /// <summary>Waits for the popup of that id and lets its Start fill it.</summary>
-    static TutorialInfo Shown(int id)
+    /// <summary>Waits for the popup of that id and lets its Start fill it; checks its text when given.</summary>
+    static TutorialInfo Shown(int id, string text = null)
     {
         Assert.True(Engine.RunUntil(() => Popup() != null && Popup().tutorial.Id == id, 5f));
         Engine.Step();
+        if (text != null)
+            Assert.Equal(text, Popup().tutorialText.text);
         return Popup();
     }
 
@@ -63,7 +65,7 @@ public class TutorialTests : StationTest
         // The shop's steps, each brought by the last: food, a customer's order, the fortune teller, coins, the stain,
         // the thief, the sheep, the merchant, the slimed cat, the wand order, then building the wand and the map.
         Pointer.Drag(Find("Jar"), M.familiar.transform.position);
-        Close(Shown(9003));
+        Close(Shown(9003, "Yum! Here comes a customer."));
         GameObject customer = CustomerTests.Arrived("Customer");
         Close(Shown(9004));
         Pointer.Click(customer.transform.Find("Order/Accept").gameObject);
@@ -99,7 +101,7 @@ public class TutorialTests : StationTest
         Pointer.Click(customer.transform.Find("Order/Accept").gameObject);
         Engine.Run(0.6f);
         Pointer.Click(Object.FindObjectOfType<OrderNote>().gameObject);
-        Close(Shown(9031));
+        Close(Shown(9031, "Click the Build button."));
         Assert.Equal(1, Find("BuildButtonArrowSpawnPoint").transform.childCount);
         Pointer.Click(Find("BuildButton"));
         Engine.Run(0.5f);
@@ -176,7 +178,7 @@ public class TutorialTests : StationTest
         Close(Shown(9029));
         while (wand.numOfSuccessfulHits < wand.numOfSuccessfulHitsNeeded)
             WandTests.Hit(WandTests.Bar());
-        Close(Shown(9033));
+        Close(Shown(9033, "Well done! Place the gem."));
         WandTests.DropGem();
         Close(Shown(9030));
         Assert.Equal(2, M.activeOrders.Count(o => o.GetComponent<RecipeInfo>().isReady));
