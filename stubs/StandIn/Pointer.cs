@@ -20,7 +20,9 @@ namespace StandIn
             eligibleForClick = true
         };
 
-        static Vector2 PositionOf(GameObject go) => Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+        static Vector2 ScreenPoint(Vector3 world) => Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(world) : (Vector2)world;
+
+        static Vector2 PositionOf(GameObject go) => ScreenPoint(go.transform.position);
 
         static void Move(Vector2 position) => Input.mousePosition = position;
 
@@ -101,7 +103,7 @@ namespace StandIn
             dragger = data.pointerDrag;
             press = data.pointerPress;
             Vector2 previous = from;
-            Vector2 screenTo = Camera.main != null ? (Vector2)Camera.main.WorldToScreenPoint(to) : to;
+            Vector2 screenTo = ScreenPoint(to);
             for (int i = 1; i <= steps; i++)
             {
                 Vector2 p = Vector2.Lerp(from, screenTo, (float)i / steps);

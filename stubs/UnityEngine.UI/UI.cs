@@ -424,10 +424,7 @@ namespace UnityEngine.UI
         }
 
         static bool Contains(RectTransform rt, Vector2 screenPoint)
-        {
-            Vector3 world = Camera.main != null ? Camera.main.ScreenToWorldPoint(screenPoint) : (Vector3)screenPoint;
-            return rt.rect.Contains((Vector2)rt.InverseTransformPoint(world));
-        }
+            => RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, screenPoint, Camera.main, out Vector2 local) && rt.rect.Contains(local);
     }
 
     public class CanvasScaler : UIBehaviour
