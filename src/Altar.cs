@@ -68,13 +68,14 @@ public class Altar : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameObject.Find("AlertAltar") != null)
+        GameObject alertAltar = GameObject.Find("AlertAltar");
+        if (alertAltar != null)
         {
-            // The callback looks the alert up by name again. GameObject.Find sees only active
+            // The callback uses the alert found here, since GameObject.Find sees only active
             // objects.
-            LeanTween.alphaCanvas(GameObject.Find("AlertAltar").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertAltar.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertAltar").SetActive(false);
+                alertAltar.SetActive(false);
             });
         }
 
