@@ -163,7 +163,11 @@ public class BuildButton : MonoBehaviour
             {
                 // Expects the indicator spawned by DisplayBuildableSpots; if the tutorial state
                 // changed between show and hide, Find can return null here.
-                Destroy(spot.transform.Find("BuildableSpotIndicator(Clone)").gameObject);
+                var indicator = spot.transform.Find("BuildableSpotIndicator(Clone)");
+                if (indicator != null)
+                {
+                    Destroy(indicator.gameObject);
+                }
 
                 if (spot.GetComponent<UIEffect>() != null)
                 {
