@@ -48,11 +48,11 @@ public class CovenManager : MonoBehaviour
             // even across days.
             if (GameManager.Instance.reputationAmount >= 1_000 && !GameManager.Instance.didShowSupremeWitchEnding)
             {
-                Instantiate(GameManager.Instance.supremeWitchEndingPanel,
+                GameObject endingPanel = Instantiate(GameManager.Instance.supremeWitchEndingPanel,
                     GameObject.Find("Coven").transform);
-                // This tweens the prefab's CanvasGroup, not the instance created just above.
+                // This tweens the CanvasGroup of the instance created just above.
                 LeanTween.alphaCanvas(
-                    GameManager.Instance.supremeWitchEndingPanel.GetComponent<CanvasGroup>(), 1.0f, 0.25f);
+                    endingPanel.GetComponent<CanvasGroup>(), 1.0f, 0.25f);
                 GameManager.Instance.didShowSupremeWitchEnding = true;
                 SteamAchievementManager.Instance.Achieve("Achievement49");
             }
@@ -60,10 +60,10 @@ public class CovenManager : MonoBehaviour
             if (GameManager.Instance.witchFamiliarityLevels.All(witch => witch.Value >= 12) &&
                 !GameManager.Instance.didShowAllWitchesMaxRelationEnding)
             {
-                Instantiate(GameManager.Instance.allWitchesMaxRelationEndingPanel,
+                GameObject endingPanel = Instantiate(GameManager.Instance.allWitchesMaxRelationEndingPanel,
                     GameObject.Find("Coven").transform);
                 LeanTween.alphaCanvas(
-                    GameManager.Instance.allWitchesMaxRelationEndingPanel.GetComponent<CanvasGroup>(), 1.0f, 0.25f);
+                    endingPanel.GetComponent<CanvasGroup>(), 1.0f, 0.25f);
                 GameManager.Instance.didShowAllWitchesMaxRelationEnding = true;
                 SteamAchievementManager.Instance.Achieve("Achievement50");
             }
@@ -131,14 +131,12 @@ public class CovenManager : MonoBehaviour
 
                     // The first spawn point favours witches whose relation can still grow; the
                     // other points pick from any remaining witch.
-                    if (witchSpawnPoint.name == "WitchSpawnPoint1" && GameManager.Instance.witchFamiliarityLevels.Any(
-                            witch => GameManager.Instance.unlockedWitchesAtCoven.Contains(witch.Key) &&
-                                     witch.Value < 12))
+                    if (witchSpawnPoint.name == "WitchSpawnPoint1" && availableWitchIds.Any(
+                            id => GameManager.Instance.unlockedWitchesAtCoven.Contains(id) &&
+                                  GameManager.Instance.witchFamiliarityLevels[id] < 12))
                     {
-                        // Only reached when some unlocked witch is below 12, but the filter runs
-                        // over availableWitchIds, which excludes 1001 and any witch already
-                        // placed. If every low witch has been removed, sortedWitches is empty and
-                        // Random.Range(0, 0) returns 0, which throws on the index.
+                        // Only reached when some witch in availableWitchIds is unlocked and below
+                        // 12, so sortedWitches always holds at least one id.
                         List<int> sortedWitches = availableWitchIds.Where(id =>
                             GameManager.Instance.unlockedWitchesAtCoven.Contains(id) &&
                             GameManager.Instance.witchFamiliarityLevels[id] < 12).ToList();

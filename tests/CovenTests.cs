@@ -174,6 +174,8 @@ public class CovenTests : GameTest
         });
         Assert.Equal(Enumerable.Range(1002, 11), M.unlockedWitchesAtCoven.OrderBy(id => id));
         Assert.True(M.didShowSupremeWitchEnding);
+        Engine.Run(0.3f);
+        Assert.Equal(1f, M.covenParent.transform.Find("SupremeWitchEndingPanel(Clone)").GetComponent<CanvasGroup>().alpha);
         Assert.True(Steamworks.SteamUserStats.Achievements["Achievement49"]);
 
         // The next day's visit places new witches but shows no second ending.

@@ -57,8 +57,8 @@ namespace Host
                     }
                 });
             });
-            m.supremeWitchEndingPanel = Prefab("SupremeWitchEndingPanel", p => p.Add<CanvasGroup>());
-            m.allWitchesMaxRelationEndingPanel = Prefab("AllWitchesMaxRelationEndingPanel", p => p.Add<CanvasGroup>());
+            m.supremeWitchEndingPanel = Prefab("SupremeWitchEndingPanel", p => p.Add<CanvasGroup>().alpha = 0f);
+            m.allWitchesMaxRelationEndingPanel = Prefab("AllWitchesMaxRelationEndingPanel", p => p.Add<CanvasGroup>().alpha = 0f);
             m.welcomeToCovenMessagePrefab = Prefab("WelcomeToCovenMessage", p =>
             {
                 p.Add<CanvasGroup>();
