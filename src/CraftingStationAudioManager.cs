@@ -226,10 +226,9 @@ public class CraftingStationAudioManager : MonoBehaviour
             {
                 if (GameManager.Instance.unlockedPotions.Count == GameManager.Instance.recipes.GetRecipesByType("Potion").Count && GameManager.Instance.didShowAllPotionsDiscoveredEnding == false)
                 {
-                    Instantiate(GameManager.Instance.allPotionsDiscoveredEndingPanel, GameObject.Find("CraftingStation").transform);
-                    // This fades the prefab asset's CanvasGroup, not the instance created on the
-                    // line above.
-                    LeanTween.alphaCanvas(GameManager.Instance.allPotionsDiscoveredEndingPanel.GetComponent<CanvasGroup>(), 1f, 0.25f);
+                    var endingPanel = Instantiate(GameManager.Instance.allPotionsDiscoveredEndingPanel, GameObject.Find("CraftingStation").transform);
+                    // This fades the CanvasGroup of the instance created on the line above.
+                    LeanTween.alphaCanvas(endingPanel.GetComponent<CanvasGroup>(), 1f, 0.25f);
                     GameManager.Instance.didShowAllPotionsDiscoveredEnding = true;
                 }
 

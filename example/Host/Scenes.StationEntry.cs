@@ -20,7 +20,7 @@ namespace Host
             music.game = music.game.Concat(new[] { 1, 2, 3 }.Select(i => new AudioClip { name = "Crafting Station " + i })).ToArray();
             m.silhouetteMessagePrefab = Prefab("SilhouetteMessage", p => p.Add<CanvasGroup>());
             m.allRecipesDiscoveredMessage = Prefab("AllRecipesDiscoveredMessage", p => p.Add<CanvasGroup>());
-            m.allPotionsDiscoveredEndingPanel = Prefab("AllPotionsDiscoveredEndingPanel", p => p.Add<CanvasGroup>());
+            m.allPotionsDiscoveredEndingPanel = Prefab("AllPotionsDiscoveredEndingPanel", p => p.Add<CanvasGroup>().alpha = 0f);
             Go("ArrowSpawnPointGrimoire", station);
             // The station's own familiar art, which its entry dresses in the chosen skin.
             Go("SkeletonGraphic (Familiar)", station).Add<SkeletonGraphic>().skeletonDataAsset = FamiliarSkeleton();
