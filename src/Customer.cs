@@ -232,6 +232,13 @@ public class Customer : MonoBehaviour
             }
             else
             {
+                // When the drawn tier has no eligible sprites, such as every unlocked coven witch
+                // already at the counter, the commoner pool is used instead.
+                if (spritesToChooseFrom.Count == 0)
+                {
+                    spritesToChooseFrom = GameObject.Find("CustomerSlots").GetComponent<CustomerSpawner>()
+                        .commonerCustomerSprites.Except(GameManager.Instance.currentCustomerSprites).ToList();
+                }
                 // Random.Range with int arguments excludes the upper bound, so this index is
                 // always inside the list. The list must not be empty, or indexing it fails.
                 GetComponent<Image>().sprite =
