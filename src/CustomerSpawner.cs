@@ -209,20 +209,22 @@ public class CustomerSpawner : MonoBehaviour
             }
         }
 
-        // These changes write back to the serialized field, so they compound each time the
-        // component is enabled. The dictionary built in Awake holds the earlier value, and nothing
-        // here writes the new thief weight into it, so the weighted pick does not see these
-        // changes.
+        // These changes start from the serialized field each time the component is enabled, and
+        // the resulting thief weight is written into the dictionary used by the weighted pick.
+        int thiefWeight = thiefProbability;
         if (GameManager.Instance.activeRitualId == 6104)
-            thiefProbability = (thiefProbability * 150) / 100;
+            thiefWeight = (thiefWeight * 150) / 100;
 
         if (GameManager.Instance.isProtectiveSpiritsUpgradeUsed)
-            thiefProbability = (thiefProbability * 50) / 100;
+            thiefWeight = (thiefWeight * 50) / 100;
         
         // This runs after both multipliers, so this ritual always removes the thief whatever the
         // earlier steps did.
         if (GameManager.Instance.activeRitualId == 6304)
-            thiefProbability = 0;
+            thiefWeight = 0;
+
+        customerProbabilities[thiefPrefab] = thiefWeight;
+        UpdateTotalProbability();
 
         if (GameManager.Instance.isCharmChimeUpgradeUsed)
             customerSpawnRate = 4;

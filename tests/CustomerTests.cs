@@ -342,6 +342,25 @@ public class CustomerTests : GameTest
     }
 
     [Fact]
+    public void OnADayOfRitual6304NoThiefComes()
+    {
+        Host.Play.OpenShop();
+        M.reputationAmount = 500;
+        Host.Play.GoTo(M.craftingStationParent);
+        M.activeRitualId = 6304;
+        M.isProceedingToNextDay = true;
+        Host.Play.GoTo(M.shopParent);
+        int visitors = 0;
+        for (int check = 0; check < 150 * 4; check++)
+        {
+            Engine.Run(0.25f);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Thief"));
+            visitors += GameObject.FindGameObjectsWithTag("Merchant").Length + GameObject.FindGameObjectsWithTag("SleepingSheep").Length;
+        }
+        Assert.True(visitors > 0);
+    }
+
+    [Fact]
     public void OneVisitorOfEachKindAtATimeAndSpiritsOnlyFromDayFour()
     {
         Host.Play.OpenShop();
