@@ -212,8 +212,8 @@ public class EnchantmentMinigameManager : MonoBehaviour
 
     /// <summary>
     /// Each ingredient type contributes the absolute difference between its required and placed
-    /// counts, and the total is halved. For example, required {B} and placed {C} give |1-0| + |0-1|
-    /// = 2, so 1 error, meaning one swap.
+    /// counts, the difference in list sizes is added, and the total is halved. For example,
+    /// required {B} and placed {C} give |1-0| + |0-1| + 0 = 2, so 1 error, meaning one swap.
     /// </summary>
     private int CalculateSubstitutionCount(List<int> required, List<int> placed)
     {
@@ -252,7 +252,8 @@ public class EnchantmentMinigameManager : MonoBehaviour
         }
         
         // Each substitution operation (adding one ingredient and removing another) is counted as 1 error
-        // We divide by 2 since each substitution affects two ingredients
-        return substitutionCost / 2;
+        // We divide by 2 since each substitution affects two ingredients; unpaired missing or extra
+        // ingredients are added once more so that each of them counts as a full error
+        return (substitutionCost + Math.Abs(required.Count - placed.Count)) / 2;
     }
 }

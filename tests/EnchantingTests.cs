@@ -150,6 +150,16 @@ public class EnchantingTests : CraftTest
         Assert.Equal(2.5f, order.starRating);
     }
 
+    [Fact]
+    public void EachMissingIngredientCostsAFullStar()
+    {
+        OpenMinigame(TakeOrder(4012));
+        // ROSE alone for SULFUR and IMP FUR: one wrong and one missing, -2.
+        Burn("PlantsBox", "ROSE", 1);
+        PlaceItem();
+        Assert.Equal(3f, Stars.rating);
+    }
+
     /// <summary>The floating message a tool shows under the spot, read before it fades away.</summary>
     [Fact]
     public void AutomationButtonFinishesTheTracingWithItsUnlock()
