@@ -50,7 +50,7 @@ public class FamiliarHunger : MonoBehaviour, IPointerClickHandler
     {
         // Waking is skipped while the indicator is already shown or the shop timer has run out, so
         // a late Invoke after closing never restarts the hunger cycle.
-        if (!hungerIndicator.activeInHierarchy && GameObject.Find("Shop").GetComponent<ShopTimer>().remainingTime > 0)
+        if (!hungerIndicator.activeInHierarchy && GameObject.Find("Shop") != null && GameObject.Find("Shop").GetComponent<ShopTimer>().remainingTime > 0)
         {
             hungerIndicator.SetActive(true);
 
