@@ -185,7 +185,7 @@ public class FarmingPatch : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         }
         // The same cost formula as the tooltip decides whether the confirm panel opens at all, so
         // too little gold gives no feedback.
-        if (isLocked && GameObject.Find("FarmingPatchConfirmationPanel(Clone)") == null
+        if (isLocked && isAvailableInDemo == true && GameObject.Find("FarmingPatchConfirmationPanel(Clone)") == null
             && GameObject.Find("SeedSelectionPanel(Clone)") == null && !GameManager.Instance.isBuildModeOn)
         {
             List<GameObject> farmingPatches = GameObject.FindGameObjectsWithTag("FarmingPatch").ToList<GameObject>();

@@ -121,14 +121,12 @@ public class FarmingTests : GameTest
         Pointer.Enter(Patch(6).gameObject);
         Assert.Equal("This patch is not available in demo", ReactToPointer.ShownTooltip);
         Assert.Equal(new[] { true, true, true, true, true, false, false, false }, Enumerable.Range(1, 8).Select(n => Patch(n).isAvailableInDemo));
-        // Even bought open, a blocked patch takes no seed.
+        // A blocked patch can't be bought, so the gold stays, and takes no seed.
         Pointer.Click(Patch(6).gameObject);
         Engine.Run(0.5f);
-        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
-        Engine.Run(0.5f);
-        Pointer.Click(Patch(6).gameObject);
-        Engine.Run(0.5f);
-        Assert.False(Patch(6).isLocked);
+        Assert.Null(GameObject.Find("FarmingPatchConfirmationPanel(Clone)"));
+        Assert.Equal(500, M.goldAmount);
+        Assert.True(Patch(6).isLocked);
         Assert.Null(GameObject.Find("SeedSelectionPanel(Clone)"));
 
         M.isSilverPitchforkUpgradeUsed = true;
