@@ -18,7 +18,7 @@ public class FarmingPatchConfirmButton : MonoBehaviour
 
         int cost = ((6 - numOfLockedPatches + 1) * 40);
 
-        if (cost <= GameManager.Instance.goldAmount)
+        if (farmingPatch.GetComponent<FarmingPatch>().isLocked && cost <= GameManager.Instance.goldAmount)
         {
             GameAudioManager.instance.Play("UIGeneralClickPositive");
             farmingPatch.GetComponent<Image>().color = Color.white;

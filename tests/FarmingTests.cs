@@ -101,6 +101,8 @@ public class FarmingTests : GameTest
         {
             Pointer.Click(Patch(n).gameObject);
             Engine.Run(0.5f);
+            // Double-clicked: the second click lands while the panel fades and buys nothing more.
+            Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
             Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
             Engine.Run(0.5f);
         }
