@@ -18,11 +18,13 @@ public class GameControllers : MonoBehaviour
 		while(true)
 		{
 			string[] devices = Input.GetJoystickNames();
-			if(!connected && devices.Length > 0)
+			int count = 0;
+			foreach(string d in devices) if(!string.IsNullOrEmpty(d)) count++;
+			if(!connected && count > 0)
 			{
                 connected = true;
                 Save.instance.PlayerPrefs.SetInt("InputMode", 1);
-			}else if(connected && devices.Length == 0)
+			}else if(connected && count == 0)
 			{
                 connected = false;
                 Save.instance.PlayerPrefs.SetInt("InputMode", 0);
