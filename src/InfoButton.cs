@@ -28,10 +28,10 @@ public class InfoButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        LeanTween.cancel(videoPlayerInstance);
-        // The instance is found by its clone name; if several previews exist, Find returns only
-        // one of them.
-        LeanTween.alphaCanvas(GameObject.Find("VideoPlayerPanel(Clone)").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete( ()=> { Destroy(GameObject.Find("VideoPlayerPanel(Clone)")); });
+        GameObject instance = videoPlayerInstance;
+        LeanTween.cancel(instance);
+        // Fades and destroys this button's own instance, even if a newer one is created meanwhile.
+        LeanTween.alphaCanvas(instance.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete( ()=> { Destroy(instance); });
     }
 
 }
