@@ -23,7 +23,8 @@ public class Pestle : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDrag
     public bool isBeingHeld;
     private Vector3 lastPosition;
     /// <summary>
-    /// Screen pixels per frame, not per second, so the needed hand speed changes with frame rate.
+    /// Screen pixels per frame at 60 fps; movement is scaled by frame time, so the needed hand
+    /// speed stays the same at any frame rate.
     /// Example: at 60 fps, 50 pixels per frame is 3000 pixels per second.
     /// </summary>
     public float minDownwardSpeed = 50f; // Minimum speed to crush
@@ -68,7 +69,7 @@ public class Pestle : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDrag
             // Screen y grows upward, so previous minus current is positive when moving down.
             float movementY = Camera.main.WorldToScreenPoint(lastFramePosition).y - pestleScreenPos.y;
 
-            isMovingDownward = movementY > minDownwardSpeed; // Pestle is moving downward if movement surpasses threshold
+            isMovingDownward = movementY / Time.deltaTime > minDownwardSpeed * 60f; // Pestle is moving downward if movement surpasses threshold
             
             lastFramePosition = transform.position;
 

@@ -62,7 +62,7 @@ public abstract class StationTest : GameTest
         {
             Assert.True(Engine.RunUntil(() => Find("PestleTargetPrefab(Clone)") is GameObject t && t.GetComponent<CircleCollider2D>().enabled
                 && (Vector2)pestle.transform.position == (Vector2)pestle.GetComponent<Pestle>().originalPos, 2f));
-            Pointer.Drag(pestle, Find("PestleTargetPrefab(Clone)").transform.position, steps: 2);
+            Pointer.Drag(pestle, Find("PestleTargetPrefab(Clone)").transform.position, steps: 1);
         }
     }
 
