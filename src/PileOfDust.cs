@@ -60,8 +60,12 @@ public class PileOfDust : MonoBehaviour, IDragHandler, IPointerUpHandler, IBegin
     public void OnPointerUp(PointerEventData eventData)
     {
         isBeingHeld = false;
-        // Cleared on every release. The return path turns it back on, but a piece dropped into the
-        // cauldron stays locked.
+        if (isDraggable == false)
+        {
+            return;
+        }
+        // Cleared on every release of a draggable pile. The return path turns it back on, but a
+        // piece dropped into the cauldron stays locked.
         isDraggable = false;
         GameManager.Instance.hasItemInHand = false;
 
