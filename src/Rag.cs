@@ -37,6 +37,8 @@ public class Rag : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDragHan
                 GameObject.Find("Arrow(Clone)").GetComponent<FadeAndDestroyObject>().FadeAndDestroy();
             }
 
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             isBeingHeld = true;
             GameManager.Instance.hasItemInHand = true;
             GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("GrabRag").GetComponent<AudioSource>());
