@@ -14,6 +14,15 @@ public class ReactToPointerRaycastDisablerDelayed : MonoBehaviour
 		Invoke("EnableTooltips", 0.1f);
 	}
 
+	private void OnDestroy()
+	{
+		if (IsInvoking("EnableTooltips"))
+		{
+			CancelInvoke("EnableTooltips");
+			EnableTooltips();
+		}
+	}
+
 	public void DisableTooltips()
 	{
 		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
