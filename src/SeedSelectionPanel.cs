@@ -22,12 +22,12 @@ public class SeedSelectionPanel : MonoBehaviour
             ingredients = GameManager.Instance.ingredients.GetIngredientsByType("Plant").Where(ingredient => ingredient.IncludedInDemo).ToList().OrderBy(ingredient => ingredient.Tier).ToList();
         else
         {
-            // The plain pitchfork is checked first, so if both upgrade flags are set only tiers 1
-            // and 2 are offered.
-            if (GameManager.Instance.isPitchforkUpgradeUsed)
-                ingredients = GameManager.Instance.ingredients.GetIngredientsByType("Plant").Where(ingredient => ingredient.Tier == 1 || ingredient.Tier == 2).ToList().OrderBy(ingredient => ingredient.Tier).ToList();
-            else if (GameManager.Instance.isSilverPitchforkUpgradeUsed)
+            // The silver pitchfork is checked first, so if both upgrade flags are set tiers 1
+            // to 3 are offered.
+            if (GameManager.Instance.isSilverPitchforkUpgradeUsed)
                 ingredients = GameManager.Instance.ingredients.GetIngredientsByType("Plant").Where(ingredient => ingredient.Tier == 1 || ingredient.Tier == 2 || ingredient.Tier == 3).ToList().OrderBy(ingredient => ingredient.Tier).ToList();
+            else if (GameManager.Instance.isPitchforkUpgradeUsed)
+                ingredients = GameManager.Instance.ingredients.GetIngredientsByType("Plant").Where(ingredient => ingredient.Tier == 1 || ingredient.Tier == 2).ToList().OrderBy(ingredient => ingredient.Tier).ToList();
             else
                 ingredients = GameManager.Instance.ingredients.GetIngredientsByType("Plant").Where(ingredient => ingredient.Tier == 1).ToList();
         }

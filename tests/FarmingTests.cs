@@ -139,7 +139,7 @@ public class FarmingTests : GameTest
     public void SeedsOfferedFollowThePitchforks()
     {
         Play.NewRunInSanctuary();
-        var cases = new[] { (false, false, new[] { 2001, 2002 }), (true, false, new[] { 2001, 2002, 2003, 2004 }), (false, true, new[] { 2001, 2002, 2003, 2004, 2005 }), (true, true, new[] { 2001, 2002, 2003, 2004 }) };
+        var cases = new[] { (false, false, new[] { 2001, 2002 }), (true, false, new[] { 2001, 2002, 2003, 2004 }), (false, true, new[] { 2001, 2002, 2003, 2004, 2005 }), (true, true, new[] { 2001, 2002, 2003, 2004, 2005 }) };
         foreach ((bool pitchfork, bool silver, int[] expected) in cases)
         {
             M.isPitchforkUpgradeUsed = pitchfork;
