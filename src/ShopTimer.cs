@@ -55,6 +55,7 @@ public class ShopTimer : MonoBehaviour
                 GameManager.Instance.UpdateReputationAmountText();
                 Destroy(order);
             }
+            GameManager.Instance.ordersToDestroy.Clear();
             
             GameManager.Instance.ordersCraftedToday.Clear();
             GameManager.Instance.ordersExpiredToday.Clear();
@@ -1021,6 +1022,7 @@ public class ShopTimer : MonoBehaviour
                     GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("Bell").GetComponent<AudioSource>()
                 ); // Plays the bell 
 
+                    sceneTransitionButton.SetActive(true);
                     mapButton.SetActive(true);
                     buildButton.SetActive(true);
                     shopSignButton.interactable = true;

@@ -73,7 +73,7 @@ public class DayCycleTests : GameTest
         Assert.Equal("+30", panel.transform.Find("EndDayPanel/GoldAmountChange").GetComponent<TMP_Text>().text);
         Assert.Equal("0", panel.transform.Find("EndDayPanel/ReputationAmountChange").GetComponent<TMP_Text>().text);
         Assert.Equal(1, panel.transform.Find("EndDayPanel/OrdersTakenScrollView/Viewport/OrdersTakenContent").childCount);
-        Assert.True(Timer.mapButton.activeSelf && Timer.buildButton.activeSelf);
+        Assert.True(Timer.mapButton.activeSelf && Timer.buildButton.activeSelf && Timer.sceneTransitionButton.activeSelf);
         Assert.False(GameObject.Find("Timer"));
 
         Pointer.Click(Timer.mapButton);
