@@ -18,11 +18,12 @@ public class Statue : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameObject.Find("AlertStatue") != null)
+        GameObject alertStatue = GameObject.Find("AlertStatue");
+        if (alertStatue != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertStatue").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertStatue.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertStatue").SetActive(false);
+                alertStatue.SetActive(false);
             });
         }
         // Rewards at most once per in-game day, and never in build mode.
