@@ -107,7 +107,7 @@ public class VoidJar : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDra
     {
         // A piece is claimed by setting isBeingVacuumed, so overlapping triggers cannot start a
         // second tween on the same piece.
-        if (other.CompareTag("SlimePiece") && !other.GetComponent<SlimePiece>().isBeingVacuumed && !isReturningToOrgPos)
+        if (isBeingHeld && other.CompareTag("SlimePiece") && !other.GetComponent<SlimePiece>().isBeingVacuumed && !isReturningToOrgPos)
         {
             other.GetComponent<SlimePiece>().isBeingVacuumed = true;
 
