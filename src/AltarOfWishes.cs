@@ -28,11 +28,12 @@ public class AltarOfWishes : MonoBehaviour, IPointerClickHandler
     public void OnPointerClick(PointerEventData eventData)
     {
         //Hide altar alert if clicked
-        if (GameObject.Find("AlertAltar") != null)
+        GameObject alertAltar = GameObject.Find("AlertAltar");
+        if (alertAltar != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertAltar").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(()=>
+            LeanTween.alphaCanvas(alertAltar.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(()=>
             {
-                GameObject.Find("AlertAltar").SetActive(false);
+                alertAltar.SetActive(false);
             });
         }
         

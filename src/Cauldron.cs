@@ -25,10 +25,11 @@ public class Cauldron : MonoBehaviour, IPointerClickHandler
 
     private void OpenRecipeSelectionPanel()
     {
-        if (GameObject.Find("AlertCauldron") != null)
+        GameObject alertCauldron = GameObject.Find("AlertCauldron");
+        if (alertCauldron != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertCauldron").GetComponent<CanvasGroup>(), 0f, 0.25f)
-                .setOnComplete(() => { GameObject.Find("AlertCauldron").SetActive(false); });
+            LeanTween.alphaCanvas(alertCauldron.GetComponent<CanvasGroup>(), 0f, 0.25f)
+                .setOnComplete(() => { alertCauldron.SetActive(false); });
         }
 
         if (GameObject.Find("RecipeSelectionPanel(Clone)") == null)

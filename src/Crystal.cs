@@ -110,13 +110,13 @@ public class Crystal : MonoBehaviour, IPointerClickHandler
             GameAudioManager.instance.Play("PopupAfterBreak");
             transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().freeze = false;
             transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState.SetAnimation(0, "Crystal-Animation-loop", true);
-            // Fades and hides the geode alert once it is depleted; the name lookup runs again
-            // inside the callback.
-            if (GameObject.Find("AlertCrystal") != null)
+            // Fades and hides the geode alert once it is depleted.
+            GameObject alertCrystal = GameObject.Find("AlertCrystal");
+            if (alertCrystal != null)
             {
-                LeanTween.alphaCanvas(GameObject.Find("AlertCrystal").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+                LeanTween.alphaCanvas(alertCrystal.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
                 {
-                    GameObject.Find("AlertCrystal").SetActive(false);
+                    alertCrystal.SetActive(false);
                 });
             }
         }

@@ -25,9 +25,10 @@ public class FairyDen : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameObject.Find("AlertFairyDen") != null)
+        GameObject alertFairyDen = GameObject.Find("AlertFairyDen");
+        if (alertFairyDen != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertFairyDen").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() => GameObject.Find("AlertFairyDen").SetActive(false));
+            LeanTween.alphaCanvas(alertFairyDen.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() => alertFairyDen.SetActive(false));
         }
 
         // Build mode blocks interaction. The day check means that once any branch records today's

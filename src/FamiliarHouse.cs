@@ -17,11 +17,11 @@ public class FamiliarHouse : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {   
-        if (GameObject.Find("AlertSpecial") != null)
+        GameObject alertSpecial = GameObject.Find("AlertSpecial");
+        if (alertSpecial != null)
         {
-            // Fades the alert out before hiding it. The alert is found by name again in the
-            // callback.
-            LeanTween.alphaCanvas(GameObject.Find("AlertSpecial").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() => GameObject.Find("AlertSpecial").SetActive(false));
+            // Fades the alert out before hiding it.
+            LeanTween.alphaCanvas(alertSpecial.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() => alertSpecial.SetActive(false));
         }
 
         // The day is recorded even when no upgrade is active, so a click with no upgrades still

@@ -56,11 +56,12 @@ public class Lake : MonoBehaviour, IPointerClickHandler
 
             GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("Lake").GetComponent<AudioSource>());
 
-            if (GameObject.Find("AlertLake") != null)
+            GameObject alertLake = GameObject.Find("AlertLake");
+            if (alertLake != null)
             {
-                LeanTween.alphaCanvas(GameObject.Find("AlertLake").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+                LeanTween.alphaCanvas(alertLake.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
                 {
-                    GameObject.Find("AlertLake").SetActive(false);
+                    alertLake.SetActive(false);
                 });
             }
         }

@@ -108,11 +108,12 @@ public class MagicCircle : MonoBehaviour, IPointerClickHandler, IPointerEnterHan
     private void OpenRecipeSelectionPanel()
     {
         // The alert is cleared on each open, even if a panel is already open.
-        if (GameObject.Find("AlertEnchantment") != null)
+        GameObject alertEnchantment = GameObject.Find("AlertEnchantment");
+        if (alertEnchantment != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertEnchantment").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertEnchantment.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertEnchantment").SetActive(false);
+                alertEnchantment.SetActive(false);
             });
         }
 

@@ -16,11 +16,12 @@ public class QuestBoard : MonoBehaviour, IPointerClickHandler
 
         // Find only returns active objects, so once the alert has been hidden, later clicks skip
         // the fade.
-        if (GameObject.Find("AlertQuestBoard") != null)
+        GameObject alertQuestBoard = GameObject.Find("AlertQuestBoard");
+        if (alertQuestBoard != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertQuestBoard").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertQuestBoard.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertQuestBoard").SetActive(false);
+                alertQuestBoard.SetActive(false);
             });
         }
 

@@ -117,13 +117,12 @@ public class SanctuaryUpgradeInfo : MonoBehaviour, IPointerClickHandler
 
             GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("Pumpking").GetComponent<AudioSource>());
 
-            if (GameObject.Find("AlertPumpking") != null)
+            GameObject alertPumpking = GameObject.Find("AlertPumpking");
+            if (alertPumpking != null)
             {
-                // The alert is looked up again inside the callback, so it must still be active
-                // when the fade ends.
-                LeanTween.alphaCanvas(GameObject.Find("AlertPumpking").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+                LeanTween.alphaCanvas(alertPumpking.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
                 {
-                    GameObject.Find("AlertPumpking").SetActive(false);
+                    alertPumpking.SetActive(false);
                 });
             }
 
@@ -157,11 +156,12 @@ public class SanctuaryUpgradeInfo : MonoBehaviour, IPointerClickHandler
                 GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("SleepingBat").GetComponent<AudioSource>());
 
 
-                if (GameObject.Find("AlertSleepingBat") != null)
+                GameObject alertSleepingBat = GameObject.Find("AlertSleepingBat");
+                if (alertSleepingBat != null)
                 {
-                    LeanTween.alphaCanvas(GameObject.Find("AlertSleepingBat").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+                    LeanTween.alphaCanvas(alertSleepingBat.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
                     {
-                        GameObject.Find("AlertSleepingBat").SetActive(false);
+                        alertSleepingBat.SetActive(false);
                     });
                 }
 
@@ -207,11 +207,12 @@ public class SanctuaryUpgradeInfo : MonoBehaviour, IPointerClickHandler
                 GameManager.Instance.coffinLastInteractedDay = GameManager.Instance.day;
                 GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("Coffin").GetComponent<AudioSource>());
 
-                if (GameObject.Find("AlertCoffin") != null)
+                GameObject alertCoffin = GameObject.Find("AlertCoffin");
+                if (alertCoffin != null)
                 {
-                    LeanTween.alphaCanvas(GameObject.Find("AlertCoffin").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
+                    LeanTween.alphaCanvas(alertCoffin.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete(() =>
                     {
-                        GameObject.Find("AlertCoffin").SetActive(false);
+                        alertCoffin.SetActive(false);
                     });
                 }
 

@@ -22,11 +22,12 @@ public class Tree : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameObject.Find("AlertTree") != null)
+        GameObject alertTree = GameObject.Find("AlertTree");
+        if (alertTree != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertTree").GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete((() =>
+            LeanTween.alphaCanvas(alertTree.GetComponent<CanvasGroup>(), 0f, 0.25f).setOnComplete((() =>
             {
-                GameObject.Find("AlertTree").SetActive(false);
+                alertTree.SetActive(false);
             }));
         }
         

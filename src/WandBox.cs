@@ -61,11 +61,12 @@ public class WandBox : MonoBehaviour, IPointerClickHandler
 
     private void OpenRecipeSelectionPanel()
     {
-        if (GameObject.Find("AlertWand") != null)
+        GameObject alertWand = GameObject.Find("AlertWand");
+        if (alertWand != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertWand").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertWand.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertWand").SetActive(false);
+                alertWand.SetActive(false);
             });
         }
 

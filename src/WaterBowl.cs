@@ -77,11 +77,12 @@ public class WaterBowl : MonoBehaviour,
     void OpenRecipeSelectionPanel()
     {
         // The poison alert fades out and is disabled once the picker is opened.
-        if (GameObject.Find("AlertPoison") != null)
+        GameObject alertPoison = GameObject.Find("AlertPoison");
+        if (alertPoison != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertPoison").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertPoison.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertPoison").SetActive(false);
+                alertPoison.SetActive(false);
             });
         }
 

@@ -20,11 +20,12 @@ public class Well : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameObject.Find("AlertWell") != null)
+        GameObject alertWell = GameObject.Find("AlertWell");
+        if (alertWell != null)
         {
-            LeanTween.alphaCanvas(GameObject.Find("AlertWell").GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
+            LeanTween.alphaCanvas(alertWell.GetComponent<CanvasGroup>(), 0, 0.25f).setOnComplete(() =>
             {
-                GameObject.Find("AlertWell").SetActive(false);
+                alertWell.SetActive(false);
             });
         }
        

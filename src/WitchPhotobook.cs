@@ -13,15 +13,16 @@ public class WitchPhotobook : MonoBehaviour, IPointerClickHandler, IPointerEnter
     public void OnPointerClick(PointerEventData eventData)
     {
         OpenFamiliarityTrackerPanel();
-        if (GameObject.Find("AlertPhotobook") != null)
+        GameObject alertPhotobook = GameObject.Find("AlertPhotobook");
+        if (alertPhotobook != null)
         {
             // GameObject.Find skips inactive objects, so once the fade hides the alert, later
             // clicks skip this block.
-            LeanTween.alphaCanvas(GameObject.Find("AlertPhotobook").GetComponent<CanvasGroup>(), 0.0f, 0.25f).setOnComplete(() => 
+            LeanTween.alphaCanvas(alertPhotobook.GetComponent<CanvasGroup>(), 0.0f, 0.25f).setOnComplete(() => 
             {
                 // Deactivate only after the 0.25 s fade finishes so the alert fades out instead of
                 // vanishing at once.
-                GameObject.Find("AlertPhotobook").SetActive(false);
+                alertPhotobook.SetActive(false);
             });
         }
     }

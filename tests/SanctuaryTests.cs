@@ -90,6 +90,8 @@ public class SanctuaryTests : GameTest
         Assert.True(Shown("AlertWell"));
         Pointer.Enter(Play.At("WELL1/Well"));
         Assert.Equal("<color=white>Whispering Well</color><br>Wishes.", TwoPm.TooltipDemo.ReactToPointer.ShownTooltip);
+        // A double click, the second while the alert still fades, then one more.
+        Play.Click("WELL1/Well", 0.1f);
         Play.Click("WELL1/Well");
         Play.Click("WELL1/Well");
         Assert.Equal((55, 100), (M.reputationAmount, M.goldAmount));
