@@ -575,6 +575,8 @@ public class CrystalOrb : MonoBehaviour, IDragHandler, IPointerUpHandler, IPoint
                 GameObject.Find("Arrow(Clone)").GetComponent<FadeAndDestroyObject>().FadeAndDestroy();
             }
 
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             isBeingHeld = true;
             // hasItemInHand is cleared again in OnPointerUp.
             GameManager.Instance.hasItemInHand = true;

@@ -20,6 +20,8 @@ public class DraggableSponge : MonoBehaviour, IDragHandler, IPointerUpHandler, I
 
     public void OnBeginDrag(PointerEventData eventData)
     {
+        LeanTween.cancel(gameObject);
+        isReturningToOrgPos = false;
         isBeingHeld = true;
         GameManager.Instance.hasItemInHand = true;
         LeanTween.alphaCanvas(transform.GetChild(0).GetComponent<CanvasGroup>(), 0, 0.25f);

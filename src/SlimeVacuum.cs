@@ -33,6 +33,8 @@ public class SlimeVacuum : MonoBehaviour, IDragHandler, IPointerUpHandler, IBegi
 
     public void OnBeginDrag(PointerEventData eventData)
     {
+        LeanTween.cancel(gameObject);
+        isReturningToOrgPos = false;
         isBeingHeld = true;
         GameManager.Instance.hasItemInHand = true;
 

@@ -39,6 +39,8 @@ public class VoidJar : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDra
     {
         if (!GameManager.Instance.isBuildModeOn)
         {
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             isBeingHeld = true;
             GameManager.Instance.hasItemInHand = true;
 

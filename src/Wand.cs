@@ -26,6 +26,8 @@ public class Wand : MonoBehaviour, IDragHandler, IEventSystemHandler, IPointerUp
     {
         if (!GameManager.Instance.isBuildModeOn)
         {
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             isBeingHeld = true;
             // Child 0 must carry a CanvasGroup; it is shown at half alpha while held and faded out
             // and hidden on release.

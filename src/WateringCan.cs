@@ -35,6 +35,8 @@ public class WateringCan : MonoBehaviour, IDragHandler, IBeginDragHandler, IPoin
 
         if (!GameManager.Instance.isBuildModeOn)
         {
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             LeanTween.rotateZ(gameObject, -10, 0.25f);
             transform.GetChild(0).GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState.SetAnimation(0, "watering", true);
             GameAudioManager.instance.Play(GameObject.Find("Audio").transform.Find("WateringLoop").GetComponent<AudioSource>());
