@@ -133,13 +133,13 @@ public class BuildButton : MonoBehaviour
             }
             else
             {
-                var obj = Instantiate(buildableSpotIndicator, spot.transform);
+                var indicator = Instantiate(buildableSpotIndicator, spot.transform);
 
                 if (spot.name == "TREE1")
                 {
                     // Raises the TREE1 indicator by 70 local units above the spot's pivot.
-                    obj.transform.localPosition =
-                        new Vector2(obj.transform.localPosition.x, obj.transform.localPosition.y + 70f);
+                    indicator.transform.localPosition =
+                        new Vector2(indicator.transform.localPosition.x, indicator.transform.localPosition.y + 70f);
                 }
 
                 if (spot.GetComponent<UIEffect>() != null)

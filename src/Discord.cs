@@ -14,17 +14,17 @@ public class Discord : MonoBehaviour
 
 	private void Start()
 	{
-		int num = 0;
+		int languageIndex = 0;
 		try
 		{
 			// Falls back to index 0 if the save or Steam singleton throws.
-			num = Save.instance.PlayerPrefs.GetInt("Language", SteamManager.s_instance.GetLanguageIndex());
+			languageIndex = Save.instance.PlayerPrefs.GetInt("Language", SteamManager.s_instance.GetLanguageIndex());
 		}
 		catch (Exception)
 		{
-			num = 0;
+			languageIndex = 0;
 		}
-		switch (num)
+		switch (languageIndex)
 		{
 		case 4:
 			DiscordButtonImage.sprite = QQSprite;
@@ -34,17 +34,17 @@ public class Discord : MonoBehaviour
 
 	public void DiscordButton()
 	{
-		int num = 0;
+		int languageIndex = 0;
 		try
 		{
-			num = Save.instance.PlayerPrefs.GetInt("Language", SteamManager.s_instance.GetLanguageIndex());
+			languageIndex = Save.instance.PlayerPrefs.GetInt("Language", SteamManager.s_instance.GetLanguageIndex());
 		}
 		catch (Exception)
 		{
-			num = 0;
+			languageIndex = 0;
 		}
 		// Only indices 8 and 4 get their own link. Every other index opens the default one.
-		switch (num)
+		switch (languageIndex)
 		{
 		case 8:
 			Application.OpenURL("https://chat.example/invite/turkish");

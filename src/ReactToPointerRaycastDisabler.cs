@@ -15,14 +15,14 @@ public class ReactToPointerRaycastDisabler : MonoBehaviour
 		{
 			return;
 		}
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
 			// IsChildOf also matches this object itself. Tooltips here keep working while all
 			// others are off.
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = false;
+				tooltip.enabled = false;
 			}
 		}
 	}
@@ -39,12 +39,12 @@ public class ReactToPointerRaycastDisabler : MonoBehaviour
 		}
 		// FindObjectsOfType skips inactive objects. Every found tooltip outside this panel is
 		// switched back on.
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = true;
+				tooltip.enabled = true;
 			}
 		}
 	}

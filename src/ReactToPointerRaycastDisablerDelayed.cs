@@ -25,25 +25,25 @@ public class ReactToPointerRaycastDisablerDelayed : MonoBehaviour
 
 	public void DisableTooltips()
 	{
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
 			// Toggles every active tooltip except those under this object.
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = false;
+				tooltip.enabled = false;
 			}
 		}
 	}
 
 	public void EnableTooltips()
 	{
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = true;
+				tooltip.enabled = true;
 			}
 		}
 	}
