@@ -93,7 +93,7 @@ public class DifficultyModeSelectionButton : MonoBehaviour, IPointerEnterHandler
 
                     // Random.Range with int arguments excludes the upper bound, so the encounter
                     // comes after 15 to 105 whole seconds.
-                    GameObject.Find("CustomerSlots").GetComponent<RandomEncounterManager>().Invoke("InstantiateRandomEncounter", (float)UnityEngine.Random.Range(15, 106));
+                    GameObject.Find("CustomerSlots").GetComponent<RandomEncounterManager>().Invoke("InstantiateRandomEncounter", UnityEngine.Random.Range(15, 106));
 
                     // The float overload includes both ends of the hunger range.
                     GameObject.Find("Familiar").GetComponent<FamiliarHunger>().Invoke("GetHungry", UnityEngine.Random.Range(GameObject.Find("Familiar").GetComponent<FamiliarHunger>().hungerRangeMin, GameObject.Find("Familiar").GetComponent<FamiliarHunger>().hungerRangeMax));

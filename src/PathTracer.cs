@@ -335,7 +335,7 @@ public class PathTracer : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDr
                 
                 // Gold and reputation are always updated and their text refreshed even when the
                 // bonus is zero; an indicator only appears for a positive change.
-                GameManager.Instance.goldAmount += (int)(goldChangeAmount);
+                GameManager.Instance.goldAmount += goldChangeAmount;
                 GameManager.Instance.UpdateGoldAmountText();
 
                 if (repChangeAmount > 0)

@@ -89,7 +89,7 @@ public class PileOfDust : MonoBehaviour, IDragHandler, IPointerUpHandler, IBegin
                     var instantiatedIngredient = Instantiate(GameManager.Instance.ingredientPrefab, emptySlot.transform);
                     // The ingredient comes from mineralInMortarId, not from this object, so that
                     // id must still hold the ground mineral when the tween finishes.
-                    instantiatedIngredient.GetComponent<IngredientInfo>().ingredient = GameManager.Instance.ingredients.GetIngredientById((int)GameManager.Instance.mineralInMortarId);
+                    instantiatedIngredient.GetComponent<IngredientInfo>().ingredient = GameManager.Instance.ingredients.GetIngredientById(GameManager.Instance.mineralInMortarId);
                     instantiatedIngredient.GetComponent<CanvasGroup>().alpha = 0f;
                     LeanTween.alphaCanvas(instantiatedIngredient.GetComponent<CanvasGroup>(), 1f, 0.25f);
 

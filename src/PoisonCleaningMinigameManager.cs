@@ -38,7 +38,7 @@ public class PoisonCleaningMinigameManager : MonoBehaviour
         customerItem.GetComponent<Image>().sprite = GameManager.Instance.customerItems.GetCustomerItemById(customerItemId).EnchantmentImage;
 
         // For "Apply" recipes the item's children start hidden (alpha 0).
-        if (GameManager.Instance.recipes.GetRecipeById((int)GameManager.Instance.selectedRecipeId).Type == "Apply")
+        if (GameManager.Instance.recipes.GetRecipeById(GameManager.Instance.selectedRecipeId).Type == "Apply")
         {
             foreach (Transform item in customerItem.transform)
             {
@@ -78,7 +78,7 @@ public class PoisonCleaningMinigameManager : MonoBehaviour
                 + " <sprite name=gold_offered>" + completedRecipe.GetComponent<RecipeInfo>().goldOffered.ToString()
                 + "<br>" + completedRecipe.GetComponent<RecipeInfo>().GetStarRatingText(completedRecipe.GetComponent<RecipeInfo>().starRating);
 
-            if (GameManager.Instance.recipes.GetRecipeById((int)GameManager.Instance.selectedRecipeId).Type == "Cleanse" || GameManager.Instance.recipes.GetRecipeById((int)GameManager.Instance.selectedRecipeId).Type == "Apply")
+            if (GameManager.Instance.recipes.GetRecipeById(GameManager.Instance.selectedRecipeId).Type == "Cleanse" || GameManager.Instance.recipes.GetRecipeById(GameManager.Instance.selectedRecipeId).Type == "Apply")
             {
                 GameManager.Instance.numOfPoisonedItemsCleaned++;
             }
