@@ -242,7 +242,7 @@ public class TutorialInfo : MonoBehaviour
                         GameObject.Find("CraftingStation").GetComponent<CraftingStationAudioManager>().craftingStationBlocker.transform.GetChild(0).gameObject.SetActive(false);
                     }
                     
-                    if (tutorial.Id == 9025 && beingShownAgain == false)
+                    if (tutorial.Id == TutorialID.CauldronPourMineral && beingShownAgain == false)
                     {
                         GameObject mineralBoxArrow = Instantiate(GameManager.Instance.arrowPrefab,
                             GameObject.Find("ArrowSpawnPointMineralBox").transform);
