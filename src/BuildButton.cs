@@ -133,13 +133,13 @@ public class BuildButton : MonoBehaviour
             }
             else
             {
-                var obj = Instantiate(buildableSpotIndicator, spot.transform);
+                var indicator = Instantiate(buildableSpotIndicator, spot.transform);
 
                 if (spot.name == "TREE1")
                 {
                     // Raises the TREE1 indicator by 70 local units above the spot's pivot.
-                    obj.transform.localPosition =
-                        new Vector2(obj.transform.localPosition.x, obj.transform.localPosition.y + 70f);
+                    indicator.transform.localPosition =
+                        new Vector2(indicator.transform.localPosition.x, indicator.transform.localPosition.y + 70f);
                 }
 
                 if (spot.GetComponent<UIEffect>() != null)
@@ -163,7 +163,11 @@ public class BuildButton : MonoBehaviour
             {
                 // Expects the indicator spawned by DisplayBuildableSpots; if the tutorial state
                 // changed between show and hide, Find can return null here.
-                Destroy(spot.transform.Find("BuildableSpotIndicator(Clone)").gameObject);
+                var indicator = spot.transform.Find("BuildableSpotIndicator(Clone)");
+                if (indicator != null)
+                {
+                    Destroy(indicator.gameObject);
+                }
 
                 if (spot.GetComponent<UIEffect>() != null)
                 {

@@ -14,27 +14,36 @@ public class ReactToPointerRaycastDisablerDelayed : MonoBehaviour
 		Invoke("EnableTooltips", 0.1f);
 	}
 
+	private void OnDestroy()
+	{
+		if (IsInvoking("EnableTooltips"))
+		{
+			CancelInvoke("EnableTooltips");
+			EnableTooltips();
+		}
+	}
+
 	public void DisableTooltips()
 	{
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
 			// Toggles every active tooltip except those under this object.
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = false;
+				tooltip.enabled = false;
 			}
 		}
 	}
 
 	public void EnableTooltips()
 	{
-		ReactToPointer[] array = Object.FindObjectsOfType<ReactToPointer>();
-		foreach (ReactToPointer obj in array)
+		ReactToPointer[] tooltips = Object.FindObjectsOfType<ReactToPointer>();
+		foreach (ReactToPointer tooltip in tooltips)
 		{
-			if (!obj.transform.IsChildOf(base.transform))
+			if (!tooltip.transform.IsChildOf(base.transform))
 			{
-				obj.enabled = true;
+				tooltip.enabled = true;
 			}
 		}
 	}

@@ -39,6 +39,8 @@ public class VoidJar : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDra
     {
         if (!GameManager.Instance.isBuildModeOn)
         {
+            LeanTween.cancel(gameObject);
+            isReturningToOrgPos = false;
             isBeingHeld = true;
             GameManager.Instance.hasItemInHand = true;
 
@@ -107,7 +109,7 @@ public class VoidJar : MonoBehaviour, IDragHandler, IPointerUpHandler, IBeginDra
     {
         // A piece is claimed by setting isBeingVacuumed, so overlapping triggers cannot start a
         // second tween on the same piece.
-        if (other.CompareTag("SlimePiece") && !other.GetComponent<SlimePiece>().isBeingVacuumed && !isReturningToOrgPos)
+        if (isBeingHeld && other.CompareTag("SlimePiece") && !other.GetComponent<SlimePiece>().isBeingVacuumed && !isReturningToOrgPos)
         {
             other.GetComponent<SlimePiece>().isBeingVacuumed = true;
 

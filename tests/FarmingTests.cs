@@ -101,6 +101,8 @@ public class FarmingTests : GameTest
         {
             Pointer.Click(Patch(n).gameObject);
             Engine.Run(0.5f);
+            // Double-clicked: the second click lands while the panel fades and buys nothing more.
+            Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
             Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
             Engine.Run(0.5f);
         }
@@ -121,14 +123,12 @@ public class FarmingTests : GameTest
         Pointer.Enter(Patch(6).gameObject);
         Assert.Equal("This patch is not available in demo", ReactToPointer.ShownTooltip);
         Assert.Equal(new[] { true, true, true, true, true, false, false, false }, Enumerable.Range(1, 8).Select(n => Patch(n).isAvailableInDemo));
-        // Even bought open, a blocked patch takes no seed.
+        // A blocked patch can't be bought, so the gold stays, and takes no seed.
         Pointer.Click(Patch(6).gameObject);
         Engine.Run(0.5f);
-        Pointer.Click(GameObject.Find("FarmingPatchConfirmationPanel(Clone)/ConfirmButton"));
-        Engine.Run(0.5f);
-        Pointer.Click(Patch(6).gameObject);
-        Engine.Run(0.5f);
-        Assert.False(Patch(6).isLocked);
+        Assert.Null(GameObject.Find("FarmingPatchConfirmationPanel(Clone)"));
+        Assert.Equal(500, M.goldAmount);
+        Assert.True(Patch(6).isLocked);
         Assert.Null(GameObject.Find("SeedSelectionPanel(Clone)"));
 
         M.isSilverPitchforkUpgradeUsed = true;
@@ -139,7 +139,7 @@ public class FarmingTests : GameTest
     public void SeedsOfferedFollowThePitchforks()
     {
         Play.NewRunInSanctuary();
-        var cases = new[] { (false, false, new[] { 2001, 2002 }), (true, false, new[] { 2001, 2002, 2003, 2004 }), (false, true, new[] { 2001, 2002, 2003, 2004, 2005 }), (true, true, new[] { 2001, 2002, 2003, 2004 }) };
+        var cases = new[] { (false, false, new[] { 2001, 2002 }), (true, false, new[] { 2001, 2002, 2003, 2004 }), (false, true, new[] { 2001, 2002, 2003, 2004, 2005 }), (true, true, new[] { 2001, 2002, 2003, 2004, 2005 }) };
         foreach ((bool pitchfork, bool silver, int[] expected) in cases)
         {
             M.isPitchforkUpgradeUsed = pitchfork;
