@@ -972,7 +972,7 @@ public class ShopTimer : MonoBehaviour
 
         // The clock runs only while nothing pauses it: no tutorial, no dialogue box, no setup
         // panel. While it is paused with time left, control falls through to the last-customer
-        // branch below, so an empty shop can still end the day.
+        // branch below, so an empty shop can still end the tutorial's day, whose clock never runs.
         if (remainingTime > 0 && !GameObject.Find("GameCanvas").GetComponent<TutorialManager>().enabled && !GameManager.Instance.isDisplayingDialogueBox && !difficultyModeSelectionPanel.activeInHierarchy && !customizationPanel.activeInHierarchy)
         {
             remainingTime -= Time.deltaTime;
@@ -990,10 +990,10 @@ public class ShopTimer : MonoBehaviour
             // The day only ends when all three customer slots are empty at the same time. The
             // literal 3 has to match the number of slots in CustomerSpawner.customerSlots; with
             // more slots this never fires, and with fewer it fires too early. It also waits until
-            // the difficulty and customization panels are closed, so a fresh game does not end
-            // while setup is still open.
+            // the difficulty and customization panels and any dialogue box are closed, so a fresh
+            // game does not end while setup is still open, nor a day with time left.
             if (GameObject.Find("CustomerSlots").GetComponent<CustomerSpawner>().customerSlots.Where(
-                slot => slot.childCount == 0).ToList().Count == 3 && !difficultyModeSelectionPanel.activeInHierarchy && !customizationPanel.activeInHierarchy)
+                slot => slot.childCount == 0).ToList().Count == 3 && !difficultyModeSelectionPanel.activeInHierarchy && !customizationPanel.activeInHierarchy && !GameManager.Instance.isDisplayingDialogueBox)
             {
                 Debug.Log("Last Customer Left");
 

@@ -126,6 +126,24 @@ public class DayCycleTests : GameTest
     }
 
     [Fact]
+    public void ADialogueBoxStopsTheClockOfAnEmptyShopWithoutEndingTheDay()
+    {
+        OpenShop();
+        M.didStartWithTutorial = true;
+        M.reputationAmount = 19;
+        M.UpdateReputationAmountText();
+        RepLowMessage message = Object.FindObjectOfType<RepLowMessage>();
+        float before = Timer.remainingTime;
+        Engine.Run(2.5f);
+        Assert.Equal((before, false), (Timer.remainingTime, Timer.didLastCustomerLeave));
+
+        Pointer.Click(message.transform.Find("Continue").gameObject);
+        Engine.Run(1.5f);
+        Assert.True(Timer.remainingTime < before);
+        Assert.Null(GameObject.Find("DayEndPanel(Clone)"));
+    }
+
+    [Fact]
     public void MapAndAreaButtonsTravelTheCycleAndTheCovenOpensWithReputation()
     {
         OpenShop();

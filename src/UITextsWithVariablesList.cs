@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Note that the asset and menu names are plural while the file name is singular.
-/// </summary>
 [CreateAssetMenuAttribute(fileName = "UITextsWithVariablesList", menuName = "UITextsWithVariablesList")]
 public class UITextsWithVariablesList : ScriptableObject
 {
